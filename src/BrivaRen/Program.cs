@@ -1,0 +1,34 @@
+using System;
+using System.Windows.Forms;
+using System.Threading;
+using System.Diagnostics;
+namespace BrivaRen
+{
+    static class Program
+    {
+        /// <summary>
+        /// 應用程式的主要進入點。
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        static extern bool SetProcessDPIAware();
+        [STAThread]
+        static void Main()
+        {
+            // SetProcessDPIAware exists only from Windows Vista (major version 6) onward, so
+            // calling it on older systems would fail to find the entry point.
+            if (System.Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
+
+            bool createNew;
+            // The mutex is named after the process name, so a second copy with the same executable
+            // name exits with code 1 instead of opening another login window.
+            Mutex mutex = new Mutex(true, Process.GetCurrentProcess().ProcessName, out createNew);
+            if (!createNew)
+            {
+                Environment.Exit(1);
+            }
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new frmLogin());
+        }
+    }
+}

@@ -1,0 +1,831 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using System.IO.Ports;
+namespace BrivaRen
+{
+     public partial class frmRace : System.Windows.Forms.Form
+     {
+        /// <summary>
+        /// This handles the V9 download of basketing or results for the race chosen in listView1.
+        /// If the race has no clock data yet and chkRaceDate is true, the user is asked to download
+        /// the race first. Otherwise the lists are cleared and a no-data message is shown. Callers
+        /// must have one item selected in listView1, because SelectedItems[0] is read on every path
+        /// that opens a form.
+        /// </summary>
+        private void chkDownloadRace(string strRaceCode, string strSeq, string strLoftNo, bool chkRaceDate)
+        {
+
+            string strSQL = "";
+            strSQL = "Select * From Races where RaceCode = '" + (strRaceCode ?? "").Replace("'", "''") + "'";
+            DataTable dtSel = new DataTable();
+            dtSel = cnndb.GetSQLiteDataTable(strSQL);
+            string RelayID = "";
+            string strMarkedTmp_date = "";
+            string strMarkedTmp_to = "";
+            string MarkReaderTime = "";
+            string ArriveDeviceTime = "";
+            string ClubArriveTime = "";
+            if (dtSel.Rows.Count > 0)
+            {
+                RelayID = dtSel.Rows[0]["DeviceNo"].ToString();
+                strMarkedTmp_date = dtSel.Rows[0]["MarkDeviceTime"].ToString();
+                strMarkedTmp_to = dtSel.Rows[0]["MarkDeviceTimeZone"].ToString();
+                MarkReaderTime = dtSel.Rows[0]["MarkReaderTime"].ToString();
+                ArriveDeviceTime = dtSel.Rows[0]["DeviceArriveTime"].ToString();
+                ClubArriveTime = dtSel.Rows[0]["ClubArriveTime"].ToString();
+            }
+            Application.DoEvents();
+            string ctrlFlag = "Y";
+            // Clocks whose firmware text contains "Club" only take the results path, and they need
+            // only a device number. Any other firmware must have a stored time for each time
+            // column that its branch converts.
+            if (_DeviceV9Info.FwVersion.IndexOf("Club") != -1)
+            {
+                if (DownloadResult != "" && DownloadResult != null)
+                {
+                    if (RelayID == "")
+                    {
+                        if (chkRaceDate)
+                        {
+                            timer9.Enabled = false;
+                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                            {
+                                timer9.Enabled = true;
+                                ctrlFlag = DownloadRaceV9();
+                            }
+                            else
+                            {
+                                startSync();
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            lsbPigeon.Items.Clear();
+                            lsbRaceList.Items.Clear();
+                            startSync();
+                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            return;
+                        }
+                    }
+                    // ctrlFlag keeps its value "Y" when the race already has a device number.
+                    // Otherwise it takes whatever DownloadRaceV9 returns, and any value other than
+                    // "Y" skips opening the form.
+                    if (ctrlFlag.Equals("Y"))
+                    {
+                        timer9.Enabled = false;
+
+                        // Only the device number is read again on this clock path. The results
+                        // form gets "-" for the basketing and arrival times, so no time conversion
+                        // is needed here.
+                        dtSel = cnndb.GetSQLiteDataTable(strSQL);
+                        if (dtSel.Rows.Count > 0)
+                        {
+                            RelayID = dtSel.Rows[0]["DeviceNo"].ToString();
+                        }
+                        // The request flag is cleared before the modal form opens. This stops a
+                        // second check from starting the same download while the form is open.
+                        DownloadResult = "";
+                        BrivaRen.Race.frmDownloadResultsV9 fDR = new BrivaRen.Race.frmDownloadResultsV9();
+                        fDR.Owner = this;
+                        fDR.tmpautoinx = listView1.SelectedItems[0].Tag.ToString();
+                        fDR.tmpsysid = listView1.SelectedItems[0].SubItems[0].Text;
+                        fDR.tmpRaceCode = listView1.SelectedItems[0].SubItems[7].Text;
+                        fDR.tmpLiberCode = listView1.SelectedItems[0].SubItems[2].Text;
+                        fDR.tmpLiberDate = listView1.SelectedItems[0].SubItems[4].Text;
+                        fDR.tmpSeq = strSeq;
+                        fDR.tmpLoftNo = strLoftNo;
+                        fDR.tmpLiberName = listView1.SelectedItems[0].SubItems[3].Text;
+                        fDR.tmpLiberTime = listView1.SelectedItems[0].SubItems[4].Text + " " + listView1.SelectedItems[0].SubItems[5].Text;
+                        fDR.tmpDeviceId = RelayID;
+                        fDR.tmpMarkedDeviceTimezone = strMarkedTmp_to;
+                        fDR.tmpMarkedDeviceTime = "-";
+                        fDR.tmpMarkedReaderTime = MarkReaderTime;
+                        fDR.tmpDeviceArriveTime = "-";
+                        fDR.tmpClubArriveTime = "-";
+                        fDR.DeviceConnect = true;
+                        fDR.ShowDialog();
+                    }
+                }
+            }
+            else
+            {
+                if (DownloadMarked != "" && DownloadMarked != null)
+                {
+                    //下載放飛名單
+                    if (RelayID == ""
+                        || strMarkedTmp_to == ""
+                        || strMarkedTmp_date == ""
+                        || MarkReaderTime == ""
+                        )
+                    {
+                        if (chkRaceDate)
+                        {
+                            timer9.Enabled = false;
+                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                            {
+                                timer9.Enabled = true;
+                                ctrlFlag = DownloadRaceV9();
+                            }
+                            else
+                            {
+                                startSync();
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            lsbPigeon.Items.Clear();
+                            lsbRaceList.Items.Clear();
+                            startSync();
+                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            return;
+                        }
+                    }
+                    if (ctrlFlag.Equals("Y"))
+                    {
+                        timer9.Enabled = false;
+
+                        // The row is read again because DownloadRaceV9 may just have written the
+                        // device number and the basketing times. The values read before the prompt
+                        // may still be empty, and Convert.ToDateTime would throw on them below.
+                        dtSel = cnndb.GetSQLiteDataTable(strSQL);
+                        if (dtSel.Rows.Count > 0)
+                        {
+                            RelayID = dtSel.Rows[0]["DeviceNo"].ToString();
+                            strMarkedTmp_date = dtSel.Rows[0]["MarkDeviceTime"].ToString();
+                            strMarkedTmp_to = dtSel.Rows[0]["MarkDeviceTimeZone"].ToString();
+                            MarkReaderTime = dtSel.Rows[0]["MarkReaderTime"].ToString();
+                            ArriveDeviceTime = dtSel.Rows[0]["DeviceArriveTime"].ToString();
+                            ClubArriveTime = dtSel.Rows[0]["ClubArriveTime"].ToString();
+                        }
+                        // The basketing request flag is cleared before the conversion, so it is
+                        // cleared even if parsing throws below.
+                        DownloadMarked = "";
+                        //將放飛時間、讀腳環時間與時區轉換成手錶時間
+                        DateTime t1 = Convert.ToDateTime(strMarkedTmp_date);
+                        // Convert.ToInt16 returns a short, so dividing by 60 is integer division
+                        // and the fraction is dropped before AddHours. A zone of 330 minutes adds
+                        // 5 hours, not 5.5, and -90 adds -1. A non-numeric zone throws
+                        // FormatException, and an empty zone cannot reach this line if the row was
+                        // read before the check.
+                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        strMarkedTmp_date = t1.ToString("yyyy/MM/dd HH:mm:ss");
+
+                        t1 = Convert.ToDateTime(MarkReaderTime);
+                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        MarkReaderTime = t1.ToString("yyyy/MM/dd HH:mm:ss");
+
+                        BrivaRen.Race.frmDownloadMarkedV9 fDM = new BrivaRen.Race.frmDownloadMarkedV9();
+                        fDM.Owner = this;
+                        fDM.tmpRaceCode = strRaceCode;
+                        fDM.tmpLiberCode = listView1.SelectedItems[0].SubItems[2].Text;
+                        fDM.tmpLiberDate = listView1.SelectedItems[0].SubItems[4].Text;
+                        fDM.tmpSeq = strSeq;
+                        fDM.tmpLoftNo = strLoftNo;
+                        fDM.tmpClubNo = listView1.SelectedItems[0].SubItems[0].Text;
+                        fDM.tmpLiberName = listView1.SelectedItems[0].SubItems[3].Text;
+                        fDM.tmpDeviceId = RelayID;
+                        fDM.tmpMarkedDeviceTimezone = strMarkedTmp_to;
+                        fDM.tmpMarkedDeviceTime = strMarkedTmp_date;
+                        fDM.tmpMarkedReaderTime = MarkReaderTime;
+                        fDM.DeviceConnect = true;
+                        fDM.ShowDialog();
+                    }
+                }
+                else if (DownloadResult != "" && DownloadResult != null)
+                {
+                    if (RelayID == ""
+                        || strMarkedTmp_to == ""
+                        || strMarkedTmp_date == ""
+                        || MarkReaderTime == ""
+                        || ArriveDeviceTime == ""
+                        || ClubArriveTime == ""
+                        )
+                    {
+                        if (chkRaceDate)
+                        {
+                            timer9.Enabled = false;
+                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                            {
+                                // Unlike the other two prompts, this path leaves timer9 off before
+                                // DownloadRaceV9 is called.
+                                ctrlFlag = DownloadRaceV9();
+                            }
+                            else
+                            {
+                                startSync();
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            lsbPigeon.Items.Clear();
+                            lsbRaceList.Items.Clear();
+                            startSync();
+                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            return;
+                        }
+                    }
+                    if (ctrlFlag.Equals("Y"))
+                    {
+                        timer9.Enabled = false;
+
+                        // The row is read again so that the times just downloaded by
+                        // DownloadRaceV9 are used. Any column that is still empty makes
+                        // Convert.ToDateTime throw below, because nothing here checks the values a
+                        // second time.
+                        dtSel = cnndb.GetSQLiteDataTable(strSQL);
+                        if (dtSel.Rows.Count > 0)
+                        {
+                            RelayID = dtSel.Rows[0]["DeviceNo"].ToString();
+                            strMarkedTmp_date = dtSel.Rows[0]["MarkDeviceTime"].ToString();
+                            strMarkedTmp_to = dtSel.Rows[0]["MarkDeviceTimeZone"].ToString();
+                            MarkReaderTime = dtSel.Rows[0]["MarkReaderTime"].ToString();
+                            ArriveDeviceTime = dtSel.Rows[0]["DeviceArriveTime"].ToString();
+                            ClubArriveTime = dtSel.Rows[0]["ClubArriveTime"].ToString();
+                        }
+                        DownloadResult = "";
+                        //將放飛時間、讀腳環時間與時區轉換成手錶時間
+                        DateTime t1 = Convert.ToDateTime(strMarkedTmp_date);
+                        // This uses the same whole-hour shift as the basketing branch, so an
+                        // offset of 480 minutes adds 8 hours. All four times in this branch must
+                        // use the same zone value so that they stay comparable to each other in
+                        // the results form.
+                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        strMarkedTmp_date = t1.ToString("yyyy/MM/dd HH:mm:ss");
+
+                        t1 = Convert.ToDateTime(MarkReaderTime);
+                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        MarkReaderTime = t1.ToString("yyyy/MM/dd HH:mm:ss");
+
+                        t1 = Convert.ToDateTime(ArriveDeviceTime);
+                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        ArriveDeviceTime = t1.ToString("yyyy/MM/dd HH:mm:ss");
+
+                        t1 = Convert.ToDateTime(ClubArriveTime);
+                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        ClubArriveTime = t1.ToString("yyyy/MM/dd HH:mm:ss");
+
+                        BrivaRen.Race.frmDownloadResultsV9 fDR = new BrivaRen.Race.frmDownloadResultsV9();
+                        fDR.Owner = this;
+                        fDR.tmpautoinx = listView1.SelectedItems[0].Tag.ToString();
+                        fDR.tmpsysid = listView1.SelectedItems[0].SubItems[0].Text;
+                        fDR.tmpRaceCode = listView1.SelectedItems[0].SubItems[7].Text;
+                        fDR.tmpLiberCode = listView1.SelectedItems[0].SubItems[2].Text;
+                        fDR.tmpLiberDate = listView1.SelectedItems[0].SubItems[4].Text;
+                        fDR.tmpSeq = strSeq;
+                        fDR.tmpLoftNo = strLoftNo;
+                        fDR.tmpLiberName = listView1.SelectedItems[0].SubItems[3].Text;
+                        fDR.tmpLiberTime = listView1.SelectedItems[0].SubItems[4].Text + " " + listView1.SelectedItems[0].SubItems[5].Text;
+                        fDR.tmpDeviceId = RelayID;
+                        fDR.tmpMarkedDeviceTimezone = strMarkedTmp_to;
+                        fDR.tmpMarkedDeviceTime = strMarkedTmp_date;
+                        fDR.tmpMarkedReaderTime = MarkReaderTime;
+                        fDR.tmpDeviceArriveTime = ArriveDeviceTime;
+                        fDR.tmpClubArriveTime = ClubArriveTime;
+                        fDR.DeviceConnect = true;
+                        fDR.ShowDialog();
+                    }
+                }
+            }
+
+            // This point is reached after a form closes, and also when the flag for the active
+            // branch is empty. On both paths sync is restarted. The early returns above restart it
+            // themselves.
+            startSync();
+
+        }
+		
+		 #region V10_
+
+
+        /// <summary>
+        /// This wraps the V10 receive handler so it runs on the UI thread. The code only invokes
+        /// when InvokeRequired is true; if the call is already on the UI thread, the handler is
+        /// never run. It is parsed as one JSON-RPC style reply per buffer. A malformed buffer
+        /// throws inside Invoke, and the message box below shows that error.
+        /// </summary>
+        private void port_whenGetNew_V10()
+        {
+            V10_.WhenGetNew whenGetNew = () =>
+            {
+                // Resetting this counter tells the V10 timeout timer that a reply arrived.
+                tCountV10 = 0;
+                txtResult.AppendText(_DeviceV10.buff + "\r\n");
+                JObject objRcmd = JObject.Parse(_DeviceV10.buff);
+                string method = (string)objRcmd["method"];
+                JToken parameters = objRcmd["params"];
+                if (function.ResultFail(objRcmd))
+                {
+                    DeviceV10_Result_result(method, (string)objRcmd["result"]);
+                }
+                else
+                {
+                    switch (method)
+                    {
+                        case "DevInfoGet10":
+                            _DeviceV10Info = parameters.ToObject<V10_.DeviceV10.DevInfoGet10_Params>();
+                            break;
+                        case "RaceList10":
+                        case "MarkedList10":
+                        case "ArriveList10":
+                            // For list replies, the raw JSON is kept as the first item of
+                            // lsbPigeon. MarkedList10_Confirm and ArriveList10_Confirm later
+                            // deserialize Items[0], so lsbPigeon must be cleared before each
+                            // request.
+                            if (parameters != null)
+                            {
+                                lsbPigeon.Items.Add(_DeviceV10.buff);
+                                lsbRaceList.Items.Add(_DeviceV10.buff);
+                            }
+                            break;
+                        default: break;
+                    }
+                    // The next step is chosen from the method the device object says succeeded,
+                    // not from the method name in the reply. Each confirm step is delayed so that
+                    // it runs after this invoke returns.
+                    switch (_DeviceV10.method_Success)
+                    {
+                        case V10_.DeviceV10.Method.Method_DevInfoGet: //鎖定鴿環器
+                            function.ExecuteDelayed(this, () => DevInfoV10_Confirm(_DeviceV10Info)); break;
+                        case V10_.DeviceV10.Method.Method_CreateRace: //發送競賽成功
+                            ReceivingLock(false);
+                            function.ExecuteDelayed(this, () => MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Upload_Race_Success"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information));
+                            break;
+                        case V10_.DeviceV10.Method.Method_RaceList: //下載競賽成功 > 詢問是否要下載名單
+                            function.ExecuteDelayed(this, () => RaceList10_Confirm());
+                            break;
+                        case V10_.DeviceV10.Method.Method_MarkedList: //下載放飛名單成功 > 執行寫入資料
+                            function.ExecuteDelayed(this, () => MarkedList10_Confirm());
+                            break;
+                        case V10_.DeviceV10.Method.Method_ArriveList: //下載回饋結果成功 > 執行寫入資料
+                            function.ExecuteDelayed(this, () => ArriveList10_Confirm());
+                            break;
+                    }
+                }
+            };
+            try
+            {
+                if (InvokeRequired) Invoke(whenGetNew);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// This is the first step of every V10 transfer. It sends the device info request and arms
+        /// timer10 to wait for the reply. On a send failure the receive lock is released at once,
+        /// and false is returned so the caller can stop.
+        /// </summary>
+        private bool Req_DevInfoGet10(bool showMsg = true) //鎖定鴿環器
+        {
+            ReceivingLock(true);
+            _DeviceV10Info = new V10_.DeviceV10.DevInfoGet10_Params();
+            string rcmd;
+            if (!_DeviceV10.V10_DevInfoGet(sysClockCOM, false, out rcmd, showMsg))
+            {
+                ReceivingLock(false);
+                return false;
+            }
+            txtProtocol.AppendText(rcmd + "\r\n");
+            timer10.Enabled = true;
+            return true;
+        }
+        /// <summary>
+        /// The loft number that the clock reports must exist locally before any upload or download
+        /// goes on. Each mode undoes the lock or the sync in its own way before warning the user.
+        /// </summary>
+        private void DevInfoV10_Confirm(V10_.DeviceV10.DevInfoGet10_Params devInfo)
+        {
+            timer10.Enabled = false;
+            if (!function.IsExists_Loft(devInfo.LoftNo))
+            {
+                if (_TransferRaceV10.Mode == TransferMode.Upload)
+                {
+                    ReceivingLock(false);
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Transfer_Fail"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                else if (_TransferRaceV10.Mode == TransferMode.DownloadList)
+                {
+                    ReceivingLock(false);
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Loft_NoMatch"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                else
+                {
+                    startSync();
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Loft_NoMatch"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                return;
+            }
+            switch (_TransferRaceV10.Mode)
+            {
+                case TransferMode.Upload: //1.1.1 上傳競賽
+                    Req_CreateRace10();
+                    break;
+                case TransferMode.DownloadList: //1.1.2.1.1 下載競賽
+                    Req_RaceList10();
+                    break;
+                case TransferMode.DownloadMarked: //1.1.2.1.2 下載放飛名單
+                    Req_MarkedList10();
+                    break;
+                case TransferMode.DownloadResult: //1.1.2.1.3 下載回饋結果
+                    // For a result download, basketing is fetched first when both lists are
+                    // wanted. That step saves the basketing times and then chains on to
+                    // Req_ArriveList10.
+                    if (_TransferRaceV10.MarkedList)
+                        Req_MarkedList10();
+                    else if (_TransferRaceV10.ArriveList)
+                        Req_ArriveList10();
+                    break;
+            }
+        }
+
+        private void Req_CreateRace10() //1.1.1 上傳競賽
+        {
+            DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Upload_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            if (result != DialogResult.Yes)
+            {
+                ReceivingLock(false);
+                return;
+            }
+            txtProtocol.AppendText(_DeviceV10.V10_CreateRace(sysClockCOM, false, Race_ParamsV10.RaceCode, Race_ParamsV10.RaceName, Race_ParamsV10.LiberCode, Race_ParamsV10.Lo, Race_ParamsV10.La, Race_ParamsV10.LiberTime, Race_ParamsV10.nomination) + "\r\n");//1.1.1.1 創建競賽
+            timer10.Enabled = true;
+        }
+
+        private void Req_RaceList10() //1.1.2.1.1 下載競賽
+        {
+            txtProtocol.AppendText(_DeviceV10.V10_RaceList(sysClockCOM, false) + "\r\n"); //發送下載競賽封包
+            timer10.Enabled = true;
+        }
+        /// <summary>
+        /// An empty lsbRaceList means no RaceList10 reply carried params. The user is then told
+        /// there is nothing to download.
+        /// </summary>
+        private void RaceList10_Confirm()
+        {
+            timer10.Enabled = false;
+            if (lsbRaceList.Items.Count == 0)
+            {
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                ReceivingLock(false);
+                return;
+            }
+            DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            if (result == DialogResult.Yes)
+            {
+                DownloadRaceV10();
+            }
+            ResetTransferUI();
+            ReceivingLock(false);
+        }
+
+        private void Req_MarkedList10() //1.1.2.1.2 下載放飛名單
+        {
+            txtProtocol.AppendText(_DeviceV10.V10_MarkedList(sysClockCOM, false, _TransferRaceV10.RaceCode) + "\r\n");
+            timer10.Enabled = true;
+        }
+        private void MarkedList10_Confirm()
+        {
+            timer10.Enabled = false;
+            // This assumes the MarkedList10 reply is the first item in lsbPigeon. If the list is
+            // empty it throws ArgumentOutOfRangeException.
+            V10_.DeviceV10.MarkedList_Params markedList = JsonConvert.DeserializeObject<V10_.DeviceV10.MarkedList>(lsbPigeon.Items[0].ToString()).@params;
+
+            if (markedList.Num > 0)
+            {
+                DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                if (result == DialogResult.Yes)
+                {
+                    switch (_TransferRaceV10.Mode)
+                    {
+                        case TransferMode.DownloadMarked:
+                            _Race_MarkedParamsV10.MarkDeviceTimeZone = markedList.MarkDeviceTimeZone;
+                            _Race_MarkedParamsV10.MarkDeviceTime = markedList.MarkDeviceTime;
+                            _Race_MarkedParamsV10.MarkReaderTime = markedList.MarkReaderTime;
+                            if (UpdateRaceV10())
+                            {
+                                using (BrivaRen.Race.frmDownloadMarkedV10 fDM = new BrivaRen.Race.frmDownloadMarkedV10()) //1.1.2.2.1 執行寫入資料
+                                {
+                                    fDM.Owner = this;
+                                    fDM.Race_MarkedParamsV10 = _Race_MarkedParamsV10;
+                                    fDM.ShowDialog();
+                                }
+                            }
+                            break;
+                        // In result mode the basketing times are only kept here. The database
+                        // update and the form wait for the arrival list, so the return skips the
+                        // reset and sync at the end.
+                        case TransferMode.DownloadResult:
+                            _Race_ResultParamsV10.MarkDeviceTimeZone = markedList.MarkDeviceTimeZone;
+                            _Race_ResultParamsV10.MarkDeviceTime = markedList.MarkDeviceTime;
+                            _Race_ResultParamsV10.MarkReaderTime = markedList.MarkReaderTime;
+                            Req_ArriveList10();
+                            return;
+                    }
+                }
+                loadListView();
+            }
+            else
+            {
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            ResetTransferUI();
+            startSync();
+        }
+
+        private void Req_ArriveList10() //1.1.2.1.3 下載回饋結果
+        {
+            // The old list is cleared so that Items[0] is the arrival reply when
+            // ArriveList10_Confirm reads it. Otherwise the basketing reply from the chained step
+            // would be parsed as arrivals.
+            lsbPigeon.Items.Clear();
+            txtProtocol.AppendText(_DeviceV10.V10_ArriveList(sysClockCOM, false, _TransferRaceV10.RaceCode) + "\r\n");
+            timer10.Enabled = true;
+        }
+        private void ArriveList10_Confirm()
+        {
+            timer10.Enabled = false;
+            V10_.DeviceV10.ArriveList_Params arriveList = JsonConvert.DeserializeObject<V10_.DeviceV10.ArriveList>(lsbPigeon.Items[0].ToString()).@params;
+
+            if (arriveList.Num > 0)
+            {
+                // When basketing was fetched first, the user already confirmed the download, so
+                // the question is not asked again.
+                if (!_TransferRaceV10.MarkedList)
+                {
+                    DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    if (result != DialogResult.Yes)
+                    {
+                        loadListView();
+                        ResetTransferUI();
+                        startSync();
+                        return;
+                    }
+                }
+                _Race_ResultParamsV10.DeviceArriveTime = arriveList.DeviceArriveTime;
+                _Race_ResultParamsV10.ClubArriveTime = arriveList.ClubArriveTime;
+                // The results form only opens when the race row was updated. loadListView runs in
+                // both cases so the list shows the stored state.
+                if (UpdateRaceV10())
+                {
+                    using (BrivaRen.Race.frmDownloadResultsV10 fDR = new BrivaRen.Race.frmDownloadResultsV10()) //1.1.2.2.3 執行寫入資料
+                    {
+                        fDR.Owner = this;
+                        fDR.Race_ResultParamsV10 = _Race_ResultParamsV10;
+                        fDR.ShowDialog();
+                    }
+                }
+                loadListView();
+            }
+            else
+            {
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            ResetTransferUI();
+            startSync();
+        }
+
+        private void DeviceV10Close()
+        {
+            _DeviceV10.DisconnectDevice(false);
+            startSync();
+        }
+        #endregion
+		 
+		 private void btnAdd_Click(object sender, EventArgs e)
+            {
+
+                BrivaRen.Race.frmRace_Add fra = new BrivaRen.Race.frmRace_Add();
+                fra.Owner = this;
+                fra.ShowDialog();
+
+            }
+
+            private void btnEdit_Click(object sender, EventArgs e)
+            {
+
+                if (listView1.SelectedItems.Count > 0)
+                {
+                    BrivaRen.Race.frmRace_Edit fre = new BrivaRen.Race.frmRace_Edit();
+                    fre.Owner = this;
+                    fre.autoinxRace = Convert.ToInt32(listView1.SelectedItems[0].Tag.ToString());
+                    fre.ShowDialog();
+
+                }
+
+            }
+
+            private void btnDel_Click(object sender, EventArgs e)
+            {
+
+                if (listView1.SelectedItems.Count > 0)
+                {
+
+                    if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Del_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                    {
+
+                        // Each selected race is deleted by its autoinx tag. Its SID is read first
+                        // so that a "Delete" task can be queued for sync. If no row is found, the
+                        // task is queued with an empty SID.
+                        for (int i = 0; i < listView1.SelectedItems.Count; i++)
+                        {
+
+                            string strSID = "";
+                            string tmpSQL = "";
+                            tmpSQL = "Select * From Races where 1=1 and autoinx = " + listView1.SelectedItems[i].Tag.ToString() + " LIMIT 1";
+                            DataTable dt1 = cnndb.GetSQLiteDataTable(tmpSQL);
+                            if (dt1.Rows.Count > 0)
+                            {
+                                strSID = dt1.Rows[0]["SID"].ToString();
+
+                            }
+
+                            string dSQL = "";
+                            dSQL = "Delete From Races where autoinx = " + listView1.SelectedItems[i].Tag.ToString() + "";
+                            cnndb.SQLiteInsertUpdateDelete(dSQL);
+                            sub.AddTask("Delete", "Races", strSID);
+
+                        }
+
+                        MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Del_Success"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        loadData();
+
+                    }
+
+                }
+
+            }
+
+            private void btnExcel_Click(object sender, EventArgs e)
+            {
+
+                SaveFileDialog saveFileDialog = new SaveFileDialog();
+                saveFileDialog.DefaultExt = "xls";
+                saveFileDialog.Filter = "Excel Document(*.xls)|*.xls";
+                if (saveFileDialog.ShowDialog() == DialogResult.OK)
+                {
+
+                    DoExport(this.listView1, saveFileDialog.FileName);
+                }
+            }
+
+            private void DoExport(System.Windows.Forms.ListView listView, string strFileName)
+            {
+                int rowNum = listView.Items.Count;
+                // The column count comes from the first row, so every row must have at least that
+                // many subitems or SubItems[i] throws.
+                int columnNum = rowNum > 0 ? listView.Items[0].SubItems.Count : 0;
+                int rowIndex = 0;
+                int columnIndex = 0;
+
+                // Nothing is written for an empty list or an empty path, and no message is shown.
+                if (rowNum == 0 || string.IsNullOrEmpty(strFileName))
+                {
+                }
+                else if (rowNum > 0)
+                {
+                    NPOI.HSSF.UserModel.HSSFWorkbook book = new NPOI.HSSF.UserModel.HSSFWorkbook();
+
+                    NPOI.SS.UserModel.ISheet sheet = book.CreateSheet("sheet");
+
+                    //写入数据标题栏样式
+                    NPOI.SS.UserModel.ICellStyle tStyle = book.CreateCellStyle();
+                    tStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
+                    tStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+
+                    NPOI.SS.UserModel.IFont ttFont = book.CreateFont();
+                    ttFont.FontName = "Arial";
+                    tStyle.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
+                    tStyle.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+                    tStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+                    tStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
+
+                    tStyle.FillForegroundColor = NPOI.HSSF.Util.HSSFColor.RoyalBlue.Index;
+
+                    tStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+
+                    //白色字
+                    ttFont.Color = NPOI.HSSF.Util.HSSFColor.White.Index;
+                    tStyle.SetFont(ttFont);
+
+                    //数据样式
+
+
+                    NPOI.SS.UserModel.ICellStyle dataStyleOrange = book.CreateCellStyle();
+                    dataStyleOrange.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
+                    dataStyleOrange.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+
+                    NPOI.SS.UserModel.IFont cttFontOrange = book.CreateFont();
+                    cttFontOrange.FontName = "Arial";
+
+                    dataStyleOrange.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
+                    dataStyleOrange.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+                    dataStyleOrange.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+                    dataStyleOrange.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
+
+                    dataStyleOrange.SetFont(cttFontOrange);
+
+
+                    NPOI.SS.UserModel.ICellStyle dataStyle = book.CreateCellStyle();
+                    dataStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
+                    dataStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+
+                    NPOI.SS.UserModel.IFont cttFont = book.CreateFont();
+                    cttFont.FontName = "Arial";
+
+                    dataStyle.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
+                    dataStyle.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+                    dataStyle.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+                    dataStyle.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
+
+
+                    dataStyle.SetFont(cttFont);
+
+
+
+
+                    //添加内容
+                    sheet.CreateRow(0);
+
+
+                    #region 處理表列欄位名稱
+                    foreach (System.Windows.Forms.ColumnHeader header in listView.Columns)
+                    {
+                        if (columnIndex == 0)
+                        {
+                            sheet.CreateRow(rowIndex).CreateCell(columnIndex).SetCellValue(header.Text);
+                            sheet.GetRow(rowIndex).GetCell(columnIndex).CellStyle = tStyle;
+
+                        }
+                        else
+                        {
+                            sheet.GetRow(rowIndex).CreateCell(columnIndex).SetCellValue(header.Text);
+                            sheet.GetRow(rowIndex).GetCell(columnIndex).CellStyle = tStyle;
+                        }
+
+                        columnIndex++;
+                    }
+
+
+                    #endregion
+
+                    #region 處理資料
+                    rowIndex++;
+
+                    for (int j = 0; j < rowNum; j++)
+                    {
+                        sheet.CreateRow(rowIndex).CreateCell(0).SetCellValue(listView.Items[j].SubItems[0].Text);
+                        sheet.GetRow(rowIndex).GetCell(0).CellStyle = dataStyleOrange;
+
+                        for (int i = 1; i < columnNum; i++)
+                        {
+                            columnIndex++;
+                            // A tab is appended to every cell except the first, so Excel keeps the
+                            // values as text. This stops codes and dates from being changed into
+                            // numbers.
+                            sheet.GetRow(rowIndex).CreateCell(i).SetCellValue(listView.Items[j].SubItems[i].Text + "\t");
+                            sheet.GetRow(rowIndex).GetCell(i).CellStyle = dataStyle;
+
+                        }
+                        rowIndex++;
+                    }
+
+
+                    #endregion
+
+                    // The workbook is built fully in memory before the file is opened.
+                    // FileMode.Create replaces any existing file.
+                    using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+                    {
+
+                        book.Write(ms);
+                        byte[] content = ms.ToArray();
+                        using (System.IO.FileStream fs1 = new System.IO.FileStream(strFileName, System.IO.FileMode.Create, System.IO.FileAccess.Write))
+                        {
+                            fs1.Write(content, 0, content.Length);
+                            fs1.Flush();
+                        }
+                    }
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Export_Excel_Success"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }//rowNum > 0
+            }
+
+            private void btnWinSpeed_Click(object sender, EventArgs e)
+            {
+
+                BrivaRen.Race.frmWinSpeed fws = new BrivaRen.Race.frmWinSpeed();
+                fws.Owner = this;
+                fws.ShowDialog();
+
+
+            }
+    }
+}

@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Data;
+using System.Windows.Forms;
+using System.Net;
+using Newtonsoft.Json;
+using System.Collections.Specialized;
+using System.Data.SQLite;
+using BrivaRen;
+
+namespace BrivaRen
+{
+    partial class sub
+    {
+        //外部賽鴿會員插入
+        public static void insert_loftmembers(int intautoinx, string SID, string strusername)
+        {
+            try
+            {
+                if (SID != "")
+                {
+                    string strsql = "Select * From Members where SID = '" + EscapeSqlValue(SID) + "' LIMIT 1";
+                    DataTable dt = new DataTable();
+                    dt = cnndb.GetSQLiteDataTable(strsql);
+                    if (dt.Rows.Count > 0)
+                    {
+                        WebClient client = new WebClient();
+                        client.Encoding = Encoding.UTF8;
+
+                        NameValueCollection parameters = new NameValueCollection();
+                        //Convert the content to be sent to a form
+                        string url = Sys.FrontAPI;
+                        parameters["act"] = "loftmembers_insert";
+                        parameters["username"] = dt.Rows[0]["username"].ToString();
+                        parameters["password"] = Encoding.UTF8.GetString(Convert.FromBase64String(dt.Rows[0]["pwd"].ToString()));
+                        parameters["ClubNo"] = dt.Rows[0]["Sysid"].ToString();
+                        parameters["LoftNo"] = dt.Rows[0]["LoftNo"].ToString();
+                        parameters["ClubUser"] = strusername;
+                        parameters["rulevalue"] = "LOFT";
+                        parameters["SID"] = dt.Rows[0]["SID"].ToString();
+
+                        byte[] response =
+                        client.UploadValues(url, "POST", parameters);
+
+                        string result = Encoding.UTF8.GetString(response);
+                        JSONStatus json = JsonConvert.DeserializeObject<JSONStatus>(result);
+
+                        if (json.Status.Equals("OK") || json.Status.Equals("Exists"))
+                        {
+                            string strdelsql = "Delete From Tasks where autoinx = " + intautoinx.ToString();
+                            cnndb.SQLiteInsertUpdateDelete(strdelsql);
+                            Application.DoEvents();
+                        }
+                    }
+                    else {
+                        string strdelsql = "Delete From Tasks where autoinx = " + intautoinx.ToString();
+                        cnndb.SQLiteInsertUpdateDelete(strdelsql);
+                        Application.DoEvents();
+                    }
+                }
+                Application.DoEvents();
+            }
+            catch (Exception)
+            {
+                Application.DoEvents();
+            }
+        }
+
+        public static void update_loftmembers(int intautoinx, string SID)
+        {
+            try
+            {
+                if (SID != "")
+                {
+                    string strsql = "Select * From Members where SID = '" + EscapeSqlValue(SID) + "' LIMIT 1";
+                    DataTable dt = new DataTable();
+                    dt = cnndb.GetSQLiteDataTable(strsql);
+                    if (dt.Rows.Count > 0)
+                    {
+                        WebClient client = new WebClient();
+                        client.Encoding = Encoding.UTF8;
+
+                        NameValueCollection parameters = new NameValueCollection();
+                        //Convert the content to be sent to a form
+                        string url = Sys.FrontAPI;
+                        parameters["act"] = "loftmembers_update";
+                        parameters["username"] = dt.Rows[0]["username"].ToString();
+                        parameters["password"] = Encoding.UTF8.GetString(Convert.FromBase64String(dt.Rows[0]["pwd"].ToString()));
+                        parameters["ClubNo"] = dt.Rows[0]["Sysid"].ToString();
+                        parameters["LoftNo"] = dt.Rows[0]["LoftNo"].ToString();
+                        parameters["SID"] = dt.Rows[0]["SID"].ToString();
+
+                        byte[] response =
+                        client.UploadValues(url, "POST", parameters);
+
+                        string result = Encoding.UTF8.GetString(response);
+                        JSONStatus json = JsonConvert.DeserializeObject<JSONStatus>(result);
+
+                        if (json.Status.Equals("OK"))
+                        {
+                            string strdelsql = "Delete From Tasks where autoinx = " + intautoinx.ToString();
+                            cnndb.SQLiteInsertUpdateDelete(strdelsql);
+                            Application.DoEvents();
+                        }
+                    }
+                    else {
+                        string strdelsql = "Delete From Tasks where autoinx = " + intautoinx.ToString();
+                        cnndb.SQLiteInsertUpdateDelete(strdelsql);
+                        Application.DoEvents();
+                    }
+                }
+                Application.DoEvents();
+            }
+            catch (Exception)
+            {
+                Application.DoEvents();
+            }
+        }
+
+        public static void delete_loftmembers(int intautoinx, string SID)
+        {
+            try
+            {
+                if (SID != "")
+                {
+                    WebClient client = new WebClient();
+                    client.Encoding = Encoding.UTF8;
+
+                    NameValueCollection parameters = new NameValueCollection();
+                    //Convert the content to be sent to a form
+                    string url = Sys.FrontAPI;
+                    parameters["act"] = "loftmembers_delete";
+                    parameters["SID"] = SID;
+
+                    byte[] response =
+                    client.UploadValues(url, "POST", parameters);
+
+                    string result = Encoding.UTF8.GetString(response);
+                    JSONStatus json = JsonConvert.DeserializeObject<JSONStatus>(result);
+
+                    if (json.Status.Equals("OK"))
+                    {
+                        string strdelsql = "Delete From Tasks where autoinx = " + intautoinx.ToString();
+                        cnndb.SQLiteInsertUpdateDelete(strdelsql);
+                        Application.DoEvents();
+                    }
+                }
+                Application.DoEvents();
+            }
+            catch (Exception)
+            {
+                Application.DoEvents();
+            }
+        }
+
+
+
+        public static void sync_loftmembers(object strSysid)
+        {
+            try
+            {
+                List<string> sidlist = new List<string>();
+                WebClient client = new WebClient();
+                client.Encoding = Encoding.UTF8;
+                NameValueCollection parameters = new NameValueCollection();
+                //Convert the content to be sent to a form
+                string urls = Sys.FrontAPI_R;
+                parameters["act"] = "loftmembers";
+                parameters["Sysid"] = strSysid.ToString();
+                parameters["rulevalue"] = "LOFT";
+
+                byte[] response =
+                client.UploadValues(urls, "POST", parameters);
+
+                string result = Encoding.UTF8.GetString(response);
+                if (result.Length > 0)
+                {
+                    JSONMembers json = JsonConvert.DeserializeObject<JSONMembers>(result);
+                    if (json.Data != null)
+                    {
+                        string strsql = "Select * From Members";
+                        DataTable dt = new DataTable();
+                        dt = cnndb.GetSQLiteDataTable(strsql);
+                        //如果遠端數量和本機相同就不進行同步
+                        if (dt.Rows.Count == json.Data.Count && !BrivaRen.Properties.Settings.Default.rulevalue.Equals("LOFT"))
+                        { }
+                        else
+                        {
+                            string strinsert = "";
+                            string strb = "";
+
+                            for (int i = 0; i < json.Data.Count; i++)
+                            {
+                                sidlist.Add(json.Data[i].sid.ToString());
+                                //檢查是否有任務是要插入此SID的
+                                TaskResult tr = GetTasklist("Members", sidlist);
+                                sidlist = tr.sidlist;
+
+                                //在檢查資料庫是否有此SID的
+                                string strsql2 = "Select * From Members where SID = '" + EscapeSqlValue(json.Data[i].sid.ToString()) + "'";
+                                if (tr.notinList != "")
+                                {
+                                    strsql2 += " and SID not in (" + tr.notinList + ")";
+                                }
+                                strsql2 += " LIMIT 1";
+
+                                DataTable dt2 = new DataTable();
+                                dt2 = cnndb.GetSQLiteDataTable(strsql2);
+                                if (dt2.Rows.Count > 0)
+                                {
+                                    string usql = "Update Members Set username='@@strusername@', pwd='@@strpwd@', LoftNo='@@strLoftNo@', BuildDate='@@strBuildDate@', UpdateDate='@@strUpdateDate@' where SID = '" + EscapeSqlValue(json.Data[i].sid.ToString()) + "'";
+                                    usql = usql.Replace("@@strusername@", EscapeSqlValue(json.Data[i].username.ToString()));
+                                    usql = usql.Replace("@@strpwd@", Convert.ToBase64String(Encoding.UTF8.GetBytes(json.Data[i].password.ToString())));
+                                    usql = usql.Replace("@@strLoftNo@", EscapeSqlValue(json.Data[i].loftno.ToString()));
+
+                                    if (json.Data[i].builddate != null)
+                                    {
+                                        usql = usql.Replace("@@strBuildDate@", EscapeSqlValue(json.Data[i].builddate.ToString()));
+                                    }
+                                    else {
+                                        usql = usql.Replace("BuildDate=", "");
+                                        usql = usql.Replace("'@@strBuildDate@',", "");
+                                    }
+
+                                    if (json.Data[i].updatedate != null)
+                                    {
+                                        usql = usql.Replace("@@strUpdateDate@", EscapeSqlValue(json.Data[i].updatedate.ToString()));
+                                    }
+                                    else
+                                    {
+                                        usql = usql.Replace("UpdateDate=", "");
+                                        usql = usql.Replace("'@@strUpdateDate@'", "");
+                                    }
+                                    cnndb.SQLiteInsertUpdateDelete(usql);
+                                }
+                                else
+                                {
+                                    //多批次新增
+                                    strinsert = "Insert Into Members (username, pwd, LoftNo, Builddate, UpdateDate, Sysid, SID)";
+                                    string strbd;
+                                    if (json.Data[i].builddate != null)
+                                    {
+                                        strbd = json.Data[i].builddate.ToString();
+                                    }
+                                    else
+                                    {
+                                        strbd = "";
+                                    }
+
+                                    string strud;
+                                    if (json.Data[i].updatedate != null)
+                                    {
+                                        strud = json.Data[i].updatedate.ToString();
+                                    }
+                                    else
+                                    {
+                                        strud = "";
+                                    }
+
+                                    string[] arr = {
+                                        json.Data[i].username.ToString(),
+                                        Convert.ToBase64String(Encoding.UTF8.GetBytes(json.Data[i].password.ToString())),
+                                        json.Data[i].loftno.ToString(),
+                                        strbd,
+                                        strud,
+                                        json.Data[i].clubno.ToString(),
+                                        json.Data[i].sid.ToString()
+                                    };
+
+                                    for (int x = 0; x < arr.Length; x++)
+                                    {
+                                        if (x == arr.Length - 1)
+                                        {
+                                            strb += arr[x];
+                                        }
+                                        else {
+                                            strb = strb + arr[x] + "@@,@";
+                                        }
+                                    }
+                                    strb += "@@;@";
+                                }
+                                Application.DoEvents();
+                            }
+
+                            //批次新增
+                            if (strinsert != "")
+                            {
+                                cnndb.SQLiteInsert(strinsert, strb);
+                                Application.DoEvents();
+                            }
+
+                            //刪除不需要比對的資料
+                            string[] strsid = sidlist.ToArray();
+
+                            //刪除不常刪除的
+                            string strsqlxd = "Delete From Members where 1=1 and SID not in(";
+                            string strsqlxd2 = "";
+                            for (int i = 0; i < strsid.Length; i++)
+                            {
+                                if (i == strsid.Length - 1)
+                                {
+                                    strsqlxd2 += "'" + EscapeSqlValue(strsid[i]) + "'";
+                                }
+                                else
+                                {
+                                    strsqlxd2 += "'" + EscapeSqlValue(strsid[i]) + "',";
+                                }
+                            }
+
+                            strsqlxd += strsqlxd2 + ")";
+                            cnndb.SQLiteInsertUpdateDelete(strsqlxd);
+                            Application.DoEvents();
+                        }
+                    }
+                    else {
+                        TaskResult tr = GetTasklist("Members", sidlist);
+                        sidlist = tr.sidlist;
+                        if (sidlist.Count == 0)
+                        {
+                            string[] strsid = sidlist.ToArray();
+
+                            //刪除不常刪除的
+                            string strsqlxd = "Delete From Members where 1=1";
+
+                            cnndb.SQLiteInsertUpdateDelete(strsqlxd);
+                            Application.DoEvents();
+                        }
+                    }
+                }
+
+            }
+            catch (Exception)
+            {
+
+            }
+            Application.DoEvents();
+        }
+    }
+}
