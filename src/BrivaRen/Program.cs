@@ -14,9 +14,9 @@ namespace BrivaRen
         [STAThread]
         static void Main()
         {
-            // SetProcessDPIAware exists only from Windows Vista (major version 6) onward, so
-            // calling it on older systems would fail to find the entry point.
-            if (System.Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
+            // SetProcessDPIAware exists only on Windows from Vista (major version 6) onward; other
+            // systems have no user32.dll.
+            if (System.Environment.OSVersion.Platform == PlatformID.Win32NT && System.Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
 
             bool createNew;
             // The mutex is named after the process name, so a second copy with the same executable
@@ -25,6 +25,16 @@ namespace BrivaRen
             if (!createNew)
             {
                 Environment.Exit(1);
+            }
+            // The database is created from its schema on the first start.
+            if (!System.IO.File.Exists(cnndb.LocalSQLiteDB))
+            {
+                System.IO.Directory.CreateDirectory("db");
+                cnndb.CreateDatabase();
+                foreach (string sqlCreateTable in System.IO.File.ReadAllText("db/sellalor.sql").Split(';'))
+                {
+                    if (sqlCreateTable.Trim() != "") cnndb.CreateTable(sqlCreateTable);
+                }
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);

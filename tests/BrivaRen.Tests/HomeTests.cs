@@ -1,0 +1,29 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace BrivaRen.Tests
+{
+    public class HomeTests
+    {
+        [Fact]
+        public void HomeListsDevicesWhoseLoftExists()
+        {
+            TestDb.Create();
+            TestDb.Exec("insert into Lofts(LoftName,LoftNo) values('Blue Loft','0001')");
+            TestDb.Exec("insert into Devices(Sysid,LoftNo,DeviceNo,SyncDate) values('C1','0001','DEV-A','2026/12/01 10:00:00'),('C1','0099','DEV-B','2026/12/02 11:00:00')");
+
+            using (frmMain main = new frmMain())
+            {
+                main.Show();
+                Application.DoEvents();
+                frmHome home = (frmHome)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
+                ListView list = TestDb.Field<ListView>(home, "listView1");
+
+                Assert.Single(list.Items);
+                Assert.Equal("DEV-A", list.Items[0].Text);
+                Assert.Equal("Blue Loft", list.Items[0].SubItems[1].Text);
+                Assert.Equal("Clock ID", list.Columns[0].Text);
+            }
+        }
+    }
+}
