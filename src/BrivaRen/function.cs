@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -150,6 +151,38 @@ namespace BrivaRen
                 }
                 column.Width = Math.Max(column.Width, width);
             }
+        }
+
+        /// <summary>
+        /// A clock longitude in milliseconds of arc as text, e.g. "E121°30'15.500".
+        /// </summary>
+        public static string GPSCal_lon(string value)
+        {
+            return GPSCal(value, "E", "W");
+        }
+
+        /// <summary>
+        /// A clock latitude in milliseconds of arc as text, e.g. "N25°02'03.000".
+        /// </summary>
+        public static string GPSCal_lat(string value)
+        {
+            return GPSCal(value, "N", "S");
+        }
+
+        private static string GPSCal(string value, string positive, string negative)
+        {
+            double ms;
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out ms))
+            {
+                return value;
+            }
+            string hemisphere = ms < 0 ? negative : positive;
+            ms = Math.Abs(ms);
+            int degrees = (int)(ms / 3600000);
+            ms -= degrees * 3600000.0;
+            int minutes = (int)(ms / 60000);
+            ms -= minutes * 60000.0;
+            return hemisphere + degrees + "°" + minutes.ToString("00") + "'" + (ms / 1000).ToString("00.000", CultureInfo.InvariantCulture);
         }
     }
 }
