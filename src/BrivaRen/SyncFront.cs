@@ -697,13 +697,13 @@ namespace BrivaRen
     }
 
     /// <summary>
-    /// Service endpoints. FrontAPI is used for the username lookup here, FrontAPI_B is the batch
-    /// endpoint, and FrontAPI_R uses port 8080.
+    /// Service endpoints, from the settings in BrivaRen.exe.config. FrontAPI is used for the
+    /// username lookup here, FrontAPI_B is the batch endpoint, and FrontAPI_R serves the lists.
     /// </summary>
     class Sys
     {
-        public static string FrontAPI = "http://front.example/front/index.asp";
-        public static string FrontAPI_B = "http://front.example/front/index_batch.asp";
-        public static string FrontAPI_R = "http://front.example:8080/front/index.asp";
+        public static string FrontAPI = Properties.Settings.Default.FrontAPI;
+        public static string FrontAPI_B = Properties.Settings.Default.FrontAPI_B;
+        public static string FrontAPI_R = Properties.Settings.Default.FrontAPI_R;
     }
 }

@@ -129,10 +129,12 @@ namespace BrivaRen
             // TIMER_Sync
             // 
             this.TIMER_Sync.Interval = 60000;
+            this.TIMER_Sync.Tick += new System.EventHandler(this.TIMER_Sync_Tick);
             // 
             // TIMER_Merge
             // 
             this.TIMER_Merge.Interval = 5000;
+            this.TIMER_Merge.Tick += new System.EventHandler(this.TIMER_Merge_Tick);
             // 
             // frmMain
             // 

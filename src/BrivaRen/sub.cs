@@ -300,7 +300,7 @@ namespace BrivaRen
 
                             if (dt.Rows.Count > 0)
                             {
-                                string strUpdateSql = "Update Devices Set Sysid='@@strSysid@', LoftNo='@@strLoftNo@', DeviceNo='@@strDeviceNo@', SyncDate='@@strSyncDate@', Builddate='@@strBuildDate@', UpdateDate='@@strUpdateDate@' where SID = '" + EscapeSqlText(Output.Data[j].sid.ToString()) + "'";
+                                string strUpdateSql = "Update Devices Set Sysid='@@strSysid@', LoftNo='@@strLoftNo@', DeviceNo='@@strDeviceNo@', SyncDate='@@strSyncDate@', BuildDate='@@strBuildDate@', UpdateDate='@@strUpdateDate@' where SID = '" + EscapeSqlText(Output.Data[j].sid.ToString()) + "'";
 
                                 strUpdateSql = strUpdateSql.Replace("@@strSysid@", EscapeSqlText(Output.Data[j].sysid.ToString()));
                                 strUpdateSql = strUpdateSql.Replace("@@strLoftNo@", EscapeSqlText(Output.Data[j].loftno.ToString()));
@@ -336,7 +336,7 @@ namespace BrivaRen
                                 else
                                 {
                                     strUpdateSql = strUpdateSql.Replace("UpdateDate=", "");
-                                    strUpdateSql = strUpdateSql.Replace("'@@strUpdateDate@'", "");
+                                    strUpdateSql = strUpdateSql.Replace(", '@@strUpdateDate@'", "");
                                 }
 
                                 cnndb.SQLiteInsertUpdateDelete(strUpdateSql);
@@ -659,7 +659,7 @@ namespace BrivaRen
                                 else
                                 {
                                     strUpdateSql = strUpdateSql.Replace("UpdateDate=", "");
-                                    strUpdateSql = strUpdateSql.Replace("'@@strUpdateDate@'", "");
+                                    strUpdateSql = strUpdateSql.Replace(", '@@strUpdateDate@'", "");
                                 }
 
                                 cnndb.SQLiteInsertUpdateDelete(strUpdateSql);

@@ -88,7 +88,7 @@ namespace BrivaRen
                                     }
                                     else {
                                         usql = usql.Replace("UpdateDate=", "");
-                                        usql = usql.Replace("'@@strUpdateDate@'", "");
+                                        usql = usql.Replace(", '@@strUpdateDate@'", "");
                                     }
                                     cnndb.SQLiteInsertUpdateDelete(usql);
                                 }

@@ -33,5 +33,35 @@ namespace BrivaRen.Properties
             get { return ((string)(this["rulevalue"])); }
             set { this["rulevalue"] = value; }
         }
+
+        /// <summary>
+        /// Club server address for uploads (the write acts).
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://front.example/front/index.asp")]
+        public string FrontAPI
+        {
+            get { return ((string)(this["FrontAPI"])); }
+        }
+
+        /// <summary>
+        /// Club server address for the batch uploads of clockings.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://front.example/front/index_batch.asp")]
+        public string FrontAPI_B
+        {
+            get { return ((string)(this["FrontAPI_B"])); }
+        }
+
+        /// <summary>
+        /// Club server address for the list downloads.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://front.example:8080/front/index.asp")]
+        public string FrontAPI_R
+        {
+            get { return ((string)(this["FrontAPI_R"])); }
+        }
     }
 }
