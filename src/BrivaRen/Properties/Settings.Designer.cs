@@ -15,7 +15,7 @@ namespace BrivaRen.Properties
         /// <summary>
         /// Folder under Language/ that holds Language.xml and Language_alert.xml.
         /// </summary>
-        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("English")]
         public string languagePack
         {
@@ -26,7 +26,7 @@ namespace BrivaRen.Properties
         /// <summary>
         /// "LOFT" for a loft member's copy of the program; any other value is club mode.
         /// </summary>
-        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("CLUB")]
         public string rulevalue
         {
