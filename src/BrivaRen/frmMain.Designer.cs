@@ -87,6 +87,7 @@ namespace BrivaRen
             this.btnRace.TabIndex = 3;
             this.btnRace.Text = "Race";
             this.btnRace.UseVisualStyleBackColor = true;
+            this.btnRace.Click += new System.EventHandler(this.btnRace_Click);
             // 
             // btnSetup
             // 

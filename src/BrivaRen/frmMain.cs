@@ -41,5 +41,10 @@ namespace BrivaRen
         {
             ShowChild(new frmHome());
         }
+
+        private void btnRace_Click(object sender, EventArgs e)
+        {
+            ShowChild(new frmRace(this));
+        }
     }
 }

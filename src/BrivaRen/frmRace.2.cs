@@ -6,14 +6,11 @@ using System.Collections.Generic;
 
 using System.Data;
 using System.Linq;
-using SQLiteTOP;
 
 using Newtonsoft.Json.Linq;
 
 using Newtonsoft.Json;
-using SellaLor_PigeonEU_Books;
 
-using SellaLorDLL;
 using BrivaRen.Properties;
 
 
@@ -263,6 +260,7 @@ namespace BrivaRen
                     frmChild.Owner = this;
                     frmChild.autoinxRace = Convert.ToInt32(listView1.SelectedItems[0].Tag.ToString());
                     frmChild.ShowDialog();
+                    frmChild.Dispose();
                 }
             }
         }

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Security.Cryptography.X509Certificates;
-using TOPigeon;
 
 
 namespace BrivaRen

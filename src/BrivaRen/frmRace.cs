@@ -10,6 +10,189 @@ namespace BrivaRen
 {
      public partial class frmRace : System.Windows.Forms.Form
      {
+        ListViewColumnSorter lvwColumnSorter;
+        //Main
+        private frmMain frmM;
+        private string selectitem = "";
+
+        //V9
+        private V9_.DeviceV9 _DeviceV9;
+        private V9_.DeviceV9.DeviceInfo _DeviceV9Info = new V9_.DeviceV9.DeviceInfo();
+        public int tCountV9;
+        private string DownloadMarked = "";
+        private string DownloadResult = "";
+
+        //V10
+        private V10_.DeviceV10 _DeviceV10;
+        private V10_.DeviceV10.DevInfoGet10_Params _DeviceV10Info = new V10_.DeviceV10.DevInfoGet10_Params();
+        private TransferRace _TransferRaceV10 = new TransferRace();
+        public int tCountV10;
+        private Race_Params Race_ParamsV10 = new Race_Params();
+        private Race_MarkedParams _Race_MarkedParamsV10;
+        private Race_ResultParams _Race_ResultParamsV10;
+
+        //V8
+        private PigeonEuropeanVersion.PigeonDevice _pigeonDevice;
+        private string strRaceCode;
+
+        //DB SYS
+        private string sysClockCOM;
+        private string sysReaderCOM;
+        private string sysClockMode;
+        private string sysAssociationCoide;
+        private string sysClubNo;
+        private string sysSMode;
+        private string sysUsername;
+        private string sysLoftNo;
+
+        public frmRace(frmMain frm1)
+        {
+            InitializeComponent();
+            lvwColumnSorter = new ListViewColumnSorter();
+            listView1.ListViewItemSorter = lvwColumnSorter;
+            frmM = frm1;
+        }
+
+        private void frmRace_Load(object sender, EventArgs e)
+        {
+            MultiLanguage.LoadLanguage(this);
+            loadSys();
+            switch (sysClockMode)
+            {
+                case "V9":
+                    _DeviceV9 = new V9_.DeviceV9();
+                    timer9.Interval = 500;
+                    break;
+                case "V10":
+                    _DeviceV10 = new V10_.DeviceV10();
+                    _DeviceV10.whenGetNew -= new V10_.WhenGetNew(port_whenGetNew_V10);
+                    _DeviceV10.whenGetNew += new V10_.WhenGetNew(port_whenGetNew_V10);
+                    timer10.Interval = 500;
+                    break;
+            }
+            if (Properties.Settings.Default.rulevalue.Equals("LOFT"))
+            {
+                btnAdd.Visible = false;
+                btnEdit.Visible = false;
+                btnDel.Visible = false;
+                btnExcel.Visible = false;
+            }
+            loadData();
+        }
+
+        private void loadSys()
+        {
+            string strSql = "Select * From Sys where id=1;";
+            DataTable dtSys = cnndb.GetSQLiteDataTable(strSql);
+            if (dtSys.Rows.Count > 0)
+            {
+                sysAssociationCoide = dtSys.Rows[0]["AssociationCode"].ToString();
+                sysClockCOM = dtSys.Rows[0]["ClockCOM"].ToString();
+                sysReaderCOM = dtSys.Rows[0]["ReaderCOM"].ToString();
+                sysClockMode = dtSys.Rows[0]["ClockMode"].ToString();
+                sysClubNo = dtSys.Rows[0]["ClubNo"].ToString();
+                sysSMode = dtSys.Rows[0]["SMode"].ToString();
+                sysUsername = dtSys.Rows[0]["username"].ToString();
+                sysLoftNo = dtSys.Rows[0]["LoftNo"].ToString();
+            }
+        }
+
+        public void loadData()
+        {
+            loadListView();
+        }
+
+        /// <summary>
+        /// Lists every race; the columns are the ones TransferRaceInfo and chkDownloadRace read
+        /// (0 club no, 2 LiberCode, 3 release site, 4 date, 5 time, 7 RaceCode), Tag = autoinx.
+        /// The race chosen last (selectitem) stays chosen.
+        /// </summary>
+        public void loadListView()
+        {
+            listView1.Items.Clear();
+            DataTable dtRaces = cnndb.GetSQLiteDataTable("Select * From Races Order by autoinx");
+            foreach (DataRow row in dtRaces.Rows)
+            {
+                ListViewItem item = new ListViewItem();
+                item.Tag = row["autoinx"].ToString();
+                item.Text = row["Sysid"].ToString();
+                item.SubItems.Add(row["RaceName"].ToString());
+                item.SubItems.Add(row["LiberCode"].ToString());
+                item.SubItems.Add(row["LiberSite"].ToString());
+                item.SubItems.Add(row["LiberDate"].ToString());
+                item.SubItems.Add(row["LiberTime"].ToString());
+                item.SubItems.Add(row["Season"].ToString());
+                item.SubItems.Add(row["RaceCode"].ToString());
+                listView1.Items.Add(item);
+                if (item.Tag.ToString() == selectitem)
+                {
+                    item.Selected = true;
+                    item.EnsureVisible();
+                }
+            }
+            btnExcel.Enabled = dtRaces.Rows.Count > 0;
+        }
+
+        public void startSync()
+        {
+            ReceivingLock(false);
+            frmM.TIMER_Sync.Enabled = true;
+            frmM.TIMER_Merge.Enabled = true;
+            frmM.btnHome.Enabled = true;
+            frmM.btnLoft.Enabled = true;
+            frmM.btnPigeon.Enabled = true;
+            frmM.btnRace.Enabled = true;
+            frmM.btnSetup.Enabled = true;
+            frmM.btnTraining.Enabled = true;
+            if (function.PingTest())
+            {
+                frmM.labServerStatus.Text = "State:Sync Server ....";
+            }
+            else
+            {
+                frmM.labServerStatus.Text = "State:Offline";
+            }
+            Sync.IsPaused = false;
+        }
+
+        public void stopSync()
+        {
+            ReceivingLock(true);
+            frmM.TIMER_Sync.Enabled = false;
+            frmM.TIMER_Merge.Enabled = false;
+            frmM.btnHome.Enabled = false;
+            frmM.btnLoft.Enabled = false;
+            frmM.btnPigeon.Enabled = false;
+            frmM.btnRace.Enabled = false;
+            frmM.btnSetup.Enabled = false;
+            frmM.btnTraining.Enabled = false;
+            frmM.labServerStatus.Text = "Pause Task ...";
+            Sync.IsPaused = true;
+        }
+
+        private void ReceivingLock(bool isLocked)
+        {
+            if (!isLocked)
+            {
+                switch (sysClockMode)
+                {
+                    case "V9":
+                        tCountV9 = 0;
+                        timer9.Enabled = false;
+                        break;
+                    case "V10":
+                        tCountV10 = 0;
+                        timer10.Enabled = false;
+                        this.Cursor = Cursors.Default;
+                        break;
+                }
+            }
+            btnUploadRace.Enabled = !isLocked;
+            btnDownloadRace.Enabled = !isLocked;
+            btnDownloadMarked.Enabled = !isLocked;
+            btnDownloadResult.Enabled = !isLocked;
+        }
+
         /// <summary>
         /// This handles the V9 download of basketing or results for the race chosen in listView1.
         /// If the race has no clock data yet and chkRaceDate is true, the user is asked to download
@@ -53,7 +236,7 @@ namespace BrivaRen
                         if (chkRaceDate)
                         {
                             timer9.Enabled = false;
-                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                             {
                                 timer9.Enabled = true;
                                 ctrlFlag = DownloadRaceV9();
@@ -69,7 +252,7 @@ namespace BrivaRen
                             lsbPigeon.Items.Clear();
                             lsbRaceList.Items.Clear();
                             startSync();
-                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return;
                         }
                     }
@@ -127,7 +310,7 @@ namespace BrivaRen
                         if (chkRaceDate)
                         {
                             timer9.Enabled = false;
-                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                             {
                                 timer9.Enabled = true;
                                 ctrlFlag = DownloadRaceV9();
@@ -143,7 +326,7 @@ namespace BrivaRen
                             lsbPigeon.Items.Clear();
                             lsbRaceList.Items.Clear();
                             startSync();
-                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return;
                         }
                     }
@@ -211,7 +394,7 @@ namespace BrivaRen
                         if (chkRaceDate)
                         {
                             timer9.Enabled = false;
-                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                            if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                             {
                                 // Unlike the other two prompts, this path leaves timer9 off before
                                 // DownloadRaceV9 is called.
@@ -228,7 +411,7 @@ namespace BrivaRen
                             lsbPigeon.Items.Clear();
                             lsbRaceList.Items.Clear();
                             startSync();
-                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return;
                         }
                     }
@@ -356,7 +539,7 @@ namespace BrivaRen
                             function.ExecuteDelayed(this, () => DevInfoV10_Confirm(_DeviceV10Info)); break;
                         case V10_.DeviceV10.Method.Method_CreateRace: //發送競賽成功
                             ReceivingLock(false);
-                            function.ExecuteDelayed(this, () => MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Upload_Race_Success"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information));
+                            function.ExecuteDelayed(this, () => MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Upload_Race_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information));
                             break;
                         case V10_.DeviceV10.Method.Method_RaceList: //下載競賽成功 > 詢問是否要下載名單
                             function.ExecuteDelayed(this, () => RaceList10_Confirm());
@@ -411,17 +594,17 @@ namespace BrivaRen
                 if (_TransferRaceV10.Mode == TransferMode.Upload)
                 {
                     ReceivingLock(false);
-                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Transfer_Fail"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Transfer_Fail", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 else if (_TransferRaceV10.Mode == TransferMode.DownloadList)
                 {
                     ReceivingLock(false);
-                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Loft_NoMatch"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Loft_NoMatch", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 else
                 {
                     startSync();
-                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Loft_NoMatch"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Loft_NoMatch", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 return;
             }
@@ -450,7 +633,7 @@ namespace BrivaRen
 
         private void Req_CreateRace10() //1.1.1 上傳競賽
         {
-            DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Upload_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Upload_Question", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result != DialogResult.Yes)
             {
                 ReceivingLock(false);
@@ -474,11 +657,11 @@ namespace BrivaRen
             timer10.Enabled = false;
             if (lsbRaceList.Items.Count == 0)
             {
-                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 ReceivingLock(false);
                 return;
             }
-            DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result == DialogResult.Yes)
             {
                 DownloadRaceV10();
@@ -501,7 +684,7 @@ namespace BrivaRen
 
             if (markedList.Num > 0)
             {
-                DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
                     switch (_TransferRaceV10.Mode)
@@ -535,7 +718,7 @@ namespace BrivaRen
             }
             else
             {
-                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             ResetTransferUI();
             startSync();
@@ -561,7 +744,7 @@ namespace BrivaRen
                 // the question is not asked again.
                 if (!_TransferRaceV10.MarkedList)
                 {
-                    DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    DialogResult result = MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Download_Question", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (result != DialogResult.Yes)
                     {
                         loadListView();
@@ -587,7 +770,7 @@ namespace BrivaRen
             }
             else
             {
-                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             ResetTransferUI();
             startSync();
@@ -606,6 +789,9 @@ namespace BrivaRen
                 BrivaRen.Race.frmRace_Add fra = new BrivaRen.Race.frmRace_Add();
                 fra.Owner = this;
                 fra.ShowDialog();
+                // Disposed here: under Mono the finalizer of an undisposed dialog lays out its
+                // owner and the message boxes it owned, and crashes the program.
+                fra.Dispose();
 
             }
 
@@ -618,6 +804,7 @@ namespace BrivaRen
                     fre.Owner = this;
                     fre.autoinxRace = Convert.ToInt32(listView1.SelectedItems[0].Tag.ToString());
                     fre.ShowDialog();
+                    fre.Dispose();
 
                 }
 
@@ -629,7 +816,7 @@ namespace BrivaRen
                 if (listView1.SelectedItems.Count > 0)
                 {
 
-                    if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Del_Question"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                    if (MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Del_Question", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
 
                         // Each selected race is deleted by its autoinx tag. Its SID is read first
@@ -655,7 +842,7 @@ namespace BrivaRen
 
                         }
 
-                        MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Del_Success"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Del_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                         loadData();
 
                     }
@@ -814,7 +1001,7 @@ namespace BrivaRen
                             fs1.Flush();
                         }
                     }
-                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Export_Excel_Success"), ReadXMLAlert.Read("MessageboxTitle"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Export_Excel_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }//rowNum > 0
             }
 
@@ -824,6 +1011,7 @@ namespace BrivaRen
                 BrivaRen.Race.frmWinSpeed fws = new BrivaRen.Race.frmWinSpeed();
                 fws.Owner = this;
                 fws.ShowDialog();
+                fws.Dispose();
 
 
             }

@@ -258,8 +258,8 @@ namespace BrivaRen.Race
         {
             MultiLanguage.LoadLanguage(this);
             // Both pickers start at today, so the default range covers a single day.
-            dtpStartDate.Text = DateTime.Now.ToString();
-            dtpEndDate.Text = DateTime.Now.ToString();
+            dtpStartDate.Value = DateTime.Now;
+            dtpEndDate.Value = DateTime.Now;
         }
 
         /// <summary>
