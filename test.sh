@@ -14,12 +14,15 @@ if [ -n "$need" ]; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y -q $need
 fi
 
+# The shim lets Mono's SerialPort open the stand-in clock's pseudo-terminal (stubs/clock).
+gcc -shared -fPIC -o stubs/ptyshim.so stubs/ptyshim.c -ldl
+shim="$PWD/stubs/ptyshim.so"
 dotnet build tests/BrivaRen.Tests/BrivaRen.Tests.csproj -nologo -v q
 
 out=tests/BrivaRen.Tests/bin/Debug/net48
 runner=$(find ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48 -name xunit.console.exe | head -1)
 rc=0
-(cd "$out" && MONO_IOMAP=all xvfb-run -a -s "-screen 0 1400x900x24" mono "$runner" BrivaRen.Tests.dll -parallel none -noshadow -xml results.xml) || rc=$?
+(cd "$out" && MONO_IOMAP=all xvfb-run -a -s "-screen 0 1400x900x24" env LD_PRELOAD="$shim" mono "$runner" BrivaRen.Tests.dll -parallel none -noshadow -xml results.xml) || rc=$?
 python3 - "$out/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
 try:

@@ -762,14 +762,12 @@ namespace V10_
             if (!serialPort.IsOpen)
             {
                 this.serialPort.ReadBufferSize = 1000; //配置做大些的串口數據緩存
-                // A threshold of 1 raises DataReceived on every byte. The handler itself waits for
-                // \r with ReadTo.
-                this.serialPort.ReceivedBytesThreshold = 1; //觸發器值
                 // Reset so the receive handler accepts data again after a previous close.
                 IsTryToClosePort = false;
                 try
                 {
                     this.serialPort.Open();
+                    V9_.SerialPoll.Start(serialPort, OnSerialPortDataCome);
                 }
                 catch (Exception e)
                 {

@@ -405,13 +405,11 @@ namespace V9_
             if (!serialPort.IsOpen)
 			{
 				serialPort.ReadBufferSize = 1000;
-				// Threshold 1 raises DataReceived on the first byte. ReadTo in the handler then
-				// waits for the rest of the line.
-				serialPort.ReceivedBytesThreshold = 1;
 				IsTryToClosePort = false;
 				try
 				{
 					serialPort.Open();
+					SerialPoll.Start(serialPort, OnSerialPortDataCome);
 				}
 				catch (Exception ex)
 				{
@@ -434,11 +432,11 @@ namespace V9_
             if (!serialPort.IsOpen)
             {
                 serialPort.ReadBufferSize = 1000;
-                serialPort.ReceivedBytesThreshold = 1;
                 IsTryToClosePort = false;
                 try
                 {
                     serialPort.Open();
+                    SerialPoll.Start(serialPort, OnSerialPortDataCome);
                 }
                 catch (Exception ex)
                 {

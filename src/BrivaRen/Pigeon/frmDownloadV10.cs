@@ -471,8 +471,8 @@ namespace BrivaRen.Pigeon
                     MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadV10_DeviceError_Format", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
                 case "3":
-                    // The supported-version text reuses the V9 alert key, formatted with ver.
-                    MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadV10_Transfer_Notsupported", this) + string.Format(ReadXMLAlert.Read("frmDownloadV9_Support_Version", this), ver), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    // The supported-version text is formatted with ver.
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadV10_Transfer_Notsupported", this) + string.Format(ReadXMLAlert.Read("frmDownloadV10_Support_Version", this), ver), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     break;
                 case "4":
                 case "5"://Device Error

@@ -412,7 +412,7 @@ namespace BrivaRen.Pigeon
                         }
                         else
                         {
-                            strWhere = strWhere.Replace("@@strUID@", SqlText(ChangeERingNo(jpigeonrecords["params"]["eringuid"].ToString().Replace("FFFFFFFFF", "")))); //UID
+                            strWhere = strWhere.Replace("@@strUID@", SqlText(ChangeERingNo(jpigeonrecords["params"]["eringuid"].ToString().Replace("FFFFFFFF", "")))); //UID
                         }
                         // Splits the ring name around the association code and the current year.
                         // With code "TW", year "2024" and ring "TW2024-123456", Delimiter2 is
@@ -592,7 +592,7 @@ namespace BrivaRen.Pigeon
                         }
                         else
                         {
-                            strWhere = strWhere.Replace("@@strUID@", SqlText(ChangeERingNo(jpigeonrecords["params"]["eringuid"].ToString().Replace("FFFFFFFFF", "")))); //UID
+                            strWhere = strWhere.Replace("@@strUID@", SqlText(ChangeERingNo(jpigeonrecords["params"]["eringuid"].ToString().Replace("FFFFFFFF", "")))); //UID
                         }
 
                         // Second processing the other.

@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using PigeonEuropeanVersion;
-using BrivaRen.Control;
 
 namespace BrivaRen.Pigeon
 {

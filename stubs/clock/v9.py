@@ -1,0 +1,83 @@
+"""V9 protocol of the stand-in clock: one JSON object per line (program -> clock ends in "\\n",
+clock -> program in "\\r\\n"), checksum = MD5(id + method + listed params) as in DeviceV9.
+
+Add a command with @command("Method9", "param", ...): the handler gets (clock, id, params).
+"""
+import json
+
+COMMANDS = {}   # method -> (handler, params its checksum covers)
+
+
+def command(method, *fields):
+    def register(handler):
+        COMMANDS[method] = (handler, fields)
+        return handler
+    return register
+
+
+def line(obj):
+    return json.dumps(obj, separators=(",", ":")).encode("ascii") + b"\r\n"
+
+
+def result(id_, code):
+    return line({"id": id_, "method": "result9", "result": code})
+
+
+def feed(clock):
+    while b"\n" in clock.buf:
+        text, clock.buf = clock.buf.split(b"\n", 1)
+        if not text.strip():
+            continue
+        try:
+            msg = json.loads(text.decode("ascii"))
+            id_, method, params = msg.get("id", 0), msg.get("method"), msg.get("params") or {}
+        except (ValueError, AttributeError):
+            clock.send(result(0, 2))              # format error
+            continue
+        if method == "result9":                   # the program's ack of a streamed record
+            clock.acked()
+            continue
+        if method not in COMMANDS:
+            clock.send(result(id_, 3))            # method not supported
+            continue
+        handler, fields = COMMANDS[method]
+        source = str(id_) + method + "".join(str(params.get(f, "")) for f in fields)
+        if params.get("checksum") != clock.checksum(source):
+            clock.send(result(id_, 4))            # checksum error
+            continue
+        handler(clock, id_, params)
+
+
+@command("DevInfoGet9")
+def dev_info_get(clock, id_, params):
+    clock.send(line({"id": id_, "method": "DevInfoGet9", "result": 0, "params": {
+        "FwVer": clock.fw, "clubCode": clock.club, "loftCode": clock.loft, "deviceId": clock.device_id}}))
+
+
+@command("PigeonAllDel9")
+def pigeon_all_del(clock, id_, params):
+    clock.pigeons = []
+    clock.send(result(id_, 0))
+
+
+@command("PigeonData9", "eringname", "eringnum", "eringuid")
+def pigeon_data(clock, id_, params):
+    bird = {k: params.get(k, "") for k in ("eringname", "eringnum", "eringuid", "color", "gender", "feed", "nom")}
+    for k in ("eringnum", "eringuid"):            # 4-byte fields: blank is kept as all FF
+        bird[k] = bird[k] or "FFFFFFFF"
+    bird["code"] = int(params.get("code") or 0)   # numeric field: blank is 0
+    clock.pigeons.append(bird)
+    clock.send(result(id_, 0))
+
+
+@command("PigeonCount9", "Enum")
+def pigeon_count(clock, id_, params):
+    clock.send(line({"id": id_, "method": "PigeonCount9", "result": 0, "params": {"num": len(clock.pigeons)}}))
+
+
+@command("PigeonRecords9", "orderBegin", "num")
+def pigeon_records(clock, id_, params):
+    begin = int(params.get("orderBegin", 0))
+    birds = clock.pigeons[begin:begin + int(params.get("num", 0))]
+    clock.stream([line({"id": id_, "method": "PigeonRecords9", "params": dict(b, loftid=clock.loft)}) for b in birds]
+                 + [result(id_, 0)])
