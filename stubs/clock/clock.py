@@ -17,6 +17,8 @@ import stat
 import sys
 import tty
 
+sys.dont_write_bytecode = True   # nothing is written next to the stand-in's sources
+
 
 class Clock:
     """What the clock keeps, shared by the protocol modules."""
