@@ -2,13 +2,14 @@
 """Stand-in racing clock on a pseudo-terminal (the program's Sys.ClockCOM), for V8, V9 or V10.
 
 Prints the pty's path, then answers the program over it in the chosen protocol (v8.py, v9.py,
-v10.py; each keeps a dispatch table that more commands can be added to). The clock keeps what is
+v10.py; each keeps a dispatch table, which files named e.g. v9_<topic>.py can add commands to). The clock keeps what is
 uploaded to it (loft, pigeons) for as long as it runs, and answers from that.
 Mono's SerialPort needs stubs/ptyshim.so (LD_PRELOAD) to open the pty.
 
     python3 stubs/clock/clock.py --mode V10 --club C1 --loft 0001
 """
 import argparse
+import glob
 import hashlib
 import importlib
 import os
@@ -63,6 +64,10 @@ def main():
     args = p.parse_args()
     args.fw = args.fw or {"V8": "V8.0", "V9": "V9.5.50_20", "V10": "V10.1.0.0"}[args.mode]
     protocol = importlib.import_module(args.mode.lower())
+    # More commands of a protocol may live in files named after it, e.g. v9_race.py for V9.
+    here = os.path.dirname(os.path.abspath(__file__))
+    for extra in sorted(glob.glob(os.path.join(here, args.mode.lower() + "_*.py"))):
+        importlib.import_module(os.path.basename(extra)[:-3])
 
     master, slave = os.openpty()
     tty.setraw(slave)   # the slave stays open here too, so the program may open and close it

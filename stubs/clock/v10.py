@@ -2,7 +2,8 @@
 Program -> clock: 6C 21 C0 LEN <JSON> 0D FCS; clock -> program: 33 21 3F LEN 00 <JSON> 0D FCS
 (FCS = 8-bit sum of the bytes before it); checksum = MD5(id + method + listed params).
 
-Add a command with @command("Method10", "param", ...): the handler gets (clock, id, params).
+Add a command with @command("Method10", "param", ...) here or in a v10_<topic>.py file (import v10;
+@v10.command(...)): the handler gets (clock, id, params).
 """
 import json
 import re
@@ -60,7 +61,10 @@ def feed(clock):
         if params.get("checksum") != clock.checksum(source):
             clock.send(status(id_, method, 4))    # checksum error
             continue
-        handler(clock, id_, params)
+        try:
+            handler(clock, id_, params)
+        except (ValueError, TypeError, KeyError):
+            clock.send(status(id_, method, 2))             # format error
 
 
 @command("DevInfoGet10")

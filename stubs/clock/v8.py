@@ -3,7 +3,8 @@
 a session key set up by GetDeviceID (C3) and ExchangeRandom (C1), JSON commands (C0) tagged with
 MD5(JSON + key)[0..3] both ways, and display tips (C4) that get no reply.
 
-Add a JSON command with @command("name"): the handler gets (clock, msg) and returns the reply.
+Add a JSON command with @command("name") here or in a v8_<topic>.py file (import v8;
+@v8.command(...)): the handler gets (clock, msg) and returns the reply object.
 """
 import hashlib
 import json
@@ -78,11 +79,11 @@ def json_command(clock, cmd, payload):
     text, mac = payload[:-4], payload[-4:]
     if mac != tag(clock, text):
         return reply(clock, cmd, state=0x03)          # MD5 tag error
-    msg = json.loads(text.decode("utf-8"))
-    handler = COMMANDS.get(msg.get("method"))
-    if handler is None:
-        return reply(clock, cmd, state=0x02)
-    out = json.dumps(handler(clock, msg), separators=(",", ":")).encode("utf-8")
+    try:
+        msg = json.loads(text.decode("utf-8"))
+        out = json.dumps(COMMANDS[msg["method"]](clock, msg), separators=(",", ":")).encode("utf-8")
+    except (ValueError, TypeError, KeyError):
+        return reply(clock, cmd, state=0x02)          # unknown command or bad format
     reply(clock, cmd, out + tag(clock, out))
 
 

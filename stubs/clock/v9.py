@@ -1,7 +1,8 @@
 """V9 protocol of the stand-in clock: one JSON object per line (program -> clock ends in "\\n",
 clock -> program in "\\r\\n"), checksum = MD5(id + method + listed params) as in DeviceV9.
 
-Add a command with @command("Method9", "param", ...): the handler gets (clock, id, params).
+Add a command with @command("Method9", "param", ...) here or in a v9_<topic>.py file (import v9;
+@v9.command(...)): the handler gets (clock, id, params).
 """
 import json
 
@@ -45,7 +46,10 @@ def feed(clock):
         if params.get("checksum") != clock.checksum(source):
             clock.send(result(id_, 4))            # checksum error
             continue
-        handler(clock, id_, params)
+        try:
+            handler(clock, id_, params)
+        except (ValueError, TypeError, KeyError):
+            clock.send(result(id_, 2))             # format error
 
 
 @command("DevInfoGet9")

@@ -46,6 +46,7 @@ namespace BrivaRen.Pigeon
 
         private void frmDownload_Shown(object sender, EventArgs e)
         {
+            Application.DoEvents();
             DownloadPigeon();
             Application.DoEvents();
             Close();
