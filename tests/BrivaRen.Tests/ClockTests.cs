@@ -70,15 +70,21 @@ namespace BrivaRen.Tests
                 Upload(mode, owner);
 
                 NewDatabase(mode, clock.Port);
-                using (Form download = Download(mode))
+                for (int round = 0; round < 2; round++)
                 {
-                    download.Owner = owner;
-                    download.ShowDialog();
+                    using (Form download = Download(mode))
+                    {
+                        download.Owner = owner;
+                        download.ShowDialog();
+                    }
+                    Assert.Equal(uploaded, Birds());
+                    TestDb.Exec("update Pigeons set ColorCode='changed'");
                 }
 
+                // The second download found the rings known and updated them.
                 Assert.Empty(ui.Messages);
-                Assert.Equal(uploaded, Birds());
                 Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Pigeons|%'").Rows.Count);
+                Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Update|Pigeons|%'").Rows.Count);
             }
         }
 
