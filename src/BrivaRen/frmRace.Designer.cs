@@ -233,6 +233,7 @@ namespace BrivaRen
             this.btnUploadRace.TabIndex = 8;
             this.btnUploadRace.Text = "Send Race to Clock";
             this.btnUploadRace.UseVisualStyleBackColor = true;
+            this.btnUploadRace.Click += new System.EventHandler(this.btnUploadRace_Click);
             // 
             // btnDownloadRace
             // 
@@ -245,6 +246,7 @@ namespace BrivaRen
             this.btnDownloadRace.TabIndex = 9;
             this.btnDownloadRace.Text = "Download Races";
             this.btnDownloadRace.UseVisualStyleBackColor = true;
+            this.btnDownloadRace.Click += new System.EventHandler(this.btnDownloadRace_Click);
             // 
             // btnDownloadMarked
             // 
@@ -257,6 +259,7 @@ namespace BrivaRen
             this.btnDownloadMarked.TabIndex = 10;
             this.btnDownloadMarked.Text = "Download Basketing";
             this.btnDownloadMarked.UseVisualStyleBackColor = true;
+            this.btnDownloadMarked.Click += new System.EventHandler(this.btnDownloadMarked_Click);
             // 
             // btnDownloadResult
             // 
@@ -269,6 +272,7 @@ namespace BrivaRen
             this.btnDownloadResult.TabIndex = 11;
             this.btnDownloadResult.Text = "Download Results";
             this.btnDownloadResult.UseVisualStyleBackColor = true;
+            this.btnDownloadResult.Click += new System.EventHandler(this.btnDownloadResult_Click);
             // 
             // btnOLRMarked
             // 

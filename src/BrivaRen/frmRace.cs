@@ -783,6 +783,50 @@ namespace BrivaRen
         }
         #endregion
 		 
+        private void btnUploadRace_Click(object sender, EventArgs e)
+        {
+            switch (sysClockMode)
+            {
+                case "V8":
+                    break;
+                case "V10":
+                    break;
+            }
+        }
+
+        private void btnDownloadRace_Click(object sender, EventArgs e)
+        {
+            switch (sysClockMode)
+            {
+                case "V10":
+                    break;
+            }
+        }
+
+        private void btnDownloadMarked_Click(object sender, EventArgs e)
+        {
+            switch (sysClockMode)
+            {
+                case "V9":
+                    break;
+                case "V10":
+                    break;
+            }
+        }
+
+        private void btnDownloadResult_Click(object sender, EventArgs e)
+        {
+            switch (sysClockMode)
+            {
+                case "V8":
+                    break;
+                case "V9":
+                    break;
+                case "V10":
+                    break;
+            }
+        }
+
 		 private void btnAdd_Click(object sender, EventArgs e)
             {
 
