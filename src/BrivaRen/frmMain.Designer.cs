@@ -77,6 +77,7 @@ namespace BrivaRen
             this.btnPigeon.TabIndex = 2;
             this.btnPigeon.Text = "Pigeon";
             this.btnPigeon.UseVisualStyleBackColor = true;
+            this.btnPigeon.Click += new System.EventHandler(this.btnPigeon_Click);
             // 
             // btnRace
             // 

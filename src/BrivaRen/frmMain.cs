@@ -41,5 +41,10 @@ namespace BrivaRen
         {
             ShowChild(new frmHome());
         }
+
+        private void btnPigeon_Click(object sender, EventArgs e)
+        {
+            ShowChild(new frmPigeon(this));
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Reader
+namespace BrivaRen.Reader
 {
     /// <summary>
     /// Native entry points of the ring reader library. Every call takes the port handle hPort as
