@@ -14,6 +14,7 @@ if [ -n "$need" ]; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y -q $need
 fi
 
+gcc -shared -fPIC -O2 -o stubs/reader/libSCReader2.so stubs/reader/screader2.c
 dotnet build tests/BrivaRen.Tests/BrivaRen.Tests.csproj -nologo -v q
 
 out=tests/BrivaRen.Tests/bin/Debug/net48

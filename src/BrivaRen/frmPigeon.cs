@@ -820,7 +820,7 @@ namespace BrivaRen
                     item.SubItems.Add(SexText(row["Sex"].ToString()));
                     item.SubItems.Add(row["RingNo"].ToString());
                     item.SubItems.Add(row["UID"].ToString());
-                    string strLoftSql = "Select * From Lofts_view where LoftNo = '" + EscapeSql(row["LoftNo"].ToString()) + "' and LoftName = '" + EscapeSql(Select_Lofts_Name(row["LoftNo"].ToString())) + "' LIMIT 1";
+                    string strLoftSql = "Select * From Lofts_view where LoftNo = '" + EscapeSql(row["LoftNo"].ToString()) + "' and LoftName = '" + EscapeSql(function.Select_Lofts_Name(row["LoftNo"].ToString())) + "' LIMIT 1";
                     DataTable dtLoft = cnndb.GetSQLiteDataTable(strLoftSql);
                     if (dtLoft.Rows.Count > 0)
                     {
@@ -906,18 +906,6 @@ namespace BrivaRen
                 File.WriteAllText(strFileName, strText);
                 MessageBox.Show(this, ReadXMLAlert.Read("frmPigeon_Export_txt_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
-        }
-
-        private static string Select_Lofts_Name(string strloftno)
-        {
-            string strLoftName = "";
-            string strSql = "Select LoftName From Lofts where LoftNo = '" + EscapeSql(strloftno) + "' LIMIT 1";
-            DataTable dtLoft = cnndb.GetSQLiteDataTable(strSql);
-            if (dtLoft.Rows.Count > 0)
-            {
-                strLoftName = dtLoft.Rows[0]["LoftName"].ToString();
-            }
-            return strLoftName;
         }
 
         private string ChkGPS(string strGPS)

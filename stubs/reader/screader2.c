@@ -2,8 +2,8 @@
  * Stand-in for the ring reader library SCReader2.dll (not the real one): a plain shared
  * library, libSCReader2.so, with the entry points the program calls. Instead of a reader on a
  * serial port it hands out the rings of a list file named by SCREADER_RINGS, one ring per
- * TTF_Read, in file order; the list is read anew on each read, so rings can be added while the
- * program runs. Each line is "RING UID": 8 hex digits each (4 bytes), e.g. "12AB34CD 0A0B0C0D".
+ * TTF_Read, in file order, each once; the list is read anew on each read, so rings can be added
+ * while the program runs, and a list under another name starts from its first ring. Each line is "RING UID": 8 hex digits each (4 bytes), e.g. "12AB34CD 0A0B0C0D".
  * A port that does not exist (IFD_OpenPort cannot open its path) fails with handle 0, as the
  * real one does. Build: gcc -shared -fPIC -o libSCReader2.so screader2.c
  */
@@ -16,7 +16,8 @@
 
 typedef int16_t VARIANT_BOOL; /* -1 true, 0 false */
 
-static int handed_out;          /* rings handed out so far (in this process) */
+static int handed_out;          /* rings of the list handed out so far */
+static char list_path[4096];    /* the list they came from */
 static uint8_t tag_ring[5];     /* the ring on the reader: 4 bytes of ring number + 1 byte */
 static uint8_t tag_uid[4];
 static int tag_present;
@@ -32,8 +33,8 @@ static int hex_bytes(const char *text, uint8_t *out, int n)
     return 1;
 }
 
-/* Puts ring number `index` of the list on the reader; 0 when the list has no such ring. */
-static int load_ring(int index)
+/* Puts the next ring of the list on the reader; 0 when the list has no more rings. */
+static int load_ring(void)
 {
     const char *path = getenv("SCREADER_RINGS");
     FILE *f = path ? fopen(path, "r") : NULL;
@@ -41,8 +42,12 @@ static int load_ring(int index)
     int found = 0, n = 0;
     if (!f)
         return 0;
+    if (strcmp(path, list_path) != 0) {
+        snprintf(list_path, sizeof list_path, "%s", path);
+        handed_out = 0;
+    }
     while (fscanf(f, "%63s %63s", ring, uid) == 2) {
-        if (n++ == index) {
+        if (n++ == handed_out) {
             found = strlen(ring) >= 8 && strlen(uid) >= 8 && hex_bytes(ring, tag_ring, 4) && hex_bytes(uid, tag_uid, 4);
             tag_ring[4] = 0;
             break;
@@ -76,7 +81,7 @@ uint32_t RF_Reset(uint32_t hPort, uint32_t mMsec)
 VARIANT_BOOL TTF_Read(uint32_t hPort, uint32_t dwMode, uint8_t *pDataBuf)
 {
     (void)dwMode;
-    if (hPort == 0 || !load_ring(handed_out)) {
+    if (hPort == 0 || !load_ring()) {
         tag_present = 0;
         return 0;
     }
