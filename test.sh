@@ -17,6 +17,7 @@ fi
 # The shim lets Mono's SerialPort open the stand-in clock's pseudo-terminal (stubs/clock).
 gcc -shared -fPIC -o stubs/ptyshim.so stubs/ptyshim.c -ldl
 shim="$PWD/stubs/ptyshim.so"
+gcc -shared -fPIC -O2 -o stubs/reader/libSCReader2.so stubs/reader/screader2.c
 dotnet build tests/BrivaRen.Tests/BrivaRen.Tests.csproj -nologo -v q
 
 out=tests/BrivaRen.Tests/bin/Debug/net48

@@ -146,5 +146,10 @@ namespace BrivaRen
         {
             ShowChild(new frmRace(this));
         }
+
+        private void btnPigeon_Click(object sender, EventArgs e)
+        {
+            ShowChild(new frmPigeon(this));
+        }
     }
 }
