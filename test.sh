@@ -8,6 +8,7 @@ need=""
 command -v mono >/dev/null || need="$need mono-complete"
 command -v xvfb-run >/dev/null || need="$need xvfb xauth"
 command -v gcc >/dev/null || need="$need gcc"
+command -v xdg-open >/dev/null || need="$need xdg-utils"
 [ -e /usr/lib/x86_64-linux-gnu/libsqlite3.so.0 ] || [ -e /usr/lib/aarch64-linux-gnu/libsqlite3.so.0 ] || need="$need libsqlite3-0"
 if [ -n "$need" ]; then
   apt-get update -q

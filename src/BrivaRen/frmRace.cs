@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Newtonsoft.Json;
@@ -18,6 +20,7 @@ namespace BrivaRen
         //V9
         private V9_.DeviceV9 _DeviceV9;
         private V9_.DeviceV9.DeviceInfo _DeviceV9Info = new V9_.DeviceV9.DeviceInfo();
+        public readonly static int tCountMaxV9 = 6;     //Max Timeout bit.
         public int tCountV9;
         private string DownloadMarked = "";
         private string DownloadResult = "";
@@ -61,7 +64,11 @@ namespace BrivaRen
             {
                 case "V9":
                     _DeviceV9 = new V9_.DeviceV9();
+                    _DeviceV9.whenGetNew -= new V9_.WhenGetNew(port_whenGetNew);
+                    _DeviceV9.whenGetNew += new V9_.WhenGetNew(port_whenGetNew);
                     timer9.Interval = 500;
+                    timer9.Tick -= timer9_Tick;
+                    timer9.Tick += timer9_Tick;
                     break;
                 case "V10":
                     _DeviceV10 = new V10_.DeviceV10();
@@ -293,6 +300,7 @@ namespace BrivaRen
                         fDR.tmpClubArriveTime = "-";
                         fDR.DeviceConnect = true;
                         fDR.ShowDialog();
+                        fDR.Dispose();
                     }
                 }
             }
@@ -379,6 +387,7 @@ namespace BrivaRen
                         fDM.tmpMarkedReaderTime = MarkReaderTime;
                         fDM.DeviceConnect = true;
                         fDM.ShowDialog();
+                        fDM.Dispose();
                     }
                 }
                 else if (DownloadResult != "" && DownloadResult != null)
@@ -474,6 +483,7 @@ namespace BrivaRen
                         fDR.tmpClubArriveTime = ClubArriveTime;
                         fDR.DeviceConnect = true;
                         fDR.ShowDialog();
+                        fDR.Dispose();
                     }
                 }
             }
@@ -484,6 +494,171 @@ namespace BrivaRen
             startSync();
 
         }
+
+        #region V9_
+
+        /// <summary>
+        /// The V9 receive handler, run on the UI thread. The clock's device info and race list are
+        /// kept; the request answered last decides the next step, as in frmPigeon.
+        /// </summary>
+        private void port_whenGetNew()
+        {
+            V9_.WhenGetNew handler = new V9_.WhenGetNew(() =>
+            {
+                tCountV9 = 0;
+                txtResult.AppendText(_DeviceV9.buff + "\r\n");
+                JObject json = JObject.Parse(_DeviceV9.buff);
+                switch ((string)json["method"])
+                {
+                    case "DevInfoGet9":
+                        _DeviceV9Info = new V9_.DeviceV9.DeviceInfo()
+                        {
+                            FwVersion = (string)json["params"]["FwVer"],
+                            Sysid = (string)json["params"]["clubCode"],
+                            LoftNo = (string)json["params"]["loftCode"],
+                            DeviceNo = (string)json["params"]["deviceId"]
+                        };
+                        break;
+                    case "RaceList9":
+                        lsbRaceList.Items.Add(_DeviceV9.buff);
+                        break;
+                    case "result9":
+                        if ((string)json["result"] != "0")
+                        {
+                            DeviceV9_Result_result((string)json["result"], "V9.5.50_20");
+                        }
+                        break;
+                }
+                switch (_DeviceV9.response)
+                {
+                    case "DevInfoGet9 OK!\r\n":
+                        function.ExecuteDelayed(this, () => DevInfoV9_Confirm());
+                        break;
+                    case "RaceList OK ! \r\n":
+                        function.ExecuteDelayed(this, () => RaceListV9_Confirm());
+                        break;
+                }
+            });
+            try
+            {
+                if (InvokeRequired) Invoke(handler);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+        private void Req_DevInfoGet9()
+        {
+            stopSync();
+            _DeviceV9Info = new V9_.DeviceV9.DeviceInfo();
+            lsbRaceList.Items.Clear();
+            string strResult = _DeviceV9.V9_DevInfoGet(sysClockCOM, false);
+            txtProtocol.AppendText(strResult + "\r\n");
+            if (strResult != "0")
+            {
+                timer9.Enabled = true;
+            }
+            else
+            {
+                startSync();
+            }
+        }
+
+        /// <summary>
+        /// The clock must belong to this club; then its race list is fetched.
+        /// </summary>
+        private void DevInfoV9_Confirm()
+        {
+            timer9.Enabled = false;
+            if (_DeviceV9Info.Sysid != sysClubNo)
+            {
+                startSync();
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Transfer_Fail", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            txtProtocol.AppendText(_DeviceV9.V9_RaceList(sysClockCOM, false) + "\r\n");
+            timer9.Enabled = true;
+        }
+
+        /// <summary>
+        /// The race chosen in the list is looked up in the clock's race list (seq "99" = not on
+        /// the clock) and its basketing or results are downloaded.
+        /// </summary>
+        private void RaceListV9_Confirm()
+        {
+            timer9.Enabled = false;
+            string strRaceCode = listView1.SelectedItems[0].SubItems[7].Text;
+            // "99" means the race's loft is not here; the download forms take "" for that.
+            string strLoftNo = V9_ChkLoftNo(strRaceCode);
+            chkDownloadRace(strRaceCode, V9_ChkRace(strRaceCode), strLoftNo == "99" ? "" : strLoftNo, true);
+        }
+
+        /// <summary>
+        /// Writes the clock data of the chosen race from the clock's race list into its Races row
+        /// and queues the row's update. Returns "Y" when the columns the requested download needs
+        /// are filled (a Club clock needs only its device number).
+        /// </summary>
+        private string DownloadRaceV9()
+        {
+            timer9.Enabled = false;
+            string strRaceCode = listView1.SelectedItems[0].SubItems[7].Text;
+            JToken race = null;
+            foreach (object item in lsbRaceList.Items)
+            {
+                JObject job = JObject.Parse(item.ToString());
+                if ((string)job["params"]["raceCode"] == strRaceCode)
+                {
+                    race = job["params"];
+                }
+            }
+            string[] columns = new string[] { "DeviceNo", "MarkDeviceTime", "MarkDeviceTimeZone", "MarkReaderTime", "DeviceArriveTime", "ClubArriveTime" };
+            string[] needed = _DeviceV9Info.FwVersion.IndexOf("Club") != -1 ? columns.Take(1).ToArray() : columns.Take(DownloadMarked != "" ? 4 : 6).ToArray();
+            if (race != null)
+            {
+                Dictionary<string, object> values = new Dictionary<string, object>
+                {
+                    { "DeviceNo", _DeviceV9Info.DeviceNo },
+                    { "MarkDeviceTime", (string)race["markDeviceTime"] ?? "" },
+                    { "MarkDeviceTimeZone", (string)race["markTimezone"] ?? "" },
+                    { "MarkReaderTime", (string)race["markReaderTime"] ?? "" },
+                    { "DeviceArriveTime", (string)race["arriveDeviceTime"] ?? "" },
+                    { "ClubArriveTime", (string)race["clubArriveTime"] ?? "" },
+                    { "RaceCode", strRaceCode }
+                };
+                cnndb.SQLiteInsertUpdateDelete("Update Races set " + string.Join(", ", columns.Select(c => c + " = @" + c)) + " where RaceCode = @RaceCode", values);
+                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + strRaceCode.Replace("'", "''") + "'");
+                foreach (DataRow row in dtRace.Rows)
+                {
+                    sub.AddTask("Update", "Races", row["SID"].ToString());
+                }
+                if (needed.All(c => (string)values[c] != ""))
+                {
+                    return "Y";
+                }
+            }
+            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_NoData", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return "N";
+        }
+
+        private void timer9_Tick(object sender, EventArgs e)
+        {
+            timer9.Enabled = false;
+            if (tCountV9 <= tCountMaxV9)
+            {
+                tCountV9++;
+                timer9.Enabled = true;
+            }
+            else
+            {
+                tCountV9 = 0;
+                _DeviceV9.DisconnectDevice(false);
+                startSync();
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_DeviceError_TimeOut", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+        }
+        #endregion
 		
 		 #region V10_
 
@@ -808,6 +983,12 @@ namespace BrivaRen
             switch (sysClockMode)
             {
                 case "V9":
+                    if (listView1.SelectedItems.Count > 0)
+                    {
+                        DownloadMarked = "Y";
+                        DownloadResult = "";
+                        Req_DevInfoGet9();
+                    }
                     break;
                 case "V10":
                     break;
@@ -821,6 +1002,12 @@ namespace BrivaRen
                 case "V8":
                     break;
                 case "V9":
+                    if (listView1.SelectedItems.Count > 0)
+                    {
+                        DownloadResult = "Y";
+                        DownloadMarked = "";
+                        Req_DevInfoGet9();
+                    }
                     break;
                 case "V10":
                     break;

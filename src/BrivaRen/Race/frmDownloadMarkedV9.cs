@@ -703,7 +703,7 @@ namespace BrivaRen.Race
                 DoPrint(filePath, cbxFeed.Text);
                 // DoPrint closes the document before returning, so the file is complete when the
                 // default viewer opens it.
-                Process.Start(filePath);
+                function.OpenFile(filePath);
                 MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadMarkedV9_ExportPDF_Marked_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 btnPrint.Enabled = true;
             }
@@ -797,7 +797,7 @@ namespace BrivaRen.Race
                             PdfPTable tableData = new PdfPTable(widths);
                             tableData.WidthPercentage = 100;
 
-                            Font fontNormal = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 10, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
+                            Font fontNormal = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 10, iTextSharp.text.Font.NORMAL, BaseColor.Black);
 
                             for (j = rows; j < CurPos; j++)
                             {
@@ -836,12 +836,12 @@ namespace BrivaRen.Race
                                 // across page breaks instead of restarting.
                                 if (j % 2 == 0)
                                 {
-                                    DoAddCell(tableData, fontNormal, code, top, 3, BaseColor.WHITE);
-                                    DoAddCell(tableData, fontNormal, dt.Rows[j]["PRingNo"].ToString(), top, 3, BaseColor.WHITE);
-                                    DoAddCell(tableData, fontNormal, dt.Rows[j]["RingNo"].ToString(), top, 3, BaseColor.WHITE);
-                                    DoAddCell(tableData, fontNormal, dt.Rows[j]["Sex"].ToString(), top, 3, BaseColor.WHITE);
-                                    DoAddCell(tableData, fontNormal, tmpdatetime.ToString("yyyy/MM/dd HH:mm:ss.fff"), top, 3, BaseColor.WHITE);
-                                    DoAddCell(tableData, fontNormal, dt.Rows[j]["NOM"].ToString(), top, 2, BaseColor.WHITE);
+                                    DoAddCell(tableData, fontNormal, code, top, 3, BaseColor.White);
+                                    DoAddCell(tableData, fontNormal, dt.Rows[j]["PRingNo"].ToString(), top, 3, BaseColor.White);
+                                    DoAddCell(tableData, fontNormal, dt.Rows[j]["RingNo"].ToString(), top, 3, BaseColor.White);
+                                    DoAddCell(tableData, fontNormal, dt.Rows[j]["Sex"].ToString(), top, 3, BaseColor.White);
+                                    DoAddCell(tableData, fontNormal, tmpdatetime.ToString("yyyy/MM/dd HH:mm:ss.fff"), top, 3, BaseColor.White);
+                                    DoAddCell(tableData, fontNormal, dt.Rows[j]["NOM"].ToString(), top, 2, BaseColor.White);
                                 }
                                 else
                                 {
@@ -885,15 +885,16 @@ namespace BrivaRen.Race
             float left = 35;
             float top = 772;
             string StrLogo = @"logo-frontend.png";
-            // A relative path, resolved against the process's current directory.
-            Image logo = Image.GetInstance(StrLogo);
+            // A relative path, resolved against the process's current directory here: the
+            // library takes a bare file name for a host name.
+            Image logo = Image.GetInstance(Path.GetFullPath(StrLogo));
             logo.ScaleToFit(193, 58);
             logo.SetAbsolutePosition(left, top);
             document.Add(logo);
 
             PdfPTable table = new PdfPTable(1);
             table.WidthPercentage = 100;
-            PdfPCell cell = new PdfPCell(new Phrase("BASKETING LIST", FontFactory.GetFont("Helvetica-Bold", 20, BaseColor.WHITE)));
+            PdfPCell cell = new PdfPCell(new Phrase("BASKETING LIST", FontFactory.GetFont("Helvetica-Bold", 20, BaseColor.White)));
             System.Drawing.Color gread = System.Drawing.Color.FromArgb(28, 91, 175);
             BaseColor cc = new BaseColor(gread.R, gread.G, gread.B);
             cell.Border = 0;
@@ -927,7 +928,7 @@ namespace BrivaRen.Race
             table2.WidthPercentage = 100;
 
             float heightB = 20;
-            Font fontB = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
+            Font fontB = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.Black);
 
             string Club = "";
             string strSql = "";
@@ -979,12 +980,12 @@ namespace BrivaRen.Race
                 // chkRows, so it adds nothing to the height sum in the return value.
                 if (Arr[i] != "")
                 {
-                    DoAddCell(table2, fontB, Arr[i] + ": " + Arr2[i], heightB, 3, BaseColor.WHITE);
+                    DoAddCell(table2, fontB, Arr[i] + ": " + Arr2[i], heightB, 3, BaseColor.White);
                     chkRows = chkRows + 1;
                 }
                 else
                 {
-                    DoAddCell(table2, fontB, Arr[i] + Arr2[i], heightB, 3, BaseColor.WHITE);
+                    DoAddCell(table2, fontB, Arr[i] + Arr2[i], heightB, 3, BaseColor.White);
                 }
             }
             document.Add(table2);
@@ -995,7 +996,7 @@ namespace BrivaRen.Race
             table1.WidthPercentage = 100;
 
             float height = 18;
-            Font font1 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.WHITE);
+            Font font1 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.White);
             string[] HeaderText = new string[] { "Code", columnHead1.Text, lblEring.Text, columnHead2.Text, columnHead3.Text, columnHeader4.Text };
             int HeaderTextLen = HeaderText.Length;
             for (int i = 0; i < HeaderTextLen; i++)
@@ -1028,10 +1029,10 @@ namespace BrivaRen.Race
             table.WidthPercentage = 100;
 
             float height = 18;
-            Font font = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
-            DoAddCell(table, font, lblSignature.Text, height, 3, BaseColor.WHITE);
-            DoAddCell(table, font, lblCompetitor.Text, height, 3, BaseColor.WHITE);
-            DoAddCell(table, font, lblCommission.Text, height, 3, BaseColor.WHITE);
+            Font font = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.NORMAL, BaseColor.Black);
+            DoAddCell(table, font, lblSignature.Text, height, 3, BaseColor.White);
+            DoAddCell(table, font, lblCompetitor.Text, height, 3, BaseColor.White);
+            DoAddCell(table, font, lblCommission.Text, height, 3, BaseColor.White);
 
             document.Add(table);
 
