@@ -137,6 +137,26 @@ namespace BrivaRen
             COMClose();
         }
 
+        private void COMOpen()
+        {
+            function.V8_COMOpen(_pigeonDevice, sysClockCOM);
+        }
+
+        private void COMClose()
+        {
+            function.V8_COMClose(_pigeonDevice);
+        }
+
+        private void ClockDeviceNo()
+        {
+            function.V8_ClockDeviceNo(_pigeonDevice, sysClubNo, ref loftNum, ref deviceId, ref pwd);
+        }
+
+        private void GetRandom()
+        {
+            function.V8_GetRandom(_pigeonDevice, pwd);
+        }
+
 
         private void OnJsonCreated(string cmdJson)
         {

@@ -34,6 +34,9 @@ namespace BrivaRen
         //V8
         private PigeonEuropeanVersion.PigeonDevice _pigeonDevice;
         private string strRaceCode;
+        private string loftNum;
+        private string deviceId;
+        private string pwd;
 
         //DB SYS
         private string sysClockCOM;
@@ -59,6 +62,13 @@ namespace BrivaRen
             loadSys();
             switch (sysClockMode)
             {
+                case "V8":
+                    _pigeonDevice = new PigeonEuropeanVersion.PigeonDevice();
+                    _pigeonDevice.OnSendCmd += OnSendCmd;
+                    _pigeonDevice.OnReceived += OnReceived;
+                    _pigeonDevice.OnJsonCreated += OnJsonCreated;
+                    _pigeonDevice.OnJsonReceived += OnJsonReceived;
+                    break;
                 case "V9":
                     _DeviceV9 = new V9_.DeviceV9();
                     timer9.Interval = 500;
@@ -788,6 +798,24 @@ namespace BrivaRen
             switch (sysClockMode)
             {
                 case "V8":
+                    // The birds basketed for the chosen race go to the clock.
+                    if (listView1.SelectedItems.Count > 0)
+                    {
+                        strRaceCode = listView1.SelectedItems[0].SubItems[7].Text;
+                        stopSync();
+                        try
+                        {
+                            CreatePigeon();
+                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Upload_Race_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        }
+                        catch (Exception)
+                        {
+                            COMClose();
+                            progressBar1.Visible = false;
+                            MessageBox.Show(this, ReadXMLAlert.Read("frmRace_Transfer_Fail", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        }
+                        startSync();
+                    }
                     break;
                 case "V10":
                     break;
@@ -819,6 +847,32 @@ namespace BrivaRen
             switch (sysClockMode)
             {
                 case "V8":
+                    // The results form reads the chosen race's arrivals from the clock when a loft
+                    // is chosen in it; closing it restarts the sync (startSync).
+                    if (listView1.SelectedItems.Count > 0)
+                    {
+                        ListViewItem race = listView1.SelectedItems[0];
+                        DataTable dtRace = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + race.Tag.ToString());
+                        stopSync();
+                        using (BrivaRen.Race.frmDownloadResults fDR = new BrivaRen.Race.frmDownloadResults())
+                        {
+                            fDR.Owner = this;
+                            fDR.tmpautoinx = race.Tag.ToString();
+                            fDR.tmpsysid = race.SubItems[0].Text;
+                            fDR.tmpRaceCode = race.SubItems[7].Text;
+                            fDR.tmpLiberCode = race.SubItems[2].Text;
+                            fDR.tmpLiberDate = race.SubItems[4].Text;
+                            fDR.tmpLiberName = race.SubItems[3].Text;
+                            fDR.tmpLiberTime = race.SubItems[4].Text + " " + race.SubItems[5].Text;
+                            fDR.tmpDeviceId = dtRace.Rows[0]["DeviceNo"].ToString();
+                            fDR.tmpMarkedDeviceTimezone = dtRace.Rows[0]["MarkDeviceTimeZone"].ToString();
+                            fDR.tmpMarkedDeviceTime = dtRace.Rows[0]["MarkDeviceTime"].ToString();
+                            fDR.tmpMarkedReaderTime = dtRace.Rows[0]["MarkReaderTime"].ToString();
+                            fDR.tmpDeviceArriveTime = dtRace.Rows[0]["DeviceArriveTime"].ToString();
+                            fDR.tmpClubArriveTime = dtRace.Rows[0]["ClubArriveTime"].ToString();
+                            fDR.ShowDialog();
+                        }
+                    }
                     break;
                 case "V9":
                     break;

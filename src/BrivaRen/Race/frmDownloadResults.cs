@@ -484,19 +484,7 @@ namespace BrivaRen.Race
 
         private void COMOpen()
         {
-            try
-            {
-                _pigeonDevice.Open(sysClockCOM, 9600);
-                _pigeonDevice.SendTip("COM Open");
-                Application.DoEvents();  //立即執行
-
-                _pigeonDevice.SendTip("");
-            }
-            catch (System.Exception ex)
-            {
-                MessageBox.Show(ex.Message);
-                _pigeonDevice.Close();
-            }
+            function.V8_COMOpen(_pigeonDevice, sysClockCOM);
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -579,7 +567,8 @@ namespace BrivaRen.Race
             {
                 string filePath = dlg.FileName;
                 DoPrint(filePath, cbxFeed.Text);
-                Process.Start(filePath);
+                // Mono cannot open a document through the shell (Win32Exception); the file is written.
+                try { Process.Start(filePath); } catch (System.ComponentModel.Win32Exception) { }
                 MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadResults_ExportPDF_Results_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 this.btnPrint.Enabled = true;
             }
@@ -661,13 +650,14 @@ namespace BrivaRen.Race
                             float[] widths = new float[] { 0f, 8f, 5f, 2f, 8f, 0f, 0f };
                             PdfPTable table = new PdfPTable(widths);
                             table.WidthPercentage = 100;
-                            Font chineseSontS = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 10f, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
+                            Font chineseSontS = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 10f, iTextSharp.text.Font.NORMAL, BaseColor.Black);
                             for (int x = _i; x < _Max; x++)
                             {
                                 string strBackTime = "";
-                                DateTime Backstring = Convert.ToDateTime(dataObjectF.Rows[x]["Arrival"].ToString());
-                                if (dataObjectF.Rows[x]["Arrival"].ToString() != "2000/00/00 00:00:00.000")
+                                string strArrival = dataObjectF.Rows[x]["Arrival"].ToString();
+                                if (strArrival != "2000/00/00 00:00:00.000")
                                 {
+                                    DateTime Backstring = Convert.ToDateTime(strArrival);
                                     if (sysDST == "Y")
                                     {
                                         Backstring = Backstring.AddHours((Convert.ToInt32(sysTimeZone) + 1));
@@ -676,6 +666,7 @@ namespace BrivaRen.Race
                                     {
                                         Backstring = Backstring.AddHours(Convert.ToInt32(sysTimeZone));
                                     }
+                                    strArrival = Backstring.ToString("yyyy/MM/dd HH:mm:ss.fff");
                                 }
 
                                 string strRandom = "";
@@ -687,13 +678,13 @@ namespace BrivaRen.Race
 
                                 if (x % 2 == 0)
                                 {
-                                    DoAddCell(table, chineseSontS, strBackTime, _height, 3, BaseColor.WHITE);
-                                    DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["PRingNo"].ToString(), _height, 3, BaseColor.WHITE);
-                                    DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["RingNo"].ToString(), _height, 3, BaseColor.WHITE);
-                                    DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["Sex"].ToString(), _height, 3, BaseColor.WHITE);
-                                    DoAddCell(table, chineseSontS, Backstring.ToString("yyyy/MM/dd HH:mm:ss.fff"), _height, 3, BaseColor.WHITE);
-                                    DoAddCell(table, chineseSontS, strCode, _height, 2, BaseColor.WHITE);
-                                    DoAddCell(table, chineseSontS, strRandom + " " + strCode + " " + ssta, _height, 2, BaseColor.WHITE);
+                                    DoAddCell(table, chineseSontS, strBackTime, _height, 3, BaseColor.White);
+                                    DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["PRingNo"].ToString(), _height, 3, BaseColor.White);
+                                    DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["RingNo"].ToString(), _height, 3, BaseColor.White);
+                                    DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["Sex"].ToString(), _height, 3, BaseColor.White);
+                                    DoAddCell(table, chineseSontS, strArrival, _height, 3, BaseColor.White);
+                                    DoAddCell(table, chineseSontS, strCode, _height, 2, BaseColor.White);
+                                    DoAddCell(table, chineseSontS, strRandom + " " + strCode + " " + ssta, _height, 2, BaseColor.White);
                                 }
                                 else
                                 {
@@ -703,7 +694,7 @@ namespace BrivaRen.Race
                                     DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["PRingNo"].ToString(), _height, 3, backgroundColorOne);
                                     DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["RingNo"].ToString(), _height, 3, backgroundColorOne);
                                     DoAddCell(table, chineseSontS, dataObjectF.Rows[x]["Sex"].ToString(), _height, 3, backgroundColorOne);
-                                    DoAddCell(table, chineseSontS, Backstring.ToString("yyyy/MM/dd HH:mm:ss.fff"), _height, 3, backgroundColorOne);
+                                    DoAddCell(table, chineseSontS, strArrival, _height, 3, backgroundColorOne);
                                     DoAddCell(table, chineseSontS, strCode, _height, 2, backgroundColorOne);
                                     DoAddCell(table, chineseSontS, strRandom + " " + strCode + " " + ssta, _height, 2, backgroundColorOne);
                                 }
@@ -748,7 +739,8 @@ namespace BrivaRen.Race
 
             // LOGO
             string sText = "logo-frontend.png";
-            Image gif = Image.GetInstance(sText);
+            // A relative name is read as a Windows path by iTextSharp under Mono; a full path reads everywhere.
+            Image gif = Image.GetInstance(Path.GetFullPath(sText));
             gif.ScaleToFit(193f, 58f);
             gif.SetAbsolutePosition(fX, fY);
             document.Add(gif);
@@ -756,7 +748,7 @@ namespace BrivaRen.Race
             // 1.1. Top - Title
             PdfPTable table = new PdfPTable(1);
             table.WidthPercentage = 100;
-            PdfPCell cell = new PdfPCell(new Phrase("FINAL RESULT LIST", FontFactory.GetFont("Helvetica-Bold", 20, BaseColor.WHITE)));
+            PdfPCell cell = new PdfPCell(new Phrase("FINAL RESULT LIST", FontFactory.GetFont("Helvetica-Bold", 20, BaseColor.White)));
             System.Drawing.Color backgroundColor = System.Drawing.Color.FromArgb(0x1C, 0x5B, 0xAF);
             BaseColor backgroundColorOne = new BaseColor(backgroundColor.R, backgroundColor.G, backgroundColor.B);
             cell.Border = Rectangle.NO_BORDER;
@@ -784,7 +776,7 @@ namespace BrivaRen.Race
             PdfPTable table2 = new PdfPTable(widths);
             table2.WidthPercentage = 100;
             float _height = 20;
-            Font chineseSont = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12f, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
+            Font chineseSont = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12f, iTextSharp.text.Font.BOLD, BaseColor.Black);
             // ClubName
             string _sysClubName = "";
             string strSQLF = "";
@@ -825,12 +817,12 @@ namespace BrivaRen.Race
             {
                 if (tmpstr[i] != "")
                 {
-                    DoAddCell(table2, chineseSont, tmpstr[i] + ": " + tmpstr2[i], _height, 3, BaseColor.WHITE);
+                    DoAddCell(table2, chineseSont, tmpstr[i] + ": " + tmpstr2[i], _height, 3, BaseColor.White);
                     numline++;
                 }
                 else
                 {
-                    DoAddCell(table2, chineseSont, tmpstr[i] + tmpstr2[i], 0, 3, BaseColor.WHITE);
+                    DoAddCell(table2, chineseSont, tmpstr[i] + tmpstr2[i], 0, 3, BaseColor.White);
                 }
             }
 
@@ -842,7 +834,7 @@ namespace BrivaRen.Race
             PdfPTable table3 = new PdfPTable(widthstr2);
             table3.WidthPercentage = 100;
             float _height3 = 18;
-            Font chineseSont3 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12f, iTextSharp.text.Font.BOLD, BaseColor.WHITE);
+            Font chineseSont3 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12f, iTextSharp.text.Font.BOLD, BaseColor.White);
             string[] tmpstr3 = new string[] { "Code", columnHead1.Text, columnHead2.Text, lblSex.Text, columnHead3.Text, lblNom.Text, lblSecret.Text };
             for (int i = 0; i < tmpstr3.Length; i++)
             {
@@ -873,10 +865,10 @@ namespace BrivaRen.Race
             PdfPTable table = new PdfPTable(widthstr);
             table.WidthPercentage = 100;
             float _height = 18;
-            Font chineseSont = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12f, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
-            DoAddCell(table, chineseSont, lblSignature.Text, _height, 3, BaseColor.WHITE);
-            DoAddCell(table, chineseSont, lblCompetitor.Text, _height, 3, BaseColor.WHITE);
-            DoAddCell(table, chineseSont, lblCommission.Text, _height, 3, BaseColor.WHITE);
+            Font chineseSont = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12f, iTextSharp.text.Font.NORMAL, BaseColor.Black);
+            DoAddCell(table, chineseSont, lblSignature.Text, _height, 3, BaseColor.White);
+            DoAddCell(table, chineseSont, lblCompetitor.Text, _height, 3, BaseColor.White);
+            DoAddCell(table, chineseSont, lblCommission.Text, _height, 3, BaseColor.White);
 
             document.Add(table);
 
@@ -938,14 +930,7 @@ namespace BrivaRen.Race
 
         private void COMClose()
         {
-            try
-            {
-                _pigeonDevice.Close();
-            }
-            catch (System.Exception ex)
-            {
-                MessageBox.Show(ex.Message);
-            }
+            function.V8_COMClose(_pigeonDevice);
         }
 
         #region excel
@@ -1094,97 +1079,12 @@ namespace BrivaRen.Race
         //Verify
         private void ClockDeviceNo()
         {
-            try
-            {
-                loftNum = _pigeonDevice.GetDeviceID();
-                deviceId = _pigeonDevice._deviceId[0].ToString("X2") +
-                                             _pigeonDevice._deviceId[1].ToString("X2") +
-                                             _pigeonDevice._deviceId[2].ToString("X2") +
-                                             _pigeonDevice._deviceId[3].ToString("X2");
-
-                DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-                des.Key = new byte[] { 0x01, 0x23, 0x45, 0x67, 0x89, 0xAB, 0xCD, 0xEF }; // placeholder device key
-                des.IV = new byte[8];
-                byte[] pToEncrypt = Encoding.ASCII.GetBytes(deviceId);
-
-                MemoryStream ms = new MemoryStream();
-
-                CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(),
-                                               CryptoStreamMode.Write);
-                cs.Write(pToEncrypt, 0, pToEncrypt.Length);
-                cs.FlushFinalBlock();
-
-                StringBuilder sb = new StringBuilder();
-                foreach (byte b in ms.ToArray())
-                {
-                    sb.AppendFormat("{0:X2}", b);
-                }
-                pwd = sb.ToString().Substring(0, 16);
-                sub.AddDevice(sysClubNo, loftNum, deviceId);
-            }
-            catch (System.Exception)
-            {
-
-            }
+            function.V8_ClockDeviceNo(_pigeonDevice, sysClubNo, ref loftNum, ref deviceId, ref pwd);
         }
 
         private void GetRandom()
         {
-            try
-            {
-                byte[] pcMd5 = new byte[4];
-                byte[] bpcMd5FromDevice = new byte[4];
-
-                _pigeonDevice._pcRandom[0] = 11;
-                _pigeonDevice._pcRandom[1] = 22;
-                _pigeonDevice._pcRandom[2] = 33;
-                _pigeonDevice._pcRandom[3] = 44;
-
-                _pigeonDevice.ExchangeRandom(pcMd5, bpcMd5FromDevice);
-                string status;
-                status = ("device random:" + string.Format("{0:X2} {1:X2} {2:X2} {3:X2}", pcMd5[0], pcMd5[1], pcMd5[2], pcMd5[3]));
-                status += (" md5 from device:" + string.Format("{0:X2} {1:X2} {2:X2} {3:X2}", bpcMd5FromDevice[0], bpcMd5FromDevice[1], bpcMd5FromDevice[2], bpcMd5FromDevice[3]));
-                byte[] buffer = new byte[255];
-
-                buffer[0] = _pigeonDevice._pcRandom[0];
-                buffer[1] = _pigeonDevice._pcRandom[1];
-                buffer[2] = _pigeonDevice._pcRandom[2];
-                buffer[3] = _pigeonDevice._pcRandom[3];
-                buffer[4] = pcMd5[0];
-                buffer[5] = pcMd5[1];
-                buffer[6] = pcMd5[2];
-                buffer[7] = pcMd5[3];
-                buffer[8] = _pigeonDevice._deviceId[0];
-                buffer[9] = _pigeonDevice._deviceId[1];
-                buffer[10] = _pigeonDevice._deviceId[2];
-                buffer[11] = _pigeonDevice._deviceId[3];
-
-                for (int i = 0; i < pwd.Length; i++)
-                {
-                    buffer[12 + i] = (byte)pwd[i];
-                }
-
-                MD5CryptoServiceProvider MD5Hash;
-                byte[] result;
-                MD5Hash = new MD5CryptoServiceProvider();
-                result = MD5Hash.ComputeHash(buffer, 0, 12 + pwd.Length);
-                for (int i = 0; i < 8; i++)
-                {
-                    _pigeonDevice._sessionKey[i] = result[4 + i];
-                }
-                if ((bpcMd5FromDevice[0] == result[0]) && (bpcMd5FromDevice[1] == result[1]) && (bpcMd5FromDevice[1] == result[1]) && (bpcMd5FromDevice[1] == result[1]))
-                {
-                    status += ",Verify: OK!";
-                }
-                else
-                {
-                    status += ",Verify: Failed!";
-                }
-            }
-            catch (Exception)
-            {
-                COMClose();
-            }
+            function.V8_GetRandom(_pigeonDevice, pwd);
         }
 
         #region Tip
