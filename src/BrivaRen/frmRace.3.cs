@@ -110,6 +110,8 @@ namespace BrivaRen
       /// Reads fixed column positions from the race list: 0 club number, 2 release code, 3 release
       /// name, 4 release date, 7 race code. Reordering the ListView columns breaks this mapping.
       /// </summary>
+      public TransferRaceInfo() { }
+
       public TransferRaceInfo(ListViewItem item)
       {
         RaceCode = function.ReplaceSP(item.SubItems[7].Text);
@@ -129,6 +131,8 @@ namespace BrivaRen
       public string MarkDeviceTimeZone { get; set; } = string.Empty;
       public string MarkReaderTime { get; set; } = string.Empty;
       public bool NonMarkTime { get; set; }
+      public Race_MarkedParams() { }
+
       public Race_MarkedParams(ListViewItem item, DataRow row) : base(item)
       {
         DeviceNo = row["DeviceNo"].ToString();

@@ -367,6 +367,10 @@ namespace BrivaRen
             this.txtResult.TabIndex = 19;
             this.txtResult.Visible = false;
             // 
+            // timer10
+            // 
+            this.timer10.Tick += new System.EventHandler(this.timer2_Tick);
+            // 
             // frmRace
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
@@ -670,11 +671,76 @@ namespace BrivaRen
             ReceivingLock(false);
         }
 
+        /// <summary>
+        /// Writes each race the clock listed into Races: a race code not known here becomes a new
+        /// race, a known one takes the clock's device number. Both are queued for sync.
+        /// </summary>
+        private void DownloadRaceV10()
+        {
+            foreach (object item in lsbRaceList.Items)
+            {
+                V10_.DeviceV10.RaceList10_Params race = JsonConvert.DeserializeObject<V10_.DeviceV10.RaceList10>(item.ToString()).@params;
+                Dictionary<string, object> parameters = new Dictionary<string, object>
+                {
+                    { "RaceCode", race.RaceCode }, { "RaceName", race.RaceName }, { "LiberCode", race.LiberCode },
+                    { "LiberDate", race.LiberDate }, { "LiberTime", race.LiberTime }, { "Lo", race.Lo }, { "La", race.La },
+                    { "nomination", race.nomination }, { "DeviceNo", race.DeviceNo }, { "Season", race.Season },
+                    { "Sysid", race.Sysid }, { "AssociationCode", race.AssociationCode }, { "username", sysUsername },
+                    { "UpdateDate", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") }
+                };
+                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + race.RaceCode.Replace("'", "''") + "'");
+                if (dtRace.Rows.Count > 0)
+                {
+                    cnndb.SQLiteInsertUpdateDelete("Update Races Set DeviceNo=@DeviceNo, UpdateDate=@UpdateDate where RaceCode=@RaceCode", parameters);
+                    sub.AddTask("Update", "Races", dtRace.Rows[0]["SID"].ToString());
+                }
+                else
+                {
+                    parameters.Add("SID", MD5Extensions.ToMD5(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fffffff") + race.RaceCode));
+                    cnndb.SQLiteInsertUpdateDelete("Insert Into Races (RaceCode,RaceName,LiberCode,LiberDate,LiberTime,Lo,La,nomination,DeviceNo,Season,Sysid,AssociationCode,username,BuildDate,UpdateDate,SID) " +
+                        "Values (@RaceCode,@RaceName,@LiberCode,@LiberDate,@LiberTime,@Lo,@La,@nomination,@DeviceNo,@Season,@Sysid,@AssociationCode,@username,@UpdateDate,@UpdateDate,@SID)", parameters);
+                    sub.AddTask("Insert", "Races", parameters["SID"].ToString());
+                }
+            }
+            loadListView();
+        }
+
         private void Req_MarkedList10() //1.1.2.1.2 下載放飛名單
         {
             txtProtocol.AppendText(_DeviceV10.V10_MarkedList(sysClockCOM, false, _TransferRaceV10.RaceCode) + "\r\n");
             timer10.Enabled = true;
         }
+        /// <summary>
+        /// Stores in the race's Races row the clock's device number and the times the clock gave
+        /// for basketing (and, for results, for arrivals); false when the race is not here.
+        /// </summary>
+        private bool UpdateRaceV10()
+        {
+            Race_MarkedParams race = _TransferRaceV10.Mode == TransferMode.DownloadResult ? _Race_ResultParamsV10 : _Race_MarkedParamsV10;
+            DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + race.RaceCode.Replace("'", "''") + "'");
+            if (dtRace.Rows.Count == 0)
+            {
+                return false;
+            }
+            race.DeviceNo = _DeviceV10Info.DeviceNo;
+            Dictionary<string, object> parameters = new Dictionary<string, object>
+            {
+                { "RaceCode", race.RaceCode }, { "DeviceNo", race.DeviceNo }, { "MarkDeviceTime", race.MarkDeviceTime },
+                { "MarkDeviceTimeZone", race.MarkDeviceTimeZone }, { "MarkReaderTime", race.MarkReaderTime },
+                { "UpdateDate", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") }
+            };
+            string strSql = "Update Races Set DeviceNo=@DeviceNo, MarkDeviceTime=@MarkDeviceTime, MarkDeviceTimeZone=@MarkDeviceTimeZone, MarkReaderTime=@MarkReaderTime, UpdateDate=@UpdateDate";
+            if (race is Race_ResultParams result)
+            {
+                parameters.Add("DeviceArriveTime", result.DeviceArriveTime);
+                parameters.Add("ClubArriveTime", result.ClubArriveTime);
+                strSql += ", DeviceArriveTime=@DeviceArriveTime, ClubArriveTime=@ClubArriveTime";
+            }
+            cnndb.SQLiteInsertUpdateDelete(strSql + " where RaceCode=@RaceCode", parameters);
+            sub.AddTask("Update", "Races", dtRace.Rows[0]["SID"].ToString());
+            return true;
+        }
+
         private void MarkedList10_Confirm()
         {
             timer10.Enabled = false;
@@ -781,6 +847,42 @@ namespace BrivaRen
             _DeviceV10.DisconnectDevice(false);
             startSync();
         }
+
+        /// <summary>
+        /// Waits for the clock: a reply resets tCountV10; after tCountMax silent ticks of 500 ms
+        /// the port is closed and the user told.
+        /// </summary>
+        private void timer2_Tick(object sender, EventArgs e)
+        {
+            timer10.Enabled = false;
+            if (tCountV10 <= V10_.DeviceV10.tCountMax)
+            {
+                tCountV10++;
+                if (this.Cursor != Cursors.WaitCursor)
+                {
+                    this.Cursor = Cursors.WaitCursor;
+                }
+                timer10.Enabled = true;
+            }
+            else
+            {
+                tCountV10 = 0;
+                DeviceV10Close();
+                MessageBox.Show(this, ReadXMLAlert.Read("frmRace_DeviceError_TimeOut", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+        }
+
+        /// <summary>
+        /// The Races row of the race chosen in listView1, or null when none is chosen.
+        /// </summary>
+        private DataRow V10_SelectedRace()
+        {
+            if (listView1.SelectedItems.Count == 0)
+            {
+                return null;
+            }
+            return cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + listView1.SelectedItems[0].Tag).Rows[0];
+        }
         #endregion
 		 
         private void btnUploadRace_Click(object sender, EventArgs e)
@@ -790,6 +892,22 @@ namespace BrivaRen
                 case "V8":
                     break;
                 case "V10":
+                    {
+                        DataRow race = V10_SelectedRace();
+                        if (race == null) break;
+                        Race_ParamsV10 = new Race_Params
+                        {
+                            RaceCode = race["RaceCode"].ToString(),
+                            RaceName = race["RaceName"].ToString(),
+                            LiberCode = race["LiberCode"].ToString(),
+                            LiberTime = V10_.DeviceV10.V10_DatetoTimeStamp(Convert.ToDateTime(race["LiberDate"] + " " + race["LiberTime"])).ToString(),
+                            Lo = race["Lo"].ToString(),
+                            La = race["La"].ToString(),
+                            nomination = race["nomination"].ToString()
+                        };
+                        _TransferRaceV10 = new TransferRace { Mode = TransferMode.Upload, RaceCode = Race_ParamsV10.RaceCode };
+                        Req_DevInfoGet10();
+                    }
                     break;
             }
         }
@@ -799,6 +917,8 @@ namespace BrivaRen
             switch (sysClockMode)
             {
                 case "V10":
+                    _TransferRaceV10 = new TransferRace { Mode = TransferMode.DownloadList };
+                    Req_DevInfoGet10();
                     break;
             }
         }
@@ -810,6 +930,14 @@ namespace BrivaRen
                 case "V9":
                     break;
                 case "V10":
+                    {
+                        DataRow race = V10_SelectedRace();
+                        if (race == null) break;
+                        _Race_MarkedParamsV10 = new Race_MarkedParams(listView1.SelectedItems[0], race);
+                        _TransferRaceV10 = new TransferRace { Mode = TransferMode.DownloadMarked, RaceCode = _Race_MarkedParamsV10.RaceCode };
+                        stopSync();
+                        if (!Req_DevInfoGet10()) startSync();
+                    }
                     break;
             }
         }
@@ -823,6 +951,15 @@ namespace BrivaRen
                 case "V9":
                     break;
                 case "V10":
+                    {
+                        DataRow race = V10_SelectedRace();
+                        if (race == null) break;
+                        // Basketing is read first only when the race has no basketing times yet.
+                        _Race_ResultParamsV10 = new Race_ResultParams(listView1.SelectedItems[0], race);
+                        _TransferRaceV10 = new TransferRace { Mode = TransferMode.DownloadResult, RaceCode = _Race_ResultParamsV10.RaceCode, MarkedList = _Race_ResultParamsV10.NonMarkTime, ArriveList = true };
+                        stopSync();
+                        if (!Req_DevInfoGet10()) startSync();
+                    }
                     break;
             }
         }

@@ -11,8 +11,6 @@ using NPOI.SS.UserModel;
 using NPOI.HSSF.UserModel;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using BrivaRen.Race.C;
-using BrivaRen.Clocks;
 
 namespace BrivaRen.Race
 {
@@ -344,15 +342,15 @@ namespace BrivaRen.Race
                 var cellstyleHeader = workbook.CreateCellStyle();
                 var fontHeader = workbook.CreateFont();
 
-                cellstyleHeader.Alignment = HorizontalAlignment.Left;//水平靠左
+                cellstyleHeader.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;//水平靠左
                 cellstyleHeader.VerticalAlignment = VerticalAlignment.Center; //垂直置中
                 fontHeader.FontName = "Arial";
                 fontHeader.Color = (short)NPOI.HSSF.Util.HSSFColor.White.Index;
 
-                cellstyleHeader.BorderTop = BorderStyle.Thin;
-                cellstyleHeader.BorderLeft = BorderStyle.Thin;
-                cellstyleHeader.BorderRight = BorderStyle.Thin;
-                cellstyleHeader.BorderBottom = BorderStyle.Thin;
+                cellstyleHeader.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
+                cellstyleHeader.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+                cellstyleHeader.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+                cellstyleHeader.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
                 cellstyleHeader.FillForegroundColor = (short)NPOI.HSSF.Util.HSSFColor.RoyalBlue.Index;
                 cellstyleHeader.FillPattern = FillPattern.SolidForeground;
                 cellstyleHeader.SetFont(fontHeader);
@@ -360,14 +358,14 @@ namespace BrivaRen.Race
                 var cellstyleBody = workbook.CreateCellStyle();
                 var fontBody = workbook.CreateFont();
 
-                cellstyleBody.Alignment = HorizontalAlignment.Left;//水平靠左
+                cellstyleBody.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;//水平靠左
                 cellstyleBody.VerticalAlignment = VerticalAlignment.Center; //垂直置中
                 fontBody.FontName = "Arial";
 
-                cellstyleBody.BorderTop = BorderStyle.Thin;
-                cellstyleBody.BorderLeft = BorderStyle.Thin;
-                cellstyleBody.BorderRight = BorderStyle.Thin;
-                cellstyleBody.BorderBottom = BorderStyle.Thin;
+                cellstyleBody.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
+                cellstyleBody.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
+                cellstyleBody.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
+                cellstyleBody.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
                 cellstyleBody.SetFont(fontBody);
 
                 // Row 0 is created again inside the loop for the first column, which replaces this

@@ -1,0 +1,241 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using BrivaRen.Pigeon;
+using NPOI.HSSF.UserModel;
+using Xunit;
+
+namespace BrivaRen.Tests
+{
+    /// <summary>
+    /// The race screen's V10 clock jobs against the stand-in clock, each started from the main
+    /// window's race screen: the clock has the loft's three birds, and its reader recorded what
+    /// the events file says.
+    /// </summary>
+    public class RaceV10Tests
+    {
+        const string Events = "zone 120\n" +
+            "basket RACE0001 12345678 2024-05-01 05:10:00\n" +
+            "basket RACE0001 BE2024-200001 2024-05-01 05:11:30.500\n" +
+            "basket RACE0001 87654321 2024-05-01 05:12:00\n" +
+            "arrive RACE0001 23456789 2024-05-01 11:42:07.250 4.35 50.85\n" +
+            "arrive RACE0001 12345678 2024-05-01 11:40:00.125 4.35 50.85\n";
+
+        static StandInClock Clock()
+        {
+            string events = Path.Combine(Path.GetTempPath(), "v10-events-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(events, Events);
+            Environment.SetEnvironmentVariable("CLOCK_EVENTS", events);
+            return new StandInClock("V10", "--club C1 --loft 0001 --device-id 0A1B2C3D");
+        }
+
+        /// <summary>
+        /// A fresh database with the loft, its birds (uploaded to the clock) and two races, and
+        /// the race screen opened from the main window.
+        /// </summary>
+        static frmMain Start(StandInClock clock)
+        {
+            TestDb.Create();
+            TestDb.Exec("update Sys set ClockMode='V10', ClockCOM='" + clock.Port + "', ClubNo='C1', ClubName='Brussels Club', Username='tester' where id=1");
+            TestDb.Exec("insert into Lofts(LoftName,LoftNo) values('Blue Loft','0001')");
+            TestDb.Exec("insert into Colors(ColorCode,ColorName) values('BLK','Black'),('RED','Red')");
+            TestDb.Exec("insert into Pigeons(LoftNo,PRingNo,RingNo,UID,ColorCode,Sex,BirthYear) values" +
+                "('0001','BE2024-123456','12345678','AABBCCDD','BLK','C','2024'),('0001','BE2024-200001','23456789','11223344','RED','H','2024')," +
+                "('0001','BE2024-300002','87654321','55667788','BLK','C','2024')");
+            TestDb.Exec("insert into Races(Season,RaceName,LiberCode,LiberDate,LiberTime,LiberSite,Lo,La,RaceCode,Sysid,SID,nomination) values" +
+                "('2024','Spring One','Q1','2024/05/01','07:30:00','Quievrain','E3.68','N50.40','RACE0001','C1','sid-1','false')," +
+                "('2024','Spring Two','N2','2024/05/08','08:00:00','Noyon','E2.99','N49.58','RACE0002','C1','sid-2','true')");
+            using (Form upload = new frmUpload_V10 { ploftNum = "0001", pdeviceId = "0A1B2C3D" })
+            {
+                upload.Owner = new frmPigeon(new frmMain());
+                upload.ShowDialog();
+            }
+            TestDb.Exec("delete from Tasks");
+            frmMain main = new frmMain();
+            main.Show();
+            Application.DoEvents();
+            main.btnRace.PerformClick();
+            Application.DoEvents();
+            return main;
+        }
+
+        static frmRace Race(frmMain main)
+        {
+            return (frmRace)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
+        }
+
+        /// <summary>Chooses the race in the list and presses the button; waits until the last window is answered.</summary>
+        static string[] Job(frmMain main, int race, string button, params Action<Form>[] answers)
+        {
+            bool done = false;
+            Action<Form> last = answers[answers.Length - 1];
+            answers[answers.Length - 1] = f => { last(f); done = true; };
+            ListView list = TestDb.Field<ListView>(Race(main), "listView1");
+            list.SelectedItems.Clear();
+            list.Items[race].Selected = true;
+            return RaceUi.Run(() =>
+            {
+                TestDb.Field<Button>(Race(main), button).PerformClick();
+                Until(() => done);
+            }, answers).ToArray();
+        }
+
+        static void Until(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 20000, "timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        static Action<Form> Yes = RaceUi.Press(DialogResult.Yes);
+        static Action<Form> Ok = RaceUi.Press(DialogResult.OK);
+
+        static string Rows(string sql)
+        {
+            return string.Join("\n", cnndb.GetSQLiteDataTable(sql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        }
+
+        static string OutFile(string name)
+        {
+            return Path.Combine(Path.GetDirectoryName(cnndb.LocalSQLiteDB), name);
+        }
+
+        /// <summary>
+        /// In the download form: chooses the loft, waits for the clock's records, saves the list as
+        /// .xls and as PDF (which Mono then cannot open with Process.Start) and closes.
+        /// </summary>
+        static Action<Form> LoftListsAndFiles(string count, int rows)
+        {
+            return f =>
+            {
+                TestDb.Field<ComboBox>(f, "cbxLoft").SelectedIndex = 1;
+                Until(() => TestDb.Field<Label>(f, count).Text == rows.ToString() && TestDb.Field<ComboBox>(f, "cbxLoft").Enabled);
+                TestDb.Field<Button>(f, "btnExcel").PerformClick();
+                try
+                {
+                    TestDb.Call(f, "btnPrint_Click", null, EventArgs.Empty);
+                }
+                catch (TargetInvocationException e) when (e.InnerException is System.ComponentModel.Win32Exception)
+                {
+                }
+                f.Close();
+            };
+        }
+
+        static string[] Sheet(string path)
+        {
+            using (FileStream fs = File.OpenRead(path))
+            {
+                var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
+                return Enumerable.Range(0, sheet.LastRowNum + 1).Select(i => string.Join("|", sheet.GetRow(i).Cells.Select(c => c.StringCellValue.TrimEnd('\t')))).ToArray();
+            }
+        }
+
+        static string PdfText(string path)
+        {
+            iTextSharp.text.pdf.PdfReader reader = new iTextSharp.text.pdf.PdfReader(path);
+            Assert.Equal(1, reader.NumberOfPages);
+            return Encoding.ASCII.GetString(reader.GetPageContent(1));
+        }
+
+        [Fact]
+        public void RacesSentToTheClockDownloadBackIntoRaces()
+        {
+            using (StandInClock clock = Clock())
+            using (frmMain main = Start(clock))
+            {
+                Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced.", "The race was sent to the clock." },
+                    Job(main, 0, "btnUploadRace", Yes, Ok));
+                Job(main, 1, "btnUploadRace", Yes, Ok);
+                TestDb.Exec("delete from Races where RaceCode='RACE0002'");
+                Race(main).loadListView();
+
+                Job(main, 0, "btnDownloadRace", Yes);
+
+                Assert.Equal("RACE0001|Spring One|2024|0A1B2C3D\nRACE0002|Spring Two|Race_RACE0002|0A1B2C3D",
+                    Rows("select RaceCode,RaceName,Season,DeviceNo from Races order by RaceCode"));
+                Assert.Equal("N2|2024/05/08|08:00|E2°59'24.000|N49°34'48.000|true|C1|tester",
+                    Rows("select LiberCode,LiberDate,LiberTime,Lo,La,nomination,Sysid,username from Races where RaceCode='RACE0002'"));
+                string sid = Rows("select SID from Races where RaceCode='RACE0002'");
+                Assert.Equal("Update|Races|sid-1\nInsert|Races|" + sid, Rows("select Cmd from Tasks order by autoinx"));
+                Assert.Equal(2, TestDb.Field<ListView>(Race(main), "listView1").Items.Count);
+            }
+        }
+
+        [Fact]
+        public void BasketingDownloadsIntoMarkedsWithItsExcelAndPdfList()
+        {
+            using (StandInClock clock = Clock())
+            using (frmMain main = Start(clock))
+            {
+                Job(main, 0, "btnUploadRace", Yes, Ok);
+                string xls = OutFile("marked.xls"), pdf = OutFile("marked.pdf");
+
+                string[] texts = Job(main, 0, "btnDownloadMarked", Yes, LoftListsAndFiles("lblMarkNum", 3),
+                    RaceUi.SaveAs(xls), Ok, RaceUi.SaveAs(pdf));
+
+                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV10", "", "The Excel file was saved.", "" }, texts);
+                Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120|2024/05/01 05:10:00.000",
+                    Rows("select DeviceNo,MarkDeviceTime,MarkDeviceTimeZone,MarkReaderTime from Races where RaceCode='RACE0001'"));
+                Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|Q1|2024/05/01|2024/05/01 05:10:00.000|C|BLK|1|Blue Loft\n" +
+                    "C1|0001|BE2024-200001|23456789|11223344|Q1|2024/05/01|2024/05/01 05:11:30.500|H|RED|2|Blue Loft\n" +
+                    "C1|0001|BE2024-300002|87654321|55667788|Q1|2024/05/01|2024/05/01 05:12:00.000|C|BLK|3|Blue Loft",
+                    Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,LiberCode,LiberDate,MarkTime,Sex,ColorCode,NOM,LoftName from Markeds where RaceCode='RACE0001' order by MarkTime"));
+                Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Markeds|%'").Rows.Count);
+                Assert.Equal("0001|BE2024-200001|H|Red|Q1|2024/05/01|2024/05/01 07:11:30.500|2", Sheet(xls)[2]);
+                string page = PdfText(pdf);
+                Assert.Contains("(BASKETING LIST)", page);
+                Assert.Contains("(2024/05/01 07:12:00.000)", page);
+            }
+        }
+
+        [Fact]
+        public void ResultsDownloadIntoResultsWithItsExcelAndPdfList()
+        {
+            using (StandInClock clock = Clock())
+            using (frmMain main = Start(clock))
+            {
+                Job(main, 0, "btnUploadRace", Yes, Ok);
+                string xls = OutFile("results.xls"), pdf = OutFile("results.pdf");
+
+                string[] texts = Job(main, 0, "btnDownloadResult", Yes, LoftListsAndFiles("lblResultsNum", 2),
+                    RaceUi.SaveAs(xls), Ok, RaceUi.SaveAs(pdf));
+
+                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV10", "", "The Excel file was saved.", "" }, texts);
+                DataRow race = cnndb.GetSQLiteDataTable("select * from Races where RaceCode='RACE0001'").Rows[0];
+                Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120", race["DeviceNo"] + "|" + race["MarkDeviceTime"] + "|" + race["MarkDeviceTimeZone"]);
+                Assert.NotEqual("", race["DeviceArriveTime"].ToString());
+                Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|2024/05/01 11:40:00.125|C|BLK|E4°21'00.000|N50°51'00.000|120|Quievrain|0A1B2C3D\n" +
+                    "C1|0001|BE2024-200001|23456789|11223344|2024/05/01 11:42:07.250|H|RED|E4°21'00.000|N50°51'00.000|120|Quievrain|0A1B2C3D",
+                    Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,Arrival,Sex,ColorCode,Lo,La,TimeZone,LiberName,DeviceNo from Results where RaceCode='RACE0001' order by Arrival"));
+                Assert.Equal(2, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Results|%'").Rows.Count);
+                Assert.Equal("0001|BE2024-123456|C|Black|Q1|2024/05/01|2024/05/01 13:40:00.125", string.Join("|", Sheet(xls)[1].Split('|').Take(7)));
+                string page = PdfText(pdf);
+                Assert.Contains("(FINAL RESULT LIST)", page);
+                Assert.Contains("(2024/05/01 13:42:07.250)", page);
+            }
+        }
+
+        [Fact]
+        public void ARaceTheClockDoesNotHoldEndsInNoData()
+        {
+            using (StandInClock clock = Clock())
+            using (frmMain main = Start(clock))
+            {
+                Assert.Equal(new[] { "No data." }, Job(main, 1, "btnDownloadResult", Ok));
+                Assert.Equal(new[] { "No data." }, Job(main, 1, "btnDownloadMarked", Ok));
+                Assert.Empty(cnndb.GetSQLiteDataTable("select * from Tasks").Rows);
+                Assert.True(main.btnRace.Enabled);
+            }
+        }
+    }
+}
