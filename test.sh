@@ -8,7 +8,6 @@ need=""
 command -v mono >/dev/null || need="$need mono-complete"
 command -v xvfb-run >/dev/null || need="$need xvfb xauth"
 command -v gcc >/dev/null || need="$need gcc"
-command -v xdg-open >/dev/null || need="$need xdg-utils"
 [ -e /usr/lib/x86_64-linux-gnu/libsqlite3.so.0 ] || [ -e /usr/lib/aarch64-linux-gnu/libsqlite3.so.0 ] || need="$need libsqlite3-0"
 if [ -n "$need" ]; then
   apt-get update -q
@@ -24,7 +23,11 @@ dotnet build tests/BrivaRen.Tests/BrivaRen.Tests.csproj -nologo -v q
 out=tests/BrivaRen.Tests/bin/Debug/net48
 runner=$(find ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48 -name xunit.console.exe | head -1)
 rc=0
-(cd "$out" && MONO_IOMAP=all xvfb-run -a -s "-screen 0 1400x900x24" env LD_PRELOAD="$shim" mono "$runner" BrivaRen.Tests.dll -parallel none -noshadow -xml results.xml) || rc=$?
+# The tests write lists but open no viewer: xdg-open does nothing during the run.
+noview=$(mktemp -d)
+printf '#!/bin/sh\nexit 0\n' > "$noview/xdg-open"
+chmod +x "$noview/xdg-open"
+(cd "$out" && PATH="$noview:$PATH" MONO_IOMAP=all xvfb-run -a -s "-screen 0 1400x900x24" env LD_PRELOAD="$shim" mono "$runner" BrivaRen.Tests.dll -parallel none -noshadow -xml results.xml) || rc=$?
 python3 - "$out/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
 try:

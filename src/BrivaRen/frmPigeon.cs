@@ -846,7 +846,7 @@ namespace BrivaRen
                 string strFile = saveFile.FileName;
                 if (File.Exists(strFile))
                 {
-                    System.Diagnostics.Process.Start(strFile);
+                    function.OpenFile(strFile);
                 }
             }
             panel1.Visible = false;

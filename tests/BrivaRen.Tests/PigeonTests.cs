@@ -258,14 +258,7 @@ namespace BrivaRen.Tests
                 string file = TempFile("Ring.txt");
                 List<string> seen = UiHelper.Answer(() =>
                 {
-                    try
-                    {
-                        Press(screen, "btn_txt_Click");
-                    }
-                    catch (TargetInvocationException e) when (e.InnerException is Win32Exception)
-                    {
-                        // The written file is then opened with Process.Start, which Mono cannot do for a .txt.
-                    }
+                    Press(screen, "btn_txt_Click");
                 }, file, "OK");
                 Assert.Equal("The text file was saved.", seen[1]);
                 Assert.Equal(new[]
