@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace V9_
 {
@@ -23,8 +24,20 @@ namespace V9_
                 if (!polled.Add(port))
                     return;
             }
+            // Mono runs a form's Load before the form takes Invoke from other threads (its
+            // InvokeRequired is still false there), so the forms' handlers, which Invoke only when
+            // required, would drop the reply to a request sent from Load. Polling starts once the
+            // UI thread is back in its message loop.
+            Control ui = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
             Thread thread = new Thread(() =>
             {
+                try
+                {
+                    ui?.Invoke((MethodInvoker)delegate { });
+                }
+                catch (Exception)
+                {
+                }
                 while (true)
                 {
                     lock (polled)

@@ -34,8 +34,13 @@ class Clock:
         self.pigeons = []     # uploaded birds, each in the protocol's own field names
         self.pending = []     # reply frames still to send, one for each ack from the program
         self.buf = b""        # bytes received and not yet handled
+        self.answers = args.answers   # replies still to send (None: no limit)
 
     def send(self, data):
+        if self.answers is not None:
+            if self.answers <= 0:
+                return
+            self.answers -= 1
         os.write(self.fd, data)
 
     def stream(self, frames):
@@ -61,6 +66,7 @@ def main():
     p.add_argument("--device-id", default="0A1B2C3D", help="clock id, 8 hex digits")
     p.add_argument("--fw", help="firmware version text (default per mode)")
     p.add_argument("--mute", action="store_true", help="read but never answer (a clock that is off)")
+    p.add_argument("--answers", type=int, help="send this many replies, then none (a clock unplugged mid-transfer)")
     args = p.parse_args()
     args.fw = args.fw or {"V8": "V8.0", "V9": "V9.5.50_20", "V10": "V10.1.0.0"}[args.mode]
     protocol = importlib.import_module(args.mode.lower())

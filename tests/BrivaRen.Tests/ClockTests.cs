@@ -1,17 +1,44 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
-using BrivaRen.Pigeon;
 using Xunit;
 
 namespace BrivaRen.Tests
 {
     /// <summary>
-    /// Pigeon upload and download with the stand-in clock, each form opened as frmPigeon opens
-    /// it (fields, Owner, ShowDialog).
+    /// Pigeon upload and download with the stand-in clock, from the main window's Pigeon button
+    /// and the Pigeon screen's clock buttons.
     /// </summary>
     public class ClockTests
     {
+        // A modal form the job opens and runs by itself.
+        private static readonly Action<Form> Leave = form => { };
+
+        // frmDownloadV9 waits for its Download button once the clock has told the count.
+        private static readonly Action<Form> PressDownload = form =>
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Button button = TestDb.Field<Button>(form, "btnDownloadPigeon");
+                if (!form.Visible || button.Enabled && TestDb.Field<Label>(form, "labPigeonTotal").Text != "--")
+                {
+                    timer.Dispose();
+                    if (form.Visible) button.PerformClick();
+                }
+            };
+            timer.Start();
+        };
+
+        private const string ThreeBirds = "insert into Pigeons(LoftNo,AssociationCode,PRingNo,RingNo,UID,ColorCode,Sex,BirthYear,RegNumber,Code,CreateDate) values"
+            + "('0001','BE','BE2024-123456','12345678','AABBCCDD','BLK','C','2024','123456','','2025/01/02 10:00:00'),"
+            + "('0001','BE','BE2024-200001','','','RED','H','2024','200001','','2025/01/02 10:00:00'),"
+            + "('0001','BE','BE2024-300002','87654321','','BC','U','2024','300002','','2025/01/02 10:00:00')";
+
+        // A fresh club database with loft 0001 and the clock at the port.
         private static void NewDatabase(string mode, string port)
         {
             TestDb.Create();
@@ -19,36 +46,43 @@ namespace BrivaRen.Tests
             TestDb.Exec("insert into Lofts(LoftName,LoftNo) values('Blue Loft','0001')");
         }
 
+        // The main window, and the Pigeon screen opened from its button with loft 0001 chosen.
+        private static frmPigeon Open(out frmMain main)
+        {
+            main = new frmMain();
+            main.Show();
+            Application.DoEvents();
+            main.btnPigeon.PerformClick();
+            Application.DoEvents();
+            frmPigeon screen = (frmPigeon)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
+            screen.cbxLoft.SelectedIndex = 1;
+            return screen;
+        }
+
+        /// <summary>
+        /// Presses a clock button of the screen and answers the windows the job opens until the
+        /// screen takes its buttons again; returns the texts of the windows answered.
+        /// </summary>
+        private static List<string> Press(frmPigeon screen, string name, params object[] answers)
+        {
+            Button button = TestDb.Field<Button>(screen, name);
+            return UiHelper.Answer(() =>
+            {
+                button.PerformClick();
+                DateTime end = DateTime.Now.AddSeconds(60);
+                while (!button.Enabled && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Assert.True(button.Enabled, name + " did not end");
+            }, answers);
+        }
+
         private static string Birds()
         {
             DataTable dt = cnndb.GetSQLiteDataTable("select LoftNo, PRingNo, RingNo, UID, ColorCode, Sex from Pigeons order by PRingNo");
             return string.Join("\n", dt.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
-        }
-
-        private static void Upload(string mode, frmPigeon owner)
-        {
-            Form form = mode == "V8" ? new frmUpload { ploftNum = "0001" }
-                : mode == "V9" ? new frmUpload_V9 { ploftNum = "0001", loftNum = "0001", deviceId = "0A1B2C3D" }
-                : (Form)new frmUpload_V10 { ploftNum = "0001", pdeviceId = "0A1B2C3D" };
-            form.Owner = owner;
-            form.ShowDialog();
-        }
-
-        private static Form Download(string mode)
-        {
-            return mode == "V8" ? new frmDownload()
-                : mode == "V9" ? new frmDownloadV9 { ploftNum = "0001", pdeviceId = "0A1B2C3D" }
-                : (Form)new frmDownloadV10 { ploftNum = "0001", pdeviceId = "0A1B2C3D" };
-        }
-
-        // frmDownloadV9 waits for its Download button once the clock has told the count.
-        private static void PressDownload(Form form)
-        {
-            Button button = form is frmDownloadV9 ? TestDb.Field<Button>(form, "btnDownloadPigeon") : null;
-            if (button != null && button.Enabled && TestDb.Field<Label>(form, "labPigeonTotal").Text != "--")
-            {
-                button.PerformClick();
-            }
         }
 
         [Theory]
@@ -58,31 +92,31 @@ namespace BrivaRen.Tests
         public void PigeonsUploadedFromOneDatabaseDownloadIntoAnother(string mode)
         {
             using (StandInClock clock = new StandInClock(mode, "--club C1 --loft 0001 --device-id 0A1B2C3D"))
-            using (ClockUi ui = new ClockUi(DialogResult.No, PressDownload))
             {
                 NewDatabase(mode, clock.Port);
-                TestDb.Exec("insert into Pigeons(LoftNo,AssociationCode,PRingNo,RingNo,UID,ColorCode,Sex,BirthYear,RegNumber,Code) values"
-                    + "('0001','BE','BE2024-123456','12345678','AABBCCDD','BLK','C','2024','123456',''),"
-                    + "('0001','BE','BE2024-200001','','','RED','H','2024','200001',''),"
-                    + "('0001','BE','BE2024-300002','87654321','','BC','U','2024','300002','')");
+                TestDb.Exec(ThreeBirds);
                 string uploaded = Birds();
-                frmPigeon owner = new frmPigeon(new frmMain());
-                Upload(mode, owner);
+                frmPigeon screen = Open(out frmMain main);
+                using (main)
+                {
+                    Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced." }, Press(screen, "btnUploadPigeon", "Yes"));
+                }
 
                 NewDatabase(mode, clock.Port);
-                for (int round = 0; round < 2; round++)
+                screen = Open(out main);
+                using (main)
                 {
-                    using (Form download = Download(mode))
+                    for (int round = 0; round < 2; round++)
                     {
-                        download.Owner = owner;
-                        download.ShowDialog();
+                        object[] answers = mode == "V9" ? new object[] { "Yes", PressDownload } : new object[] { "Yes" };
+                        Assert.Equal("Download from the clock now?", Press(screen, "btnDownloadPigeon", answers)[0]);
+                        Assert.Equal(uploaded, Birds());
+                        TestDb.Exec("update Pigeons set ColorCode='changed'");
                     }
-                    Assert.Equal(uploaded, Birds());
-                    TestDb.Exec("update Pigeons set ColorCode='changed'");
+                    Assert.Equal(3, PigeonTests.List(screen).Items.Count);
                 }
 
                 // The second download found the rings known and updated them.
-                Assert.Empty(ui.Messages);
                 Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Pigeons|%'").Rows.Count);
                 Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Update|Pigeons|%'").Rows.Count);
             }
@@ -91,19 +125,33 @@ namespace BrivaRen.Tests
         [Theory]
         [InlineData("V8", "Continue?")]
         [InlineData("V9", "The V9 clock is not connected.")]
-        [InlineData("V10", "Continue?")]
-        public void DownloadFromAClockThatDoesNotAnswerEndsInTheFormsMessage(string mode, string message)
+        [InlineData("V10", "The V10 clock is not connected.")]
+        public void DownloadFromAClockThatDoesNotAnswerEndsInTheCodesMessage(string mode, string message)
         {
             using (StandInClock clock = new StandInClock(mode, "--mute"))
             {
                 NewDatabase(mode, clock.Port);
-                ClockUi ui = null;
-                using (Form download = Download(mode))
-                using (ui = new ClockUi(DialogResult.No, f => { if (f == download && download.Visible && ui.Messages.Count > 0) download.Close(); }))
+                frmPigeon screen = Open(out frmMain main);
+                using (main)
                 {
-                    download.Owner = new frmPigeon(new frmMain());
-                    download.ShowDialog();
-                    Assert.Equal(new[] { message }, ui.Messages);
+                    object[] answers = mode == "V8" ? new object[] { "Yes", Leave, "No" } : new object[] { "OK" };
+                    Assert.Equal(message, Press(screen, "btnDownloadPigeon", answers).Last());
+                }
+            }
+        }
+
+        [Fact]
+        public void V9UploadToAClockThatStopsAnsweringAtTheLastBirdEndsInTheFormsQuestion()
+        {
+            // DevInfoGet9, PigeonAllDel9 and the first two birds are answered, the third is not.
+            using (StandInClock clock = new StandInClock("V9", "--answers 4"))
+            {
+                NewDatabase("V9", clock.Port);
+                TestDb.Exec(ThreeBirds);
+                frmPigeon screen = Open(out frmMain main);
+                using (main)
+                {
+                    Assert.Equal("Continue?", Press(screen, "btnUploadPigeon", "Yes", Leave, "No").Last());
                 }
             }
         }
@@ -112,16 +160,14 @@ namespace BrivaRen.Tests
         [InlineData("V8", "The V8 clock is not connected.")]
         [InlineData("V9", "No such file or directory")]
         [InlineData("V10", "No such file or directory")]
-        public void DownloadFromAPortThatCannotOpenEndsInTheFormsMessage(string mode, string message)
+        public void DownloadFromAPortThatCannotOpenEndsInTheCodesMessage(string mode, string message)
         {
             NewDatabase(mode, "/dev/no-such-clock");
-            ClockUi ui = null;
-            using (Form download = Download(mode))
-            using (ui = new ClockUi(DialogResult.No, f => { if (f == download && download.Visible && ui.Messages.Count > 0) download.Close(); }))
+            frmPigeon screen = Open(out frmMain main);
+            using (main)
             {
-                download.Owner = new frmPigeon(new frmMain());
-                download.ShowDialog();
-                Assert.Equal(new[] { message }, ui.Messages);
+                object[] answers = mode == "V8" ? new object[] { "Yes", Leave, "OK" } : new object[] { "OK" };
+                Assert.Equal(message, Press(screen, "btnDownloadPigeon", answers).Last());
             }
         }
     }

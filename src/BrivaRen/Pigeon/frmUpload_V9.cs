@@ -524,8 +524,8 @@ namespace BrivaRen.Pigeon
             {
                 tCount++;
             }
-            // Keeps watching only until lbl_i shows the last index.
-            if ((lsbPigeon.Items.Count != 0) && (lbl_i.Text != (lsbPigeon.Items.Count - 1).ToString()))
+            // Keeps watching while the form is open, the last bird's reply included.
+            if ((lsbPigeon.Items.Count != 0) && Visible)
             {
                 timer1.Enabled = true;
             }
