@@ -429,7 +429,38 @@ namespace BrivaRen
         /// <param name="e"></param>
         private void btnOLRMarked_Click(object sender, System.EventArgs e)
         {
-   
+            if (listView1.SelectedItems.Count > 0)
+            {
+                DataTable dtSel = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + Convert.ToInt32(listView1.SelectedItems[0].Tag));
+                DataTable dtSys = cnndb.GetSQLiteDataTable("Select * From Sys where id = 1");
+                // A race without a clock's zone takes the club's, in minutes, as frmOLRMarked
+                // does for an older race.
+                string strMarkedTmp_to = dtSel.Rows[0]["MarkDeviceTimeZone"].ToString();
+                if (strMarkedTmp_to == "")
+                {
+                    strMarkedTmp_to = ((Convert.ToInt32(dtSys.Rows[0]["TimeZone"]) + (dtSys.Rows[0]["DST"].ToString() == "Y" ? 1 : 0)) * 60).ToString();
+                }
+                // Races with a basketing list to copy from; a race that has none of its own yet
+                // opens for copying one when there is such a race.
+                List<string> markedRaces = cnndb.GetSQLiteDataTable("Select Distinct RaceCode From Markeds").Rows.Cast<DataRow>().Select(r => r["RaceCode"].ToString()).ToList();
+                string strRaceCode = listView1.SelectedItems[0].SubItems[7].Text;
+
+                stopSync();
+                BrivaRen.Race.frmOLRMarked fOM = new BrivaRen.Race.frmOLRMarked();
+                fOM.Owner = this;
+                fOM.RaceCode = strRaceCode;
+                fOM.LiberCode = listView1.SelectedItems[0].SubItems[2].Text;
+                fOM.LiberDate = listView1.SelectedItems[0].SubItems[4].Text;
+                fOM.tmpClubNo = listView1.SelectedItems[0].SubItems[0].Text;
+                fOM.tmpDeviceId = dtSel.Rows[0]["DeviceNo"].ToString();
+                fOM.tmpMarkedDeviceTimezone = strMarkedTmp_to;
+                fOM.tmpMarkedDeviceTime = dtSel.Rows[0]["MarkDeviceTime"].ToString();
+                fOM.tmpMarkedReaderTime = dtSel.Rows[0]["MarkReaderTime"].ToString();
+                fOM.RaceMarkedslist = markedRaces.Where(r => r != strRaceCode).ToArray();
+                fOM.IsDownloadMarkeds = !markedRaces.Contains(strRaceCode) && fOM.RaceMarkedslist.Length > 0;
+                fOM.ShowDialog();
+                fOM.Dispose();
+            }
         }
 
         private void btnDesign_Click(object sender, EventArgs e)

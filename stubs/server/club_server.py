@@ -112,10 +112,13 @@ def replicate(store, f):
     if store.rows("markeds", racecode=target.get("racecode", ""), sysid=sysid):
         return {"Status": "Exists"}
     if f.get("data") == "pigeons":
+        # The pigeons with an electronic ring (the ones the program lists before the copy), basketed
+        # now (UTC, as the program writes MarkTime).
         lofts = {l.get("loftno"): l.get("loftname", "") for l in store.rows("lofts", sysid=sysid)}
+        now = time.strftime("%Y/%m/%d %H:%M:%S", time.gmtime())
         copies = [dict({k: p.get(k, "") for k in "loftno pringno ringno uid sex colorcode nom regnumber feed".split()},
-                       random="", marktime="", loftname=lofts.get(p.get("loftno"), ""))
-                  for p in store.rows("pigeons", sysid=sysid)]
+                       random="", marktime=now, loftname=lofts.get(p.get("loftno"), ""))
+                  for p in store.rows("pigeons", sysid=sysid) if p.get("ringno", "")]
     else:
         copies = [dict(m) for m in store.rows("markeds", racecode=source.get("racecode", ""), sysid=sysid)]
     for m in copies:

@@ -234,6 +234,7 @@ namespace BrivaRen.Race
             }
             else
             {
+                MessageBox.Show(this, ReadXMLAlert.Read("frmOLRMarked_Reader_Notconnected", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -856,9 +857,9 @@ namespace BrivaRen.Race
                     OldRaceCode = dt.Rows[0]["RaceCode"].ToString();
                     OldLiberCode = dt.Rows[0]["LiberCode"].ToString();
                     DateTime dt1 = Convert.ToDateTime(dt.Rows[0]["LiberDate"].ToString());
-                    // Rebuilt as year/month/day without zero padding. The list query compares this
+                    // Rebuilt as yyyy/MM/dd, the form races are kept in. The list query compares this
                     // text exactly against Markeds.LiberDate.
-                    OldLiberDate = dt1.Year.ToString() + "/" + dt1.Month.ToString() + "/" + dt1.Day.ToString();
+                    OldLiberDate = dt1.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
                     if (sysClockMode == "SellaLor" && sysSMode == "OLR")
                     {
                         // A race's own MarkDeviceTimeZone wins. Otherwise the offset is rebuilt
@@ -918,8 +919,8 @@ namespace BrivaRen.Race
             {
                 string filePath = saveFileDialog1.FileName;
                 DoPrint(filePath, "");
-                // Opens the saved file with the program Windows associates with .pdf.
-                System.Diagnostics.Process.Start(filePath);//Execute file path，as Windows Explorer
+                // Opens the saved file with the desktop's viewer for .pdf.
+                function.OpenFile(filePath);//Execute file path，as Windows Explorer
                 MessageBox.Show(this, ReadXMLAlert.Read("frmOLRMarked_ExportPDF_Marked_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 btnPrint.Enabled = true;
             }
@@ -992,7 +993,7 @@ namespace BrivaRen.Race
                             PdfPTable PDFTable = new PdfPTable(horizontalWidth);
                             PDFTable.WidthPercentage = 100;
 
-                            Font fontMsg = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED, 10, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
+                            Font fontMsg = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED, 10, iTextSharp.text.Font.NORMAL, BaseColor.Black);
 
                             for (int i = intStart; i < intEnd; i++)
                             {                                
@@ -1007,12 +1008,12 @@ namespace BrivaRen.Race
                                 // values are not checked here.
                                 if (i % 2 == 0)
                                 {
-                                    DoAddCell(PDFTable, fontMsg, strFBI, intHeightTableLv2, 3, BaseColor.WHITE);
-                                    DoAddCell(PDFTable, fontMsg, dt.Rows[i]["LoftName"].ToString(), intHeightTableLv2, 3, BaseColor.WHITE);
-                                    DoAddCell(PDFTable, fontMsg, dt.Rows[i]["Feed"].ToString(), intHeightTableLv2, 3, BaseColor.WHITE);
-                                    DoAddCell(PDFTable, fontMsg, function.Select_Lofts_Country(dt.Rows[i]["LoftNo"].ToString()), intHeightTableLv2, 3, BaseColor.WHITE);
-                                    DoAddCell(PDFTable, fontMsg, dt.Rows[i]["PRingNo"].ToString(), intHeightTableLv2, 3, BaseColor.WHITE);
-                                    DoAddCell(PDFTable, fontMsg, dt1.ToString("yyyy/MM/dd HH:mm:ss"), intHeightTableLv2, 3, BaseColor.WHITE);
+                                    DoAddCell(PDFTable, fontMsg, strFBI, intHeightTableLv2, 3, BaseColor.White);
+                                    DoAddCell(PDFTable, fontMsg, dt.Rows[i]["LoftName"].ToString(), intHeightTableLv2, 3, BaseColor.White);
+                                    DoAddCell(PDFTable, fontMsg, dt.Rows[i]["Feed"].ToString(), intHeightTableLv2, 3, BaseColor.White);
+                                    DoAddCell(PDFTable, fontMsg, function.Select_Lofts_Country(dt.Rows[i]["LoftNo"].ToString()), intHeightTableLv2, 3, BaseColor.White);
+                                    DoAddCell(PDFTable, fontMsg, dt.Rows[i]["PRingNo"].ToString(), intHeightTableLv2, 3, BaseColor.White);
+                                    DoAddCell(PDFTable, fontMsg, dt1.ToString("yyyy/MM/dd HH:mm:ss"), intHeightTableLv2, 3, BaseColor.White);
                                 }
                                 else
                                 {
@@ -1060,15 +1061,15 @@ namespace BrivaRen.Race
             float topLogdigitalMargin = 772f;
             string imageURL = "logo-frontend.png";
             // The logo is loaded by relative path, so it resolves against the process's current
-            // directory.
-            Image Gif = Image.GetInstance(imageURL);
+            // directory here: the library takes a bare file name for a host name.
+            Image Gif = Image.GetInstance(Path.GetFullPath(imageURL));
             Gif.ScaleToFit(193f, 58f);
             Gif.SetAbsolutePosition(leftLogdigitalMargin, topLogdigitalMargin);
             document.Add(Gif);
 
             PdfPTable mTable1 = new PdfPTable(1);
             mTable1.WidthPercentage = 100;
-            PdfPCell mCell = new PdfPCell(new Phrase("BASKETING LIST", FontFactory.GetFont("Helvetica-Bold", 20, iTextSharp.text.BaseColor.WHITE)));
+            PdfPCell mCell = new PdfPCell(new Phrase("BASKETING LIST", FontFactory.GetFont("Helvetica-Bold", 20, iTextSharp.text.BaseColor.White)));
             Color colCell = System.Drawing.Color.FromArgb(28, 91, 175); //28, 91, 175 = #1C5BAF
             iTextSharp.text.BaseColor col = new iTextSharp.text.BaseColor(colCell.R, colCell.G, colCell.B);
             mCell.Border = 0;
@@ -1099,7 +1100,7 @@ namespace BrivaRen.Race
             PDFTable.WidthPercentage = 100;     
                        
             float intHeight = 20;
-            Font fontH1 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
+            Font fontH1 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.Black);
 
             string ClubName = "";
 
@@ -1127,12 +1128,12 @@ namespace BrivaRen.Race
                 // many 20 pt lines the two-column block takes.
                 if (Header[i] != "")
                 {
-                    DoAddCell(PDFTable, fontH1, Header[i] + ": " + Data[i], intHeight, 3, BaseColor.WHITE);                    
+                    DoAddCell(PDFTable, fontH1, Header[i] + ": " + Data[i], intHeight, 3, BaseColor.White);                    
                     intLoft++;
                 }
                 else
                 {
-                    DoAddCell(PDFTable, fontH1, Header[i] + Data[i], 0, 3, BaseColor.WHITE);
+                    DoAddCell(PDFTable, fontH1, Header[i] + Data[i], 0, 3, BaseColor.White);
                 }
             }
             document.Add(PDFTable);
@@ -1143,7 +1144,7 @@ namespace BrivaRen.Race
 
             float intHeight1 = 18;
 
-            Font fontH2 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.WHITE);
+            Font fontH2 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.White);
 
             string[] Header1 = new string[] { "", columnHeadLoftName.Text, lblFeed.Text.Replace(":", ""), lblCountry.Text, columnHeadLiftRingNumber.Text, columnHeader3.Text };
             
@@ -1166,11 +1167,11 @@ namespace BrivaRen.Race
 
             float intHeight = 18;
 
-            Font fontH1 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED, 12, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
+            Font fontH1 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED, 12, iTextSharp.text.Font.NORMAL, BaseColor.Black);
 
-            DoAddCell(PDFTable, fontH1, lblSignature.Text, intHeight, 3, BaseColor.WHITE);
-            DoAddCell(PDFTable, fontH1, lblCompetitor.Text, intHeight, 3, BaseColor.WHITE);
-            DoAddCell(PDFTable, fontH1, lblCommission.Text, intHeight, 3, BaseColor.WHITE);            
+            DoAddCell(PDFTable, fontH1, lblSignature.Text, intHeight, 3, BaseColor.White);
+            DoAddCell(PDFTable, fontH1, lblCompetitor.Text, intHeight, 3, BaseColor.White);
+            DoAddCell(PDFTable, fontH1, lblCommission.Text, intHeight, 3, BaseColor.White);            
             document.Add(PDFTable);
             PdfPTable mTable = new PdfPTable(1);
             mTable.WidthPercentage = 100;
@@ -1265,7 +1266,7 @@ namespace BrivaRen.Race
                         mySql3 = mySql3.Replace("@@strLiberCode@", SqlText(strLiberCode)); //ok
                         mySql3 = mySql3.Replace("@@strLiberDate@", SqlText(strLiberDate)); //ok
                         mySql3 = mySql3.Replace("@@strRandom@", SqlText(strRnd)); //ok
-                        string strSidCode = MD5Extensions.ToMD5(DateTime.Now.ToString());
+                        string strSidCode = MD5Extensions.ToMD5(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fffffff"));
                         mySql3 = mySql3.Replace("@@strSID@", SqlText(strSidCode)); //ok
                         mySql3 = mySql3.Replace("@@strRegNumber@", SqlText(dt.Rows[0]["RegNumber"].ToString())); //ok
                         mySql3 = mySql3.Replace("@@strSex@", SqlText(dt.Rows[0]["Sex"].ToString())); //ok
@@ -1350,7 +1351,7 @@ namespace BrivaRen.Race
                         mySql3 = mySql3.Replace("@@strLiberCode@", SqlText(strLiberCode)); //ok
                         mySql3 = mySql3.Replace("@@strLiberDate@", SqlText(strLiberDate)); //ok
                         mySql3 = mySql3.Replace("@@strRandom@", SqlText(strRnd)); //ok
-                        string strSidCode = MD5Extensions.ToMD5(DateTime.Now.ToString());
+                        string strSidCode = MD5Extensions.ToMD5(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fffffff"));
                         mySql3 = mySql3.Replace("@@strSID@", SqlText(strSidCode)); //ok
                         mySql3 = mySql3.Replace("@@strRegNumber@", SqlText(dt.Rows[0]["RegNumber"].ToString())); //ok
                         mySql3 = mySql3.Replace("@@strSex@", SqlText(dt.Rows[0]["Sex"].ToString())); //ok
