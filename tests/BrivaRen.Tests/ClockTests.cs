@@ -47,7 +47,7 @@ namespace BrivaRen.Tests
         }
 
         // The main window, and the Pigeon screen opened from its button with loft 0001 chosen.
-        private static frmPigeon Open(out frmMain main)
+        internal static frmPigeon Open(out frmMain main)
         {
             main = new frmMain();
             main.Show();
@@ -63,7 +63,7 @@ namespace BrivaRen.Tests
         /// Presses a clock button of the screen and answers the windows the job opens until the
         /// screen takes its buttons again; returns the texts of the windows answered.
         /// </summary>
-        private static List<string> Press(frmPigeon screen, string name, params object[] answers)
+        internal static List<string> Press(frmPigeon screen, string name, params object[] answers)
         {
             Button button = TestDb.Field<Button>(screen, name);
             return UiHelper.Answer(() =>

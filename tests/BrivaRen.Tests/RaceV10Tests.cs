@@ -44,16 +44,16 @@ namespace BrivaRen.Tests
             TestDb.Exec("update Sys set ClockMode='V10', ClockCOM='" + clock.Port + "', ClubNo='C1', ClubName='Brussels Club', Username='tester' where id=1");
             TestDb.Exec("insert into Lofts(LoftName,LoftNo) values('Blue Loft','0001')");
             TestDb.Exec("insert into Colors(ColorCode,ColorName) values('BLK','Black'),('RED','Red')");
-            TestDb.Exec("insert into Pigeons(LoftNo,PRingNo,RingNo,UID,ColorCode,Sex,BirthYear) values" +
-                "('0001','BE2024-123456','12345678','AABBCCDD','BLK','C','2024'),('0001','BE2024-200001','23456789','11223344','RED','H','2024')," +
-                "('0001','BE2024-300002','87654321','55667788','BLK','C','2024')");
+            TestDb.Exec("insert into Pigeons(LoftNo,PRingNo,RingNo,UID,ColorCode,Sex,BirthYear,CreateDate) values" +
+                "('0001','BE2024-123456','12345678','AABBCCDD','BLK','C','2024','2025/01/02 10:00:00'),('0001','BE2024-200001','23456789','11223344','RED','H','2024','2025/01/02 10:00:00')," +
+                "('0001','BE2024-300002','87654321','55667788','BLK','C','2024','2025/01/02 10:00:00')");
             TestDb.Exec("insert into Races(Season,RaceName,LiberCode,LiberDate,LiberTime,LiberSite,Lo,La,RaceCode,Sysid,SID,nomination) values" +
                 "('2024','Spring One','Q1','2024/05/01','07:30:00','Quievrain','E3.68','N50.40','RACE0001','C1','sid-1','false')," +
                 "('2024','Spring Two','N2','2024/05/08','08:00:00','Noyon','E2.99','N49.58','RACE0002','C1','sid-2','true')");
-            using (Form upload = new frmUpload_V10 { ploftNum = "0001", pdeviceId = "0A1B2C3D" })
+            frmPigeon screen = ClockTests.Open(out frmMain pigeonMain);
+            using (pigeonMain)
             {
-                upload.Owner = new frmPigeon(new frmMain());
-                upload.ShowDialog();
+                ClockTests.Press(screen, "btnUploadPigeon", "Yes");
             }
             TestDb.Exec("delete from Tasks");
             frmMain main = new frmMain();
@@ -111,7 +111,7 @@ namespace BrivaRen.Tests
 
         /// <summary>
         /// In the download form: chooses the loft, waits for the clock's records, saves the list as
-        /// .xls and as PDF (which Mono then cannot open with Process.Start) and closes.
+        /// .xls and as PDF and closes.
         /// </summary>
         static Action<Form> LoftListsAndFiles(string count, int rows)
         {
@@ -175,9 +175,9 @@ namespace BrivaRen.Tests
                 string xls = OutFile("marked.xls"), pdf = OutFile("marked.pdf");
 
                 string[] texts = Job(main, 0, "btnDownloadMarked", Yes, LoftListsAndFiles("lblMarkNum", 3),
-                    RaceUi.SaveAs(xls), Ok, RaceUi.SaveAs(pdf));
+                    RaceUi.SaveAs(xls), Ok, RaceUi.SaveAs(pdf), Ok);
 
-                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV10", "", "The Excel file was saved.", "" }, texts);
+                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV10", "", "The Excel file was saved.", "", "The basketing list was saved as PDF." }, texts);
                 Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120|2024/05/01 05:10:00.000",
                     Rows("select DeviceNo,MarkDeviceTime,MarkDeviceTimeZone,MarkReaderTime from Races where RaceCode='RACE0001'"));
                 Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|Q1|2024/05/01|2024/05/01 05:10:00.000|C|BLK|1|Blue Loft\n" +
@@ -202,9 +202,9 @@ namespace BrivaRen.Tests
                 string xls = OutFile("results.xls"), pdf = OutFile("results.pdf");
 
                 string[] texts = Job(main, 0, "btnDownloadResult", Yes, LoftListsAndFiles("lblResultsNum", 2),
-                    RaceUi.SaveAs(xls), Ok, RaceUi.SaveAs(pdf));
+                    RaceUi.SaveAs(xls), Ok, RaceUi.SaveAs(pdf), Ok);
 
-                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV10", "", "The Excel file was saved.", "" }, texts);
+                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV10", "", "The Excel file was saved.", "", "The result list was saved as PDF." }, texts);
                 DataRow race = cnndb.GetSQLiteDataTable("select * from Races where RaceCode='RACE0001'").Rows[0];
                 Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120", race["DeviceNo"] + "|" + race["MarkDeviceTime"] + "|" + race["MarkDeviceTimeZone"]);
                 Assert.NotEqual("", race["DeviceArriveTime"].ToString());

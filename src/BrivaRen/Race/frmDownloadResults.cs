@@ -567,7 +567,6 @@ namespace BrivaRen.Race
             {
                 string filePath = dlg.FileName;
                 DoPrint(filePath, cbxFeed.Text);
-                // Mono cannot open a document through the shell (Win32Exception); the file is written.
                 function.OpenFile(filePath);
                 MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadResults_ExportPDF_Results_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 this.btnPrint.Enabled = true;
