@@ -90,7 +90,7 @@ namespace BrivaRen
         {
             Dictionary<string, object> ring = new Dictionary<string, object> { { "RingNo", strRingNo }, { "UID", strUID }, { "autoinx", autoinxPigeon } };
             DataTable dtHeld = cnndb.GetSQLiteDataTable("Select SID From Pigeons where RingNo = '" + strRingNo + "' and autoinx <> " + autoinxPigeon);
-            cnndb.SQLiteInsertUpdateDelete("Update Pigeons Set RingNo='', UID='', AssignDate='', LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime') where RingNo=@RingNo and autoinx<>@autoinx", ring);
+            cnndb.SQLiteInsertUpdateDelete("Update Pigeons Set RingNo='', UID='', AssignDate=NULL, LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime') where RingNo=@RingNo and autoinx<>@autoinx", ring);
             foreach (DataRow row in dtHeld.Rows)
             {
                 sub.AddTask("Update", "Pigeons", row["SID"].ToString());

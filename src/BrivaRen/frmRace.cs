@@ -756,6 +756,7 @@ namespace BrivaRen
         private bool Req_DevInfoGet10(bool showMsg = true) //鎖定鴿環器
         {
             ReceivingLock(true);
+            ResetTransferUI();
             _DeviceV10Info = new V10_.DeviceV10.DevInfoGet10_Params();
             string rcmd;
             if (!_DeviceV10.V10_DevInfoGet(sysClockCOM, false, out rcmd, showMsg))
@@ -1103,8 +1104,8 @@ namespace BrivaRen
                             RaceName = race["RaceName"].ToString(),
                             LiberCode = race["LiberCode"].ToString(),
                             LiberTime = V10_.DeviceV10.V10_DatetoTimeStamp(Convert.ToDateTime(race["LiberDate"] + " " + race["LiberTime"])).ToString(),
-                            Lo = race["Lo"].ToString(),
-                            La = race["La"].ToString(),
+                            Lo = race["Lo"].ToString().Replace('\'', ':').Replace('°', '\''),
+                            La = race["La"].ToString().Replace('\'', ':').Replace('°', '\''),
                             nomination = race["nomination"].ToString()
                         };
                         _TransferRaceV10 = new TransferRace { Mode = TransferMode.Upload, RaceCode = Race_ParamsV10.RaceCode };
