@@ -182,12 +182,8 @@ namespace BrivaRen
                                 SIDList = rtn.sidlist;
 
                                 string strSQLCheck = "Select * From Lofts where SID = '" + json.Data[i].sid.ToString().Replace("'", "''") + "'";
-                                // A SID in notinList makes this check find no row, so that record
-                                // falls through to the insert branch instead of being updated.
-                                if (rtn.notinList != "")
-                                {
-                                    strSQLCheck += " and SID not in (" + rtn.notinList + ")";
-                                }
+                                // A row with a queued change stays as it is locally until its task is sent.
+                                if (rtn.HasTask(json.Data[i].sid)) continue;
                                 strSQLCheck += " LIMIT 1";
                                 DataTable dt = new DataTable();
                                 dt = cnndb.GetSQLiteDataTable(strSQLCheck);

@@ -76,14 +76,8 @@ namespace BrivaRen
                                 sidlist = tr.sidlist;
 
                                 string ePQLSyntax = "Select * From Pigeons where SID = '" + ods.Data[i].sid.ToString().Replace("'", "''") + "'";
-                                if (tr.notinList != "")
-                                {
-                                    // notinList is pasted into the query as raw SQL text, so it
-                                    // must already be a quoted, comma-separated list. A SID it
-                                    // lists is treated as not present locally and goes to the
-                                    // insert branch.
-                                    ePQLSyntax += " and SID not in (" + tr.notinList + ")";
-                                }
+                                // A row with a queued change stays as it is locally until its task is sent.
+                                if (tr.HasTask(ods.Data[i].sid)) continue;
                                 ePQLSyntax += " LIMIT 1";
 
                                 DataTable pigeonsdt = new DataTable();

@@ -65,14 +65,8 @@ namespace BrivaRen
                                 // Single quotes are doubled so a SID that contains a quote stays
                                 // inside the SQL string literal.
                                 strSQL = "Select * From Races where SID = '" + the_JSONData.Data[i].sid.ToString().Replace("'", "''") + "'";
-                                // notinList is pasted into the SQL as it comes back from
-                                // GetTasklist; it must already be a quoted, comma-separated list,
-                                // or the query breaks.
-                                if (the_Task11.notinList != "") { 
-                                // Races whose SID is in notinList are treated as missing here and
-                                // go down the insert path instead of being updated.
-                                strSQL = strSQL + " and SID not in (" + the_Task11.notinList + ")"; 
-                                }
+                                // A row with a queued change stays as it is locally until its task is sent.
+                                if (the_Task11.HasTask(the_JSONData.Data[i].sid)) continue;
                                 strSQL = strSQL + " LIMIT 1";
                                 DataTable dt = new DataTable();
                                 dt = cnndb.GetSQLiteDataTable(strSQL);

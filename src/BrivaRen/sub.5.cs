@@ -105,14 +105,8 @@ namespace BrivaRen
 
                                         // 並決定這次的指令是insert還是update
                                         String strSql1 = "Select * From Markeds where SID = '" + SqlText(jm.Data[j].sid.ToString()) + "'";
-                                        // When notinList is non-empty, SIDs it names are kept out
-                                        // of the existence check. Such a bird is then treated as
-                                        // missing and goes to the insert batch instead of being
-                                        // updated.
-                                        if (result1.notinList != "")
-                                        {
-                                            strSql1 = strSql1 + " and SID not in (" + result1.notinList + ")";
-                                        }
+                                        // A row with a queued change stays as it is locally until its task is sent.
+                                        if (result1.HasTask(jm.Data[j].sid)) continue;
                                         // LIMIT 1 is enough because only the presence of a row is
                                         // tested.
                                         strSql1 = strSql1 + " LIMIT 1";
@@ -403,10 +397,8 @@ namespace BrivaRen
 
                                     // 並決定這次的指令是insert還是update
                                     String strSql1 = "Select * From Markeds where SID = '" + SqlText(jm.Data[j].sid.ToString()) + "'";
-                                    if (result1.notinList != "")
-                                    {
-                                        strSql1 = strSql1 + " and SID not in (" + result1.notinList + ")";
-                                    }
+                                    // A row with a queued change stays as it is locally until its task is sent.
+                                    if (result1.HasTask(jm.Data[j].sid)) continue;
                                     strSql1 = strSql1 + " LIMIT 1";
                                     DataTable dtcomp = new DataTable();
                                     dtcomp = cnndb.GetSQLiteDataTable(strSql1);

@@ -41,14 +41,22 @@ namespace BrivaRen
 
         /// <summary>
         /// Result of GetTasklist. sidlist is the caller's SID list merged with the SIDs of pending
-        /// local tasks. notinList is those task SIDs, each quoted and comma-joined, ready to drop
-        /// into a SQL "not in (...)" clause. Both start non-null and empty, so callers can test
-        /// notinList against string.Empty without a null check.
+        /// local tasks. notinList is those task SIDs, each quoted and comma-joined. Both start
+        /// non-null and empty, so callers can test notinList against string.Empty without a null
+        /// check.
         /// </summary>
         public class TaskResult
         {
             public List<string> sidlist { get; set; }
             public string notinList { get; set; }
+
+            /// <summary>
+            /// True when a pending local task names this SID.
+            /// </summary>
+            public bool HasTask(object sid)
+            {
+                return notinList.Split(',').Contains("'" + sid.ToString().Replace("'", "''") + "'");
+            }
 
             public TaskResult()
             {
@@ -436,12 +444,8 @@ namespace BrivaRen
                             TaskResult tasklist = GetTasklist("Results", sid_list);
                             sid_list = tasklist.sidlist;
                             string text3 = "Select * From Results where SID = '" + jSONResults.Data[i].sid.ToString().Replace("'", "''") + "'";
-                            // A SID that a pending task refers to is excluded from this lookup.
-                            // Such a row finds no match and goes down the insert branch.
-                            if (tasklist.notinList != string.Empty)
-                            {
-                                text3 = text3 + " and SID not in (" + tasklist.notinList + ")";
-                            }
+                            // A row with a queued change stays as it is locally until its task is sent.
+                            if (tasklist.HasTask(jSONResults.Data[i].sid)) continue;
                             text3 += " LIMIT 1";
                             DataTable dataTable = new DataTable();
                             dataTable = cnndb.GetSQLiteDataTable(text3);

@@ -622,14 +622,13 @@ namespace BrivaRen
                             sidlist.Add(Output.Data[j].sid.ToString());
 
                             // GetTasklist is consulted for every row and its sidlist replaces the
-                            // running list. The notinList it returns is excluded from the lookup
-                            // below, so a SID listed there is not found here and takes the insert
-                            // path.
+                            // running list.
                             TaskResult TaskResult = GetTasklist("Colors", sidlist);
                             sidlist = TaskResult.sidlist;
 
                             string strResultSql = "Select * From Colors where SID = '" + EscapeSqlText(Output.Data[j].sid.ToString()) + "'";
-                            if (TaskResult.notinList != "") { strResultSql += " and SID not in (" + TaskResult.notinList + ")"; }
+                            // A row with a queued change stays as it is locally until its task is sent.
+                            if (TaskResult.HasTask(Output.Data[j].sid)) continue;
                             strResultSql += " LIMIT 1";
 
                             DataTable dt = new DataTable();

@@ -200,10 +200,8 @@ namespace BrivaRen
 
                                 //在檢查資料庫是否有此SID的
                                 string strsql2 = "Select * From Members where SID = '" + EscapeSqlValue(json.Data[i].sid.ToString()) + "'";
-                                if (tr.notinList != "")
-                                {
-                                    strsql2 += " and SID not in (" + tr.notinList + ")";
-                                }
+                                // A row with a queued change stays as it is locally until its task is sent.
+                                if (tr.HasTask(json.Data[i].sid)) continue;
                                 strsql2 += " LIMIT 1";
 
                                 DataTable dt2 = new DataTable();

@@ -23,7 +23,7 @@ from datetime import datetime
 from v10 import command, frame, status
 
 RACES = {}   # race code -> the race as CreateRace10 sent it
-RANDS = {}   # (race code, eRing) -> the number given at basketing
+RANDS = {}   # (race code, eRing, ring) -> the number given at basketing
 
 
 def ms(text):
@@ -61,7 +61,7 @@ def events(clock, code):
 
 def rand(clock, code, bird):
     """The secret number the clock gave the bird at basketing, kept for the race."""
-    return RANDS.setdefault((code, bird["eRing"]), "%02X" % random.randrange(0xFE))
+    return RANDS.setdefault((code, bird["eRing"], bird["pRing"]), "%02X" % random.randrange(0xFE))
 
 
 @command("CreateRace10", "raceCode", "liberCode")

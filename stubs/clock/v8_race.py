@@ -8,7 +8,8 @@ one arrival a line:
 
 <ring> is the bird's electronic ring (EringNum) or its association ring (assocNum). The clock
 reports an arrival only for a bird it holds (sent with savePigeon); any other bird is answered
-as not arrived (BackTimeEring 0).
+as not arrived (BackTimeEring 0). It keeps one race record a bird: its latest arrival, with the
+RaceCode of that line.
 """
 import calendar
 import os
@@ -22,11 +23,9 @@ def arrival_of(bird):
     if not path or not os.path.exists(path):
         return None
     with open(path, encoding="utf-8") as f:
-        for line in f:
-            parts = line.split()
-            if len(parts) >= 3 and parts[0] in (bird.get("EringNum"), bird.get("assocNum")):
-                return parts[1:]
-    return None
+        lines = [line.split() for line in f]
+    arrivals = [parts[1:] for parts in lines if len(parts) >= 3 and parts[0] in (bird.get("EringNum"), bird.get("assocNum"))]
+    return max(arrivals, key=lambda a: a[1], default=None)
 
 
 @v8.command("queryRaceRecord")
