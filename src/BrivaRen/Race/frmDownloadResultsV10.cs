@@ -588,6 +588,7 @@ namespace BrivaRen.Race
         private void DeviceV10_Result_result(string Method, string Result)
         {
             timer10.Enabled = false;
+            string supportV10 = "V10.1.0.0";
             switch (Result)
             {
                 case "1":
@@ -597,7 +598,7 @@ namespace BrivaRen.Race
                     MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadResultsV10_DeviceError_Format", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     break;
                 case "3":
-                    MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadResultsV10_Transfer_Notsupported", this) + string.Format(ReadXMLAlert.Read("frmDownloadResultsV10_Support_Version", this), "V10.1.0.0"), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadResultsV10_Transfer_Notsupported", this) + string.Format(ReadXMLAlert.Read("frmDownloadResultsV10_Support_Version", this), supportV10), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     break;
                 case "4":
                 case "5":
