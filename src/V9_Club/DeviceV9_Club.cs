@@ -132,7 +132,10 @@ namespace V9_Club
             // 20191106 modify.
             if (!serialPort.IsOpen)
             {
+                // A threshold of 1 raises DataReceived for every byte. Complete lines are still
+                // assembled by ReadTo.
                 serialPort.ReadBufferSize = 1000;
+                serialPort.ReceivedBytesThreshold = 1;
                 // Opening resets the close request. Otherwise a port that was closed earlier would
                 // ignore all data after it is reopened.
                 IsTryToClosePort = false;
@@ -217,6 +220,7 @@ namespace V9_Club
             if (!serialPort.IsOpen)
             {
                 serialPort.ReadBufferSize = 1000;
+                serialPort.ReceivedBytesThreshold = 1;
                 IsTryToClosePort = false;
                 try
                 {
@@ -250,6 +254,7 @@ namespace V9_Club
                 if (!serialPort.IsOpen)
                 {
                     serialPort.ReadBufferSize = 1000;
+                    serialPort.ReceivedBytesThreshold = 1;
                     IsTryToClosePort = false;
                     try
                     {

@@ -88,6 +88,8 @@ namespace V9_OLR
             {
                 //堆疊液態大小1000
                 serialPort.ReadBufferSize = 1000;
+                //資料大小
+                serialPort.ReceivedBytesThreshold = 1;
                 IsTryToClosePort = false;
                 this.serialPort.Open();
             }

@@ -123,7 +123,10 @@ namespace V9_Past
 
             if (!serialPort.IsOpen)
             {
+                // A threshold of 1 raises DataReceived as soon as any byte arrives. ReadTo then
+                // blocks until a full "\r\n" line is present.
                 serialPort.ReadBufferSize = 1000;
+                serialPort.ReceivedBytesThreshold = 1;
 
 
                 IsTryToClosePort = false;
