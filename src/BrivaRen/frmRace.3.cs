@@ -106,12 +106,12 @@ namespace BrivaRen
         return (strDevTime == null || strDevTime.Any(string.IsNullOrEmpty));
       }
 
+      public TransferRaceInfo() { }
+
       /// <summary>
       /// Reads fixed column positions from the race list: 0 club number, 2 release code, 3 release
       /// name, 4 release date, 7 race code. Reordering the ListView columns breaks this mapping.
       /// </summary>
-      public TransferRaceInfo() { }
-
       public TransferRaceInfo(ListViewItem item)
       {
         RaceCode = function.ReplaceSP(item.SubItems[7].Text);
