@@ -43,13 +43,9 @@ namespace BrivaRen
 
         //DB SYS
         private string sysClockCOM;
-        private string sysReaderCOM;
         private string sysClockMode;
-        private string sysAssociationCoide;
         private string sysClubNo;
-        private string sysSMode;
         private string sysUsername;
-        private string sysLoftNo;
 
         public frmRace(frmMain frm1)
         {
@@ -103,14 +99,10 @@ namespace BrivaRen
             DataTable dtSys = cnndb.GetSQLiteDataTable(strSql);
             if (dtSys.Rows.Count > 0)
             {
-                sysAssociationCoide = dtSys.Rows[0]["AssociationCode"].ToString();
                 sysClockCOM = dtSys.Rows[0]["ClockCOM"].ToString();
-                sysReaderCOM = dtSys.Rows[0]["ReaderCOM"].ToString();
                 sysClockMode = dtSys.Rows[0]["ClockMode"].ToString();
                 sysClubNo = dtSys.Rows[0]["ClubNo"].ToString();
-                sysSMode = dtSys.Rows[0]["SMode"].ToString();
                 sysUsername = dtSys.Rows[0]["username"].ToString();
-                sysLoftNo = dtSys.Rows[0]["LoftNo"].ToString();
             }
         }
 
