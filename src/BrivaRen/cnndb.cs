@@ -70,6 +70,34 @@ namespace BrivaRen
                 return null;
             }
         }
+        /// <summary>
+        /// Same contract as GetSQLiteDataTable; each key is bound as "@" + key, as in
+        /// SQLiteInsertUpdateDelete.
+        /// </summary>
+        public static System.Data.DataTable GetSQLiteDataTable(string SQLString, Dictionary<string, object> parameters)
+        {
+            try
+            {
+                DataTable dt = new DataTable();
+                System.Data.SQLite.SQLiteConnection conn = OpenConnection();
+                System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(SQLString, conn);
+                foreach (var parameter in parameters)
+                {
+                    cmd.Parameters.AddWithValue("@" + parameter.Key, parameter.Value ?? DBNull.Value);
+                }
+                System.Data.SQLite.SQLiteDataAdapter da = new System.Data.SQLite.SQLiteDataAdapter(cmd);
+                System.Data.DataSet ds = new DataSet();
+                ds.Clear();
+                da.Fill(ds);
+                dt = ds.Tables[0];
+                if (conn.State == ConnectionState.Open) conn.Close();
+                return dt;
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
 
         /// <summary>
         /// OLD_Version
