@@ -32,7 +32,7 @@ namespace BrivaRen
             {
                 sysReaderCOM = dtSys.Rows[0]["ReaderCOM"].ToString();
             }
-            DataTable dt = cnndb.GetSQLiteDataTable("Select * From Pigeons where autoinx = " + autoinxPigeon);
+            DataTable dt = cnndb.GetSQLiteDataTable("Select * From Pigeons where autoinx = @autoinx", new Dictionary<string, object> { { "autoinx", autoinxPigeon } });
             if (dt.Rows.Count > 0)
             {
                 ShowPigeon(dt.Rows[0]);
@@ -89,14 +89,14 @@ namespace BrivaRen
         private void SaveRing(string strRingNo, string strUID)
         {
             Dictionary<string, object> ring = new Dictionary<string, object> { { "RingNo", strRingNo }, { "UID", strUID }, { "autoinx", autoinxPigeon } };
-            DataTable dtHeld = cnndb.GetSQLiteDataTable("Select SID From Pigeons where RingNo = '" + strRingNo + "' and autoinx <> " + autoinxPigeon);
+            DataTable dtHeld = cnndb.GetSQLiteDataTable("Select SID From Pigeons where RingNo = @RingNo and autoinx <> @autoinx", ring);
             cnndb.SQLiteInsertUpdateDelete("Update Pigeons Set RingNo='', UID='', AssignDate=NULL, LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime') where RingNo=@RingNo and autoinx<>@autoinx", ring);
             foreach (DataRow row in dtHeld.Rows)
             {
                 sub.AddTask("Update", "Pigeons", row["SID"].ToString());
             }
             cnndb.SQLiteInsertUpdateDelete("Update Pigeons Set RingNo=@RingNo, UID=@UID, AssignDate=strftime('%Y/%m/%d %H:%M:%S','now','localtime'), LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime') where autoinx=@autoinx", ring);
-            DataTable dt = cnndb.GetSQLiteDataTable("Select SID From Pigeons where autoinx = " + autoinxPigeon);
+            DataTable dt = cnndb.GetSQLiteDataTable("Select SID From Pigeons where autoinx = @autoinx", ring);
             if (dt.Rows.Count > 0)
             {
                 sub.AddTask("Update", "Pigeons", dt.Rows[0]["SID"].ToString());

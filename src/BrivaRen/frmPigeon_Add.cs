@@ -17,6 +17,12 @@ namespace BrivaRen
         protected string sysClubNo;
         protected string sysAssociationCode;
         protected bool isV9Club;
+        /// <summary>
+        /// The autoinx and ring of the pigeon being edited, which the checks leave out; none (0,
+        /// null) when adding.
+        /// </summary>
+        protected int autoinxThis;
+        protected string strPRingNoThis;
 
         public frmPigeon_Add()
         {
@@ -74,12 +80,12 @@ namespace BrivaRen
                 || !function.IsASCII_Text(strPRingNo + txtColorCode.Text + txtFeed.Text + strCode + strNOM)
                 || !function.IsNumber(strBirthYear) || (strBirthYear.Length != 4 && strBirthYear.Length != 2)
                 || txtFeed.Text.Trim().Length > 20 || !function.IsNatural_Number_Null(txtFeed.Text.Trim())
-                || (strCode != "" && (!function.IsNumber(strCode) || strCode.Length > 3 || CodeTaken(strLoftNo, strCode)))
+                || (strCode != "" && (!function.IsNumber(strCode) || strCode.Length > 3 || function.IsExists_Code(strPRingNoThis ?? strPRingNo, strLoftNo, Convert.ToUInt32(strCode).ToString())))
                 || (strNOM != "" && (!function.IsNatural_Number(strNOM) || strNOM.Length > 3)))
             {
                 alert = "_Format";
             }
-            else if (cnndb.GetSQLiteDataTable("Select autoinx From Pigeons where PRingNo = '" + strPRingNo.Replace("'", "''") + "'" + NotThisPigeon()).Rows.Count > 0)
+            else if (cnndb.GetSQLiteDataTable("Select autoinx From Pigeons where PRingNo = @PRingNo and autoinx <> @autoinx", new Dictionary<string, object> { { "PRingNo", strPRingNo }, { "autoinx", autoinxThis } }).Rows.Count > 0)
             {
                 alert = "_PRingNo_Exists";
             }
@@ -123,25 +129,8 @@ namespace BrivaRen
                 + "Values (@Sysid,@LoftNo,@AssociationCode,@Delimiter1,@BirthYear,@YearMode,@Delimiter2,@RegNumber,@PRingNo,@Sex,@ColorCode,@Feed,@Code,@NOM,'','',"
                 + "strftime('%Y/%m/%d %H:%M:%S','now','localtime'),strftime('%Y/%m/%d %H:%M:%S','now','localtime'),@SID)", pigeon);
             sub.AddTask("Insert", "Pigeons", strSID);
-            DataTable dt = cnndb.GetSQLiteDataTable("Select autoinx From Pigeons where SID = '" + strSID + "'");
+            DataTable dt = cnndb.GetSQLiteDataTable("Select autoinx From Pigeons where SID = @SID", pigeon);
             return dt.Rows.Count > 0 ? dt.Rows[0]["autoinx"].ToString() : "";
-        }
-
-        /// <summary>
-        /// The SQL condition that leaves out the pigeon being edited; empty when adding.
-        /// </summary>
-        protected virtual string NotThisPigeon()
-        {
-            return "";
-        }
-
-        /// <summary>
-        /// True when another pigeon of this loft already has this Code.
-        /// </summary>
-        private bool CodeTaken(string strLoftNo, string strCode)
-        {
-            string strSql = "Select autoinx From Pigeons where LoftNo = '" + strLoftNo.Replace("'", "''") + "' and Code = '" + Convert.ToUInt32(strCode) + "'" + NotThisPigeon();
-            return cnndb.GetSQLiteDataTable(strSql).Rows.Count > 0;
         }
 
         private void btnCancel_Click(object sender, EventArgs e)

@@ -22,11 +22,13 @@ namespace BrivaRen
 
         protected override void LoadPigeon()
         {
-            DataTable dt = cnndb.GetSQLiteDataTable("Select * From Pigeons where autoinx = " + autoinxPigeon);
+            DataTable dt = cnndb.GetSQLiteDataTable("Select * From Pigeons where autoinx = @autoinx", new Dictionary<string, object> { { "autoinx", autoinxPigeon } });
             if (dt.Rows.Count > 0)
             {
                 DataRow row = dt.Rows[0];
                 strSID = row["SID"].ToString();
+                autoinxThis = autoinxPigeon;
+                strPRingNoThis = row["PRingNo"].ToString();
                 cbxLoft.Text = row["LoftNo"].ToString();
                 txtAssociationCode.Text = row["AssociationCode"].ToString();
                 txtDelimiter1.Text = row["Delimiter1"].ToString();
@@ -49,11 +51,6 @@ namespace BrivaRen
                 + "LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime') where autoinx=@autoinx", pigeon);
             sub.AddTask("Update", "Pigeons", strSID);
             return autoinxPigeon.ToString();
-        }
-
-        protected override string NotThisPigeon()
-        {
-            return " and autoinx <> " + autoinxPigeon;
         }
 
         protected override void frmPigeon_Add_FormClosing(object sender, FormClosingEventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -111,8 +112,7 @@ namespace BrivaRen
         public static string Select_Lofts_Name(string strloftno)
         {
             string strLoftName = "";
-            string strSql = "Select LoftName From Lofts where LoftNo = '" + (strloftno ?? "").Replace("'", "''") + "' LIMIT 1";
-            DataTable dtLoft = cnndb.GetSQLiteDataTable(strSql);
+            DataTable dtLoft = cnndb.GetSQLiteDataTable("Select LoftName From Lofts where LoftNo = @LoftNo LIMIT 1", new Dictionary<string, object> { { "LoftNo", strloftno ?? "" } });
             if (dtLoft != null && dtLoft.Rows.Count > 0)
             {
                 strLoftName = dtLoft.Rows[0]["LoftName"].ToString();
@@ -125,7 +125,7 @@ namespace BrivaRen
         /// </summary>
         public static bool IsExists_Loft(string strloftno)
         {
-            DataTable dt = cnndb.GetSQLiteDataTable("Select LoftNo From Lofts where LoftNo = '" + (strloftno ?? "").Replace("'", "''") + "' LIMIT 1");
+            DataTable dt = cnndb.GetSQLiteDataTable("Select LoftNo From Lofts where LoftNo = @LoftNo LIMIT 1", new Dictionary<string, object> { { "LoftNo", strloftno ?? "" } });
             return dt != null && dt.Rows.Count > 0;
         }
 

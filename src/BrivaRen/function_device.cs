@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using Newtonsoft.Json;
 
@@ -14,10 +15,8 @@ namespace BrivaRen
         /// </summary>
         public static bool IsExists_Code(string strPRingNo, string strLoftNo, string strCode)
         {
-            string strSql = "Select PRingNo From Pigeons where LoftNo = '" + (strLoftNo ?? "").Replace("'", "''") + "'"
-                + " and Code = '" + (strCode ?? "").Replace("'", "''") + "'"
-                + " and PRingNo <> '" + (strPRingNo ?? "").Replace("'", "''") + "' LIMIT 1";
-            DataTable dt = cnndb.GetSQLiteDataTable(strSql);
+            DataTable dt = cnndb.GetSQLiteDataTable("Select PRingNo From Pigeons where LoftNo = @LoftNo and Code = @Code and PRingNo <> @PRingNo LIMIT 1",
+                new Dictionary<string, object> { { "LoftNo", strLoftNo ?? "" }, { "Code", strCode ?? "" }, { "PRingNo", strPRingNo ?? "" } });
             return dt != null && dt.Rows.Count > 0;
         }
 

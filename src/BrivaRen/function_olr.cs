@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 
 namespace BrivaRen
@@ -10,7 +11,7 @@ namespace BrivaRen
         public static string Select_Lofts_Country(string strloftno)
         {
             string strCountry = "";
-            DataTable dtLoft = cnndb.GetSQLiteDataTable("Select Country From Lofts where LoftNo = '" + (strloftno ?? "").Replace("'", "''") + "' LIMIT 1");
+            DataTable dtLoft = cnndb.GetSQLiteDataTable("Select Country From Lofts where LoftNo = @LoftNo LIMIT 1", new Dictionary<string, object> { { "LoftNo", strloftno ?? "" } });
             if (dtLoft != null && dtLoft.Rows.Count > 0)
             {
                 strCountry = dtLoft.Rows[0]["Country"].ToString();
