@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 using PigeonEuropeanVersion;
 
@@ -73,8 +71,10 @@ namespace BrivaRen.Pigeon
                 {
                     return;
                 }
-                ClockDeviceNo();
-                GetRandom();
+                // The clock's loft and id, its password and the session key, as frmRace and
+                // frmDownloadResults take them; the clock is listed in Devices there.
+                function.V8_ClockDeviceNo(_pigeonDevice, sysClubNo, ref loftNum, ref deviceId, ref pwd);
+                function.V8_GetRandom(_pigeonDevice, pwd);
                 int total = _pigeonDevice.QueryPigeon("");
                 progressBar1.Maximum = total;
                 lbl_tt.Text = total.ToString();
@@ -87,7 +87,6 @@ namespace BrivaRen.Pigeon
                     Application.DoEvents();
                 }
                 COMClose();
-                sub.AddDevice(sysClubNo, loftNum, deviceId);
                 ((frmPigeon)Owner).loadData();
             }
             catch (Exception)
@@ -124,7 +123,7 @@ namespace BrivaRen.Pigeon
                 { "Sex", sex == "0" ? "H" : sex == "1" ? "C" : "U" },
                 { "RegNumber", pigeon["RegNum"].ToString() }
             };
-            DataTable dt = cnndb.GetSQLiteDataTable("Select SID From Pigeons where PRingNo = '" + values["PRingNo"].ToString().Replace("'", "''") + "' LIMIT 1");
+            DataTable dt = cnndb.GetSQLiteDataTable("Select SID From Pigeons where PRingNo = @PRingNo LIMIT 1", values);
             if (dt.Rows.Count > 0)
             {
                 string sets = string.Join(", ", values.Keys.Select(k => k + "=@" + k));
@@ -164,42 +163,6 @@ namespace BrivaRen.Pigeon
             }
             catch (Exception)
             {
-            }
-        }
-
-        /// <summary>
-        /// The clock's loft and id, and the password derived from the id (as frmUpload does).
-        /// </summary>
-        private void ClockDeviceNo()
-        {
-            loftNum = _pigeonDevice.GetDeviceID();
-            deviceId = BitConverter.ToString(_pigeonDevice._deviceId).Replace("-", "");
-            using (DESCryptoServiceProvider des = new DESCryptoServiceProvider())
-            {
-                des.Key = new byte[] { 0x01, 0x23, 0x45, 0x67, 0x89, 0xAB, 0xCD, 0xEF };
-                des.IV = new byte[8];
-                byte[] bt = Encoding.ASCII.GetBytes(deviceId);
-                pwd = BitConverter.ToString(des.CreateEncryptor().TransformFinalBlock(bt, 0, bt.Length)).Replace("-", "").Substring(0, 16);
-            }
-        }
-
-        /// <summary>
-        /// Exchanges random numbers with the clock and sets the session key the JSON commands
-        /// are tagged with: MD5(pcRandom, devRandom, deviceId, pwd) bytes 4 to 11.
-        /// </summary>
-        private void GetRandom()
-        {
-            byte[] devRandom = new byte[4];
-            byte[] md5 = new byte[4];
-            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
-            {
-                rng.GetBytes(_pigeonDevice._pcRandom);
-            }
-            _pigeonDevice.ExchangeRandom(devRandom, md5);
-            byte[] src = _pigeonDevice._pcRandom.Concat(devRandom).Concat(_pigeonDevice._deviceId).Concat(Encoding.ASCII.GetBytes(pwd)).ToArray();
-            using (MD5 md5Proc = MD5.Create())
-            {
-                Array.Copy(md5Proc.ComputeHash(src), 4, _pigeonDevice._sessionKey, 0, 8);
             }
         }
 
