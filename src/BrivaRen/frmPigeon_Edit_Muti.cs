@@ -85,7 +85,7 @@ namespace BrivaRen
                 {
                     fields["autoinx"] = Convert.ToInt32(autoinx);
                     cnndb.SQLiteInsertUpdateDelete(strSql, fields);
-                    DataTable dt = cnndb.GetSQLiteDataTable("Select SID From Pigeons where autoinx = " + Convert.ToInt32(autoinx));
+                    DataTable dt = cnndb.GetSQLiteDataTable("Select SID From Pigeons where autoinx = @autoinx", fields);
                     if (dt.Rows.Count > 0)
                     {
                         sub.AddTask("Update", "Pigeons", dt.Rows[0]["SID"].ToString());

@@ -451,7 +451,7 @@ namespace BrivaRen
         {
             if (listView1.SelectedItems.Count > 0)
             {
-                DataTable dtSel = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + Convert.ToInt32(listView1.SelectedItems[0].Tag));
+                DataTable dtSel = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = @autoinx", new Dictionary<string, object> { { "autoinx", Convert.ToInt32(listView1.SelectedItems[0].Tag) } });
                 DataTable dtSys = cnndb.GetSQLiteDataTable("Select * From Sys where id = 1");
                 // A race without a clock's zone takes the club's, in minutes, as frmOLRMarked
                 // does for an older race.

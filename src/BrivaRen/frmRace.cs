@@ -630,7 +630,7 @@ namespace BrivaRen
                     { "RaceCode", strRaceCode }
                 };
                 cnndb.SQLiteInsertUpdateDelete("Update Races set " + string.Join(", ", columns.Select(c => c + " = @" + c)) + " where RaceCode = @RaceCode", values);
-                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + strRaceCode.Replace("'", "''") + "'");
+                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = @RaceCode", values);
                 foreach (DataRow row in dtRace.Rows)
                 {
                     sub.AddTask("Update", "Races", row["SID"].ToString());
@@ -865,7 +865,7 @@ namespace BrivaRen
                     { "Sysid", race.Sysid }, { "AssociationCode", race.AssociationCode }, { "username", sysUsername },
                     { "UpdateDate", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") }
                 };
-                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + race.RaceCode.Replace("'", "''") + "'");
+                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = @RaceCode", parameters);
                 if (dtRace.Rows.Count > 0)
                 {
                     cnndb.SQLiteInsertUpdateDelete("Update Races Set DeviceNo=@DeviceNo, UpdateDate=@UpdateDate where RaceCode=@RaceCode", parameters);
@@ -894,7 +894,7 @@ namespace BrivaRen
         private bool UpdateRaceV10()
         {
             Race_MarkedParams race = _TransferRaceV10.Mode == TransferMode.DownloadResult ? _Race_ResultParamsV10 : _Race_MarkedParamsV10;
-            DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + race.RaceCode.Replace("'", "''") + "'");
+            DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = @RaceCode", new Dictionary<string, object> { { "RaceCode", race.RaceCode } });
             if (dtRace.Rows.Count == 0)
             {
                 return false;
@@ -1058,7 +1058,7 @@ namespace BrivaRen
             {
                 return null;
             }
-            return cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + listView1.SelectedItems[0].Tag).Rows[0];
+            return cnndb.GetSQLiteDataTable("Select * From Races where autoinx = @autoinx", new Dictionary<string, object> { { "autoinx", listView1.SelectedItems[0].Tag } }).Rows[0];
         }
         #endregion
 		 
@@ -1153,7 +1153,7 @@ namespace BrivaRen
                     if (listView1.SelectedItems.Count > 0)
                     {
                         ListViewItem race = listView1.SelectedItems[0];
-                        DataTable dtRace = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + race.Tag.ToString());
+                        DataTable dtRace = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = @autoinx", new Dictionary<string, object> { { "autoinx", race.Tag } });
                         stopSync();
                         using (BrivaRen.Race.frmDownloadResults fDR = new BrivaRen.Race.frmDownloadResults())
                         {

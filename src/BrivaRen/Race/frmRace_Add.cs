@@ -51,7 +51,7 @@ namespace BrivaRen.Race
 
             if (autoinx > 0)
             {
-                DataTable dtRace = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + autoinx + " LIMIT 1");
+                DataTable dtRace = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = @autoinx LIMIT 1", new Dictionary<string, object> { { "autoinx", autoinx } });
                 if (dtRace.Rows.Count > 0)
                 {
                     DataRow row = dtRace.Rows[0];
