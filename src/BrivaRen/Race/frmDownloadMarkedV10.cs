@@ -320,8 +320,13 @@ namespace BrivaRen.Race
             }
         }
 
-        private void DoExport(ListView listView, string strFileName)
+        /// <summary>
+        /// Also writes the results lists (frmDownloadResultsV9/V10); the message is the one of the
+        /// list's own form.
+        /// </summary>
+        internal static void DoExport(ListView listView, string strFileName)
         {
+            Form form = listView.FindForm();
             int rowNum = listView.Items.Count;
             // Item 0 is read before the row count is checked, so this method needs at least one
             // row. The export button is shown only when the list has rows.
@@ -407,7 +412,7 @@ namespace BrivaRen.Race
                     fs.Write(buf, 0, buf.Length);
                     fs.Flush();
                 }
-                MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadMarkedV10_Export_Excel_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(form, ReadXMLAlert.Read(form.Name + "_Export_Excel_Success", form), ReadXMLAlert.Read("MessageboxTitle", form), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
         #endregion

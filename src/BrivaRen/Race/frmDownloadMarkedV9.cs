@@ -1154,7 +1154,7 @@ namespace BrivaRen.Race
             }
         }
 
-        private static string ChangeERingNo(string value)//2021/11/09
+        internal static string ChangeERingNo(string value)//2021/11/09
         {
             try
             {

@@ -4,9 +4,6 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
-using NPOI.HSSF.UserModel;
-using NPOI.HSSF.Util;
-using NPOI.SS.UserModel;
 using V9_;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
@@ -93,7 +90,7 @@ namespace BrivaRen.Race
             cbxLoft.Items.Clear();
             string strloft = Settings.Default.rulevalue.Equals("LOFT") ? sysLoftNo : "";
             cbxLoft.Enabled = strloft == "";
-            DataTable dt = cnndb.GetSQLiteDataTable("Select * From Lofts where 1=1" + (strloft != "" ? " and LoftNo = '" + SqlText(strloft) + "'" : "") + " Order by autoinx");
+            DataTable dt = cnndb.GetSQLiteDataTable("Select * From Lofts where 1=1" + (strloft != "" ? " and LoftNo = @LoftNo" : "") + " Order by autoinx", new Dictionary<string, object> { { "LoftNo", strloft } });
             if (dt.Rows.Count > 0)
             {
                 cbxLoft.Items.Add("");
@@ -113,12 +110,15 @@ namespace BrivaRen.Race
         private DataTable SelectResults(string strfeed)
         {
             string strSql = "Select r.*, m.Random AS MarkRandom, m.NOM From Results r Left Join Markeds m on m.RaceCode = r.RaceCode and m.LoftNo = r.LoftNo and m.PRingNo = r.PRingNo"
-                + " where r.LiberCode = '" + SqlText(tmpLiberCode) + "' and r.LiberDate = '" + SqlText(tmpLiberDate) + "' and r.RaceCode = '" + SqlText(lblRaceCodeTmp.Text) + "' and r.LoftNo = '" + SqlText(tmpLoftNo) + "'";
+                + " where r.LiberCode = @LiberCode and r.LiberDate = @LiberDate and r.RaceCode = @RaceCode and r.LoftNo = @LoftNo";
             if (strfeed != "")
             {
-                strSql += " and r.Feed = '" + SqlText(strfeed) + "'";
+                strSql += " and r.Feed = @Feed";
             }
-            return cnndb.GetSQLiteDataTable(strSql + " Order by r.Arrival");
+            return cnndb.GetSQLiteDataTable(strSql + " Order by r.Arrival", new Dictionary<string, object>
+            {
+                { "LiberCode", tmpLiberCode }, { "LiberDate", tmpLiberDate }, { "RaceCode", lblRaceCodeTmp.Text }, { "LoftNo", tmpLoftNo }, { "Feed", strfeed }
+            });
         }
 
         private void loadcbxFeed()
@@ -313,14 +313,14 @@ namespace BrivaRen.Race
                     { "PRingNo", p["ringName"].ToString() },
                     { "RaceCode", tmpRaceCode }
                 };
-                if (cnndb.GetSQLiteDataTable("Select * From Results where Sysid = '" + SqlText(p["clubCode"].ToString()) + "' and LoftNo = '" + SqlText(p["loftCode"].ToString()) + "' and RaceCode = '" + SqlText(tmpRaceCode) + "' and PRingNo = '" + SqlText(p["ringName"].ToString()) + "' LIMIT 1").Rows.Count > 0)
+                if (cnndb.GetSQLiteDataTable("Select * From Results where Sysid = @Sysid and LoftNo = @LoftNo and RaceCode = @RaceCode and PRingNo = @PRingNo LIMIT 1", values).Rows.Count > 0)
                 {
                     continue;
                 }
                 string arriveTime = p["arriveTime"].ToString();
                 string sid = MD5Extensions.ToMD5(DateTime.Now.ToString() + i.ToString());
-                values.Add("RingNo", ChangeERingNo(p["ringNo"].ToString()));
-                values.Add("UID", ChangeERingNo(p["uid"].ToString()));
+                values.Add("RingNo", frmDownloadMarkedV9.ChangeERingNo(p["ringNo"].ToString()));
+                values.Add("UID", frmDownloadMarkedV9.ChangeERingNo(p["uid"].ToString()));
                 values.Add("LiberCode", tmpLiberCode);
                 values.Add("LiberDate", tmpLiberDate);
                 values.Add("LiberName", tmpLiberName);
@@ -350,54 +350,9 @@ namespace BrivaRen.Race
             {
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {
-                    DoExport(listView1, sfd.FileName);
+                    frmDownloadMarkedV10.DoExport(listView1, sfd.FileName);
                 }
             }
-        }
-
-        private void DoExport(ListView listView, string strFileName)
-        {
-            IWorkbook workbook = new HSSFWorkbook();
-            ISheet sheet = workbook.CreateSheet("sheet");
-            ICellStyle headStyle = workbook.CreateCellStyle();
-            IFont font = workbook.CreateFont();
-            font.FontName = "Arial";
-            font.Color = HSSFColor.White.Index;
-            headStyle.FillForegroundColor = HSSFColor.RoyalBlue.Index;
-            headStyle.FillPattern = FillPattern.SolidForeground;
-            headStyle.SetFont(font);
-            ICellStyle cellStyle = workbook.CreateCellStyle();
-            IFont cellFont = workbook.CreateFont();
-            cellFont.FontName = "Arial";
-            cellStyle.SetFont(cellFont);
-            foreach (ICellStyle style in new[] { headStyle, cellStyle })
-            {
-                style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
-                style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
-                style.BorderTop = style.BorderLeft = style.BorderRight = style.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-            }
-
-            IRow head = sheet.CreateRow(0);
-            for (int j = 0; j < listView.Columns.Count; j++)
-            {
-                head.CreateCell(j).SetCellValue(listView.Columns[j].Text);
-                head.GetCell(j).CellStyle = headStyle;
-            }
-            for (int i = 0; i < listView.Items.Count; i++)
-            {
-                IRow row = sheet.CreateRow(i + 1);
-                for (int j = 0; j < listView.Items[i].SubItems.Count; j++)
-                {
-                    // Every cell after the first is written with a trailing tab, as in the other lists.
-                    row.CreateCell(j).SetCellValue(listView.Items[i].SubItems[j].Text + (j > 0 ? "\t" : ""));
-                    row.GetCell(j).CellStyle = cellStyle;
-                }
-            }
-            using (FileStream fs = new FileStream(strFileName, FileMode.Create, FileAccess.Write))
-            {
-                workbook.Write(fs);
-            }
-            MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadResultsV9_Export_Excel_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void btnPrint_Click(object sender, EventArgs e)
@@ -414,8 +369,9 @@ namespace BrivaRen.Race
         }
 
         /// <summary>
-        /// "FINAL RESULT LIST": the race and clock data on top of every page, then 30 arrivals a
-        /// page in arrival order with their basketing random and NOM, signatures at the end.
+        /// "FINAL RESULT LIST" in the shared layout (function_pdf): the race and clock data on top
+        /// of every page, then 30 arrivals a page in arrival order with their basketing random
+        /// and NOM, signatures at the end.
         /// </summary>
         private void DoPrint(string filePath, string strfeed)
         {
@@ -425,147 +381,49 @@ namespace BrivaRen.Race
                 PdfWriter writer = PdfWriter.GetInstance(document, fs);
                 document.Open();
                 DataTable dt = SelectResults(strfeed);
-                int PerPageSize = 30;
-                int totalPages = Math.Max(1, (dt.Rows.Count + PerPageSize - 1) / PerPageSize);
-                Font fontNormal = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 10, iTextSharp.text.Font.NORMAL, BaseColor.Black);
-                BaseColor grey = new BaseColor(0xe0, 0xe0, 0xe0);
-                for (int page = 0; page < totalPages; page++)
+                string Club = "";
+                DataTable dtSys = cnndb.GetSQLiteDataTable("Select * From Sys where ClubNo = @ClubNo", new Dictionary<string, object> { { "ClubNo", tmpsysid } });
+                if (dtSys.Rows.Count > 0)
                 {
-                    document.NewPage();
-                    float top = SetTop(document, writer, PerPageSize, dt.Rows.Count);
-                    PdfPTable table = new PdfPTable(new float[] { 2f, 8f, 5f, 2f, 8f, 3f, 2f });
-                    table.WidthPercentage = 100;
-                    for (int j = page * PerPageSize; j < Math.Min(dt.Rows.Count, (page + 1) * PerPageSize); j++)
+                    Club = dtSys.Rows[0]["ClubName"].ToString();
+                }
+                int basketed = cnndb.GetSQLiteDataTable("Select * From Markeds where RaceCode = @RaceCode and LoftNo = @LoftNo", new Dictionary<string, object> { { "RaceCode", tmpRaceCode }, { "LoftNo", tmpLoftNo } }).Rows.Count;
+                string zone = tmpMarkedDeviceTimezone == "-" || tmpMarkedDeviceTimezone == "" ? "-" : (Convert.ToInt16(tmpMarkedDeviceTimezone) / 60).ToString("+0;-0");
+                function.PDF_Params pdf = new function.PDF_Params("FINAL RESULT LIST", dt.Rows.Count)
+                {
+                    PageSize = 30,
+                    Signature = new[] { "Signature", "Competitor", "Commission" },
+                    SignatureTable = new[] { 160f, 160f, 130f },
+                    RaceParams = new Dictionary<string, object>
                     {
-                        BaseColor back = j % 2 == 0 ? BaseColor.White : grey;
+                        { "Club No", tmpsysid }, { "Club Name", Club }, { lblRaceCode.Text.Replace(":", ""), tmpRaceCode },
+                        { "Liber Site", tmpLiberName }, { "Liber Time", tmpLiberTime }, { lblLoft.Text.Replace(":", ""), tmpLoftNo },
+                        { "S/N Clock", tmpDeviceId }, { "UTC", zone }, { "TIME SET(GPS)", tmpMarkedReaderTime },
+                        { "MEMBER'S CLOCK", tmpMarkedDeviceTime }, { "CLUB ARRIVE TIME", tmpClubArriveTime }, { "DEVICE ARRIVE TIME", tmpDeviceArriveTime },
+                        { "Total Basketed", basketed }, { label1.Text.Replace(":", ""), dt.Rows.Count }
+                    },
+                    ListViewTitle = new[] { "#", columnHead2.Text, columnHead3.Text, columnHead4.Text, columnHead5.Text, "Random", "Nom" },
+                    ListViewTable = new[] { 2f, 8f, 5f, 2f, 8f, 3f, 2f }
+                };
+                for (int page = 1; page <= pdf.PageTotal; page++)
+                {
+                    if (page > 1) document.NewPage();
+                    function.DrawHeaderInfo(document, writer, pdf);
+                    PdfPTable table = new PdfPTable(pdf.ListViewTable);
+                    table.WidthPercentage = 100;
+                    for (int j = (page - 1) * pdf.PageSize; j < Math.Min(dt.Rows.Count, page * pdf.PageSize); j++)
+                    {
                         string random = dt.Rows[j]["Random"].ToString() != "" ? dt.Rows[j]["Random"].ToString() : dt.Rows[j]["MarkRandom"].ToString();
-                        string[] cells = { (j + 1).ToString(), dt.Rows[j]["PRingNo"].ToString(), dt.Rows[j]["RingNo"].ToString(), dt.Rows[j]["Sex"].ToString(), ArrivalText(dt.Rows[j]), random, dt.Rows[j]["NOM"].ToString() };
-                        for (int c = 0; c < cells.Length; c++)
-                        {
-                            DoAddCell(table, fontNormal, cells[c], top, c == cells.Length - 1 ? 2 : 3, back);
-                        }
+                        pdf.ListViewData = new[] { (j + 1).ToString(), dt.Rows[j]["PRingNo"].ToString(), dt.Rows[j]["RingNo"].ToString(), dt.Rows[j]["Sex"].ToString(), ArrivalText(dt.Rows[j]), random, dt.Rows[j]["NOM"].ToString() };
+                        function.DrawDataRow(document, writer, j, table, pdf);
                     }
                     document.Add(table);
-                    SetFooter(document, writer, (page + 1).ToString(), totalPages.ToString());
+                    function.DrawPageFooter(document, writer, tmpRaceCode + "-" + tmpLoftNo + " | " + page + "/" + pdf.PageTotal);
                 }
                 document.Add(new Paragraph("\n"));
-                SetEnd(document);
+                function.DrawSignatureSection(document, writer, pdf);
                 document.Close();
             }
-        }
-
-        private float SetTop(Document document, PdfWriter writer, int Rows, int ResultNum)
-        {
-            float left = 35;
-            float top = 772;
-            Image logo = Image.GetInstance(Path.GetFullPath("logo-frontend.png"));
-            logo.ScaleToFit(193, 58);
-            logo.SetAbsolutePosition(left, top);
-            document.Add(logo);
-
-            BaseColor cc = new BaseColor(28, 91, 175);
-            PdfPTable table = new PdfPTable(1);
-            PdfPCell cell = new PdfPCell(new Phrase("FINAL RESULT LIST", FontFactory.GetFont("Helvetica-Bold", 20, BaseColor.White)));
-            cell.Border = 0;
-            cell.HorizontalAlignment = PdfPCell.ALIGN_RIGHT;
-            cell.PaddingTop = 13;
-            cell.PaddingRight = 5;
-            cell.BackgroundColor = cc;
-            cell.FixedHeight = logo.ScaledHeight;
-            table.AddCell(cell);
-            table.SetTotalWidth(new float[] { document.PageSize.Width - document.LeftMargin - document.RightMargin - logo.ScaledWidth });
-            table.LockedWidth = true;
-            float top1 = top + cell.FixedHeight;
-            table.WriteSelectedRows(0, -1, left + logo.ScaledWidth, top1, writer.DirectContent);
-            document.Add(new Paragraph("\n"));
-            document.Add(new Paragraph("\n"));
-
-            string Club = "";
-            DataTable dt = cnndb.GetSQLiteDataTable("Select * From Sys where ClubNo = '" + SqlText(tmpsysid) + "'");
-            if (dt.Rows.Count > 0)
-            {
-                Club = dt.Rows[0]["ClubName"].ToString();
-            }
-            int basketed = cnndb.GetSQLiteDataTable("Select * From Markeds where RaceCode = '" + SqlText(tmpRaceCode) + "' and LoftNo = '" + SqlText(tmpLoftNo) + "'").Rows.Count;
-            string zone = tmpMarkedDeviceTimezone == "-" || tmpMarkedDeviceTimezone == "" ? "-" : (Convert.ToInt16(tmpMarkedDeviceTimezone) / 60).ToString("+0;-0");
-            string[] Arr = { "Club No", "Club Name", lblRaceCode.Text.Replace(":", ""), "Liber Site", "Liber Time", lblLoft.Text.Replace(":", ""), "S/N Clock", "UTC", "TIME SET(GPS)", "MEMBER'S CLOCK", "CLUB ARRIVE TIME", "DEVICE ARRIVE TIME", "Total Basketed", label1.Text.Replace(":", "") };
-            string[] Arr2 = { tmpsysid, Club, tmpRaceCode, tmpLiberName, tmpLiberTime, tmpLoftNo, tmpDeviceId, zone, tmpMarkedReaderTime, tmpMarkedDeviceTime, tmpClubArriveTime, tmpDeviceArriveTime, basketed.ToString(), ResultNum.ToString() };
-            float heightB = 20;
-            Font fontB = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.Black);
-            PdfPTable table2 = new PdfPTable(new float[] { 50f, 50f });
-            table2.WidthPercentage = 100;
-            for (int i = 0; i < Arr.Length; i++)
-            {
-                DoAddCell(table2, fontB, Arr[i] + ": " + Arr2[i], heightB, 3, BaseColor.White);
-            }
-            document.Add(table2);
-
-            float height = 18;
-            Font font1 = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.BOLD, BaseColor.White);
-            PdfPTable table1 = new PdfPTable(new float[] { 2f, 8f, 5f, 2f, 8f, 3f, 2f });
-            table1.WidthPercentage = 100;
-            string[] HeaderText = { "#", columnHead2.Text, columnHead3.Text, columnHead4.Text, columnHead5.Text, "Random", "Nom" };
-            for (int i = 0; i < HeaderText.Length; i++)
-            {
-                DoAddCell(table1, font1, HeaderText[i], height, i == HeaderText.Length - 1 ? 2 : 3, cc);
-            }
-            document.Add(table1);
-            // Row height: what is left below the header, split over the rows of a page.
-            return (top1 - 20 - 24 - heightB * ((Arr.Length + 1) / 2) - height * 2 - 80) / Rows;
-        }
-
-        private void SetEnd(Document document)
-        {
-            PdfPTable table = new PdfPTable(new float[] { 160f, 160f, 130f });
-            table.WidthPercentage = 100;
-            Font font = FontFactory.GetFont("C:\\Windows\\Fonts\\arial.ttf", "Identity-H", BaseFont.EMBEDDED, 12, iTextSharp.text.Font.NORMAL, BaseColor.Black);
-            DoAddCell(table, font, "Signature", 18, 3, BaseColor.White);
-            DoAddCell(table, font, "Competitor", 18, 3, BaseColor.White);
-            DoAddCell(table, font, "Commission", 18, 3, BaseColor.White);
-            document.Add(table);
-        }
-
-        private void SetFooter(Document document, PdfWriter writer, string strnumPage, string strtotalPages)
-        {
-            PdfPTable tableFooter = new PdfPTable(1);
-            PdfPCell cell = new PdfPCell(new Phrase(tmpRaceCode + "-" + tmpLoftNo + " | " + strnumPage + "/" + strtotalPages, FontFactory.GetFont("Helvetica", 10)));
-            cell.Border = 0;
-            cell.HorizontalAlignment = PdfPCell.ALIGN_RIGHT;
-            tableFooter.AddCell(cell);
-            tableFooter.SetTotalWidth(new float[] { document.PageSize.Width - document.LeftMargin - document.RightMargin });
-            tableFooter.LockedWidth = true;
-            tableFooter.WriteSelectedRows(0, -1, document.LeftMargin, document.Bottom + tableFooter.TotalHeight, writer.DirectContent);
-        }
-
-        private void DoAddCell(PdfPTable table, Font font, string text, float height, int horizontalAlignment, BaseColor backgroundColor)
-        {
-            PdfPCell _cell = new PdfPCell(new Phrase(text, font))
-            {
-                HorizontalAlignment = horizontalAlignment,
-                VerticalAlignment = PdfPCell.ALIGN_TOP,
-                FixedHeight = height
-            };
-            _cell.Border = 0;
-            _cell.BackgroundColor = backgroundColor;
-            table.AddCell(_cell);
-        }
-
-        private static string ChangeERingNo(string value)
-        {
-            // The clock's ring bytes pair-swapped, as frmDownloadMarkedV9 stores them.
-            try
-            {
-                return value.Substring(6, 2) + value.Substring(4, 2) + value.Substring(2, 2) + value.Substring(0, 2);
-            }
-            catch (Exception)
-            {
-                return "";
-            }
-        }
-
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
     }
 }
