@@ -47,7 +47,6 @@ namespace BrivaRen.Race
             this.lblCommission = new System.Windows.Forms.Label();
             this.lblCompetitor = new System.Windows.Forms.Label();
             this.lblSignature = new System.Windows.Forms.Label();
-            this.button1 = new System.Windows.Forms.Button();
             this.timer10 = new System.Windows.Forms.Timer(this.components);
             this.lsbPigeon = new System.Windows.Forms.ListBox();
             this.txtResult = new System.Windows.Forms.TextBox();
@@ -352,17 +351,6 @@ namespace BrivaRen.Race
             this.lblSignature.Text = "Signature";
             this.lblSignature.Visible = false;
             // 
-            // button1
-            // 
-            this.button1.Location = new System.Drawing.Point(762, 9);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(57, 19);
-            this.button1.TabIndex = 108;
-            this.button1.Text = "button1";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Visible = false;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
-            // 
             // timer10
             // 
             this.timer10.Tick += new System.EventHandler(this.timer1_Tick);
@@ -417,7 +405,6 @@ namespace BrivaRen.Race
             this.Controls.Add(this.lsbPigeon);
             this.Controls.Add(this.txtResult);
             this.Controls.Add(this.txtProtocol);
-            this.Controls.Add(this.button1);
             this.Controls.Add(this.lblCommission);
             this.Controls.Add(this.lblCompetitor);
             this.Controls.Add(this.lblSignature);
@@ -481,7 +468,6 @@ namespace BrivaRen.Race
         private System.Windows.Forms.Label lblCommission;
         private System.Windows.Forms.Label lblCompetitor;
         private System.Windows.Forms.Label lblSignature;
-        private System.Windows.Forms.Button button1;
         private System.Windows.Forms.Timer timer10;
         private System.Windows.Forms.ListBox lsbPigeon;
         private System.Windows.Forms.TextBox txtResult;

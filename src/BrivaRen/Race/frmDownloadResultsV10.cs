@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using NPOI.SS.UserModel;
-using NPOI.HSSF.UserModel;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
@@ -43,11 +41,6 @@ namespace BrivaRen.Race
             InitializeComponent();
             lvwColumnSorter = new ListViewColumnSorter();
             this.listView1.ListViewItemSorter = lvwColumnSorter;
-        }
-
-        private static string SqlEscape(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
 
         private void frmDownloadResultsV10_Load(object sender, EventArgs e)
@@ -95,13 +88,13 @@ namespace BrivaRen.Race
         {
             cbxFeed.Items.Clear();
             cbxFeed.Items.Add(new ComboboxItem("", ""));
-            string strSql = "SELECT DISTINCT Feed FROM Results WHERE RaceCode = '" + SqlEscape(Race_ResultParamsV10.RaceCode) + "' AND LiberCode = '" + SqlEscape(Race_ResultParamsV10.LiberCode) + "' AND LiberDate = '" + SqlEscape(Race_ResultParamsV10.LiberDate) + "'";
+            string strSql = "SELECT DISTINCT Feed FROM Results WHERE RaceCode = @RaceCode AND LiberCode = @LiberCode AND LiberDate = @LiberDate";
             if (!string.IsNullOrEmpty(tmpLoftNo))
             {
-                strSql += " AND LoftNo = '" + SqlEscape(tmpLoftNo) + "'";
+                strSql += " AND LoftNo = @LoftNo";
             }
             strSql += " AND Feed IS NOT NULL AND Feed <> ''";
-            DataTable dt = cnndb.GetSQLiteDataTable(strSql);
+            DataTable dt = cnndb.GetSQLiteDataTable(strSql, RaceValues());
             if (dt.Rows.Count > 0)
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
@@ -120,10 +113,10 @@ namespace BrivaRen.Race
             string strSql = "SELECT * FROM Lofts WHERE 1=1";
             if (!string.IsNullOrEmpty(strloft))
             {
-                strSql += " AND LoftNo = '" + SqlEscape(strloft) + "'";
+                strSql += " AND LoftNo = @LoftNo";
             }
             strSql += " ORDER BY autoinx";
-            DataTable dtLofts = cnndb.GetSQLiteDataTable(strSql);
+            DataTable dtLofts = cnndb.GetSQLiteDataTable(strSql, new Dictionary<string, object> { { "LoftNo", strloft } });
             if (dtLofts.Rows.Count == 0) return;
             if (Properties.Settings.Default.rulevalue.Equals("LOFT"))
             {
@@ -185,13 +178,24 @@ namespace BrivaRen.Race
         private DataTable SelectResults()
         {
             string strSql = "SELECT T1.*, b.ColorName FROM Results T1 LEFT JOIN Colors b ON b.colorcode = T1.ColorCode " +
-                            "WHERE T1.RaceCode = '" + SqlEscape(Race_ResultParamsV10.RaceCode) + "' AND T1.LiberDate = '" + SqlEscape(Race_ResultParamsV10.LiberDate) + "' " +
-                            "AND T1.LiberCode = '" + SqlEscape(Race_ResultParamsV10.LiberCode) + "' AND T1.LoftNo = '" + SqlEscape(tmpLoftNo) + "'";
+                            "WHERE T1.RaceCode = @RaceCode AND T1.LiberDate = @LiberDate AND T1.LiberCode = @LiberCode AND T1.LoftNo = @LoftNo";
             if (!string.IsNullOrEmpty(tmpFeed))
             {
-                strSql += " AND T1.Feed = '" + SqlEscape(tmpFeed) + "'";
+                strSql += " AND T1.Feed = @Feed";
             }
-            return cnndb.GetSQLiteDataTable(strSql + " ORDER BY T1.Arrival");
+            return cnndb.GetSQLiteDataTable(strSql + " ORDER BY T1.Arrival", RaceValues());
+        }
+
+        /// <summary>
+        /// The race and the chosen loft and feed, as the list queries take them.
+        /// </summary>
+        private Dictionary<string, object> RaceValues()
+        {
+            return new Dictionary<string, object>
+            {
+                { "RaceCode", Race_ResultParamsV10.RaceCode }, { "LiberCode", Race_ResultParamsV10.LiberCode }, { "LiberDate", Race_ResultParamsV10.LiberDate },
+                { "LoftNo", tmpLoftNo }, { "Feed", tmpFeed }
+            };
         }
 
         private string ArrivalText(DataRow row)
@@ -231,10 +235,6 @@ namespace BrivaRen.Race
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
-        {
-        }
-
         #region Export Excel
         private void btnExcel_Click(object sender, EventArgs e)
         {
@@ -243,64 +243,10 @@ namespace BrivaRen.Race
             save.Filter = "Excel Document(*.xls)|*.xls";
             if (save.ShowDialog() == DialogResult.OK)
             {
-                DoExport(listView1, save.FileName);
+                frmDownloadMarkedV10.DoExport(listView1, save.FileName);
             }
         }
 
-        /// <summary>
-        /// The list as an .xls sheet: blue header row, then one row per item; cells after the
-        /// first end in a tab so Excel keeps them as text.
-        /// </summary>
-        private void DoExport(ListView listView, string strFileName)
-        {
-            if (listView.Items.Count == 0 || string.IsNullOrEmpty(strFileName)) return;
-            var workbook = new HSSFWorkbook();
-            var sheet = workbook.CreateSheet("sheet");
-            var cellstyleHeader = workbook.CreateCellStyle();
-            var fontHeader = workbook.CreateFont();
-            cellstyleHeader.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
-            cellstyleHeader.VerticalAlignment = VerticalAlignment.Center;
-            fontHeader.FontName = "Arial";
-            fontHeader.Color = (short)NPOI.HSSF.Util.HSSFColor.White.Index;
-            cellstyleHeader.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
-            cellstyleHeader.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
-            cellstyleHeader.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-            cellstyleHeader.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-            cellstyleHeader.FillForegroundColor = (short)NPOI.HSSF.Util.HSSFColor.RoyalBlue.Index;
-            cellstyleHeader.FillPattern = FillPattern.SolidForeground;
-            cellstyleHeader.SetFont(fontHeader);
-            var cellstyleBody = workbook.CreateCellStyle();
-            var fontBody = workbook.CreateFont();
-            cellstyleBody.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
-            cellstyleBody.VerticalAlignment = VerticalAlignment.Center;
-            fontBody.FontName = "Arial";
-            cellstyleBody.BorderTop = NPOI.SS.UserModel.BorderStyle.Thin;
-            cellstyleBody.BorderLeft = NPOI.SS.UserModel.BorderStyle.Thin;
-            cellstyleBody.BorderRight = NPOI.SS.UserModel.BorderStyle.Thin;
-            cellstyleBody.BorderBottom = NPOI.SS.UserModel.BorderStyle.Thin;
-            cellstyleBody.SetFont(fontBody);
-
-            IRow header = sheet.CreateRow(0);
-            foreach (ColumnHeader ch in listView.Columns)
-            {
-                header.CreateCell(ch.Index).SetCellValue(ch.Text);
-                header.GetCell(ch.Index).CellStyle = cellstyleHeader;
-            }
-            for (int k = 0; k < listView.Items.Count; k++)
-            {
-                IRow row = sheet.CreateRow(k + 1);
-                for (int j = 0; j < listView.Items[k].SubItems.Count; j++)
-                {
-                    row.CreateCell(j).SetCellValue(listView.Items[k].SubItems[j].Text + (j > 0 ? "\t" : ""));
-                    row.GetCell(j).CellStyle = cellstyleBody;
-                }
-            }
-            using (FileStream fs = new FileStream(strFileName, System.IO.FileMode.Create, System.IO.FileAccess.Write))
-            {
-                workbook.Write(fs);
-            }
-            MessageBox.Show(this, ReadXMLAlert.Read("frmDownloadResultsV10_Export_Excel_Success", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-        }
         #endregion
 
         private void listView1_ColumnClick(object sender, ColumnClickEventArgs e)
@@ -349,7 +295,7 @@ namespace BrivaRen.Race
                 DataTable dtResults = SelectResults();
                 if (dtResults.Rows.Count > 0)
                 {
-                    int basketed = cnndb.GetSQLiteDataTable("SELECT autoinx FROM Markeds WHERE RaceCode = '" + SqlEscape(Race_ResultParamsV10.RaceCode) + "' AND LoftNo = '" + SqlEscape(tmpLoftNo) + "'").Rows.Count;
+                    int basketed = cnndb.GetSQLiteDataTable("SELECT autoinx FROM Markeds WHERE RaceCode = @RaceCode AND LoftNo = @LoftNo", RaceValues()).Rows.Count;
                     function.PDF_Params PDFParams = new function.PDF_Params("FINAL RESULT LIST", dtResults.Rows.Count)
                     {
                         PageSize = 30,
@@ -549,8 +495,7 @@ namespace BrivaRen.Race
                         {"LoftName", function.Select_Lofts_Name(tmpLoftNo)},
                         {"Feed", record.Feed}
                     };
-                    string strSql = "SELECT * FROM Results WHERE Sysid = '" + SqlEscape(_DeviceV10Info.Sysid) + "' AND LoftNo = '" + SqlEscape(tmpLoftNo) + "' AND PRingNo = '" + SqlEscape(record.PRingNo) + "' AND RaceCode = '" + SqlEscape(Race_ResultParamsV10.RaceCode) + "' LIMIT 1";
-                    if (cnndb.GetSQLiteDataTable(strSql).Rows.Count == 0)
+                    if (cnndb.GetSQLiteDataTable("SELECT * FROM Results WHERE Sysid = @Sysid AND LoftNo = @LoftNo AND PRingNo = @PRingNo AND RaceCode = @RaceCode LIMIT 1", paramsData).Rows.Count == 0)
                     {
                         cnndb.SQLiteInsertUpdateDelete("Insert Into Results (" + string.Join(", ", paramsData.Keys) + ", BuildDate) Values (" + string.Join(", ", paramsData.Keys.Select(key => "@" + key)) + ", strftime('%Y/%m/%d %H:%M:%S','now','localtime'))", paramsData);
                         sub.AddTask("Insert", "Results", paramsData["SID"].ToString());
