@@ -78,20 +78,17 @@ namespace BrivaRen
         {
             try
             {
-                DataTable dt = new DataTable();
-                System.Data.SQLite.SQLiteConnection conn = OpenConnection();
-                System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(SQLString, conn);
-                foreach (var parameter in parameters)
+                using (System.Data.SQLite.SQLiteConnection conn = OpenConnection())
+                using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(SQLString, conn))
                 {
-                    cmd.Parameters.AddWithValue("@" + parameter.Key, parameter.Value ?? DBNull.Value);
+                    foreach (var parameter in parameters)
+                    {
+                        cmd.Parameters.AddWithValue("@" + parameter.Key, parameter.Value ?? DBNull.Value);
+                    }
+                    DataTable dt = new DataTable();
+                    new System.Data.SQLite.SQLiteDataAdapter(cmd).Fill(dt);
+                    return dt;
                 }
-                System.Data.SQLite.SQLiteDataAdapter da = new System.Data.SQLite.SQLiteDataAdapter(cmd);
-                System.Data.DataSet ds = new DataSet();
-                ds.Clear();
-                da.Fill(ds);
-                dt = ds.Tables[0];
-                if (conn.State == ConnectionState.Open) conn.Close();
-                return dt;
             }
             catch (Exception ex)
             {
