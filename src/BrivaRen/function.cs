@@ -111,13 +111,16 @@ namespace BrivaRen
         /// </summary>
         public static string Select_Lofts_Name(string strloftno)
         {
-            string strLoftName = "";
-            DataTable dtLoft = cnndb.GetSQLiteDataTable("Select LoftName From Lofts where LoftNo = @LoftNo LIMIT 1", new Dictionary<string, object> { { "LoftNo", strloftno ?? "" } });
-            if (dtLoft != null && dtLoft.Rows.Count > 0)
-            {
-                strLoftName = dtLoft.Rows[0]["LoftName"].ToString();
-            }
-            return strLoftName;
+            return Select_Lofts(strloftno, "LoftName");
+        }
+
+        /// <summary>
+        /// One column of the loft with this number, or "" when there is none.
+        /// </summary>
+        private static string Select_Lofts(string strloftno, string column)
+        {
+            DataTable dtLoft = cnndb.GetSQLiteDataTable("Select " + column + " From Lofts where LoftNo = @LoftNo LIMIT 1", new Dictionary<string, object> { { "LoftNo", strloftno ?? "" } });
+            return dtLoft != null && dtLoft.Rows.Count > 0 ? dtLoft.Rows[0][column].ToString() : "";
         }
 
         /// <summary>
