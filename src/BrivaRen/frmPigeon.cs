@@ -2132,6 +2132,14 @@ namespace BrivaRen
         public void startSync()
         {
             ReceivingLock(false);
+            startSync(frmM);
+        }
+
+        /// <summary>
+        /// The main window's part of startSync, shared with frmRace.
+        /// </summary>
+        internal static void startSync(frmMain frmM)
+        {
             frmM.TIMER_Sync.Enabled = true;
             frmM.TIMER_Merge.Enabled = true;
             frmM.btnHome.Enabled = true;
@@ -2154,6 +2162,14 @@ namespace BrivaRen
         public void stopSync()
         {
             ReceivingLock(true);
+            stopSync(frmM);
+        }
+
+        /// <summary>
+        /// The main window's part of stopSync, shared with frmRace.
+        /// </summary>
+        internal static void stopSync(frmMain frmM)
+        {
             frmM.TIMER_Sync.Enabled = false;
             frmM.TIMER_Merge.Enabled = false;
             frmM.btnHome.Enabled = false;

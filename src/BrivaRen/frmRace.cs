@@ -145,56 +145,23 @@ namespace BrivaRen
         public void startSync()
         {
             ReceivingLock(false);
-            frmM.TIMER_Sync.Enabled = true;
-            frmM.TIMER_Merge.Enabled = true;
-            frmM.btnHome.Enabled = true;
-            frmM.btnLoft.Enabled = true;
-            frmM.btnPigeon.Enabled = true;
-            frmM.btnRace.Enabled = true;
-            frmM.btnSetup.Enabled = true;
-            frmM.btnTraining.Enabled = true;
-            if (function.PingTest())
-            {
-                frmM.labServerStatus.Text = "State:Sync Server ....";
-            }
-            else
-            {
-                frmM.labServerStatus.Text = "State:Offline";
-            }
-            Sync.IsPaused = false;
+            frmPigeon.startSync(frmM);
         }
 
         public void stopSync()
         {
             ReceivingLock(true);
-            frmM.TIMER_Sync.Enabled = false;
-            frmM.TIMER_Merge.Enabled = false;
-            frmM.btnHome.Enabled = false;
-            frmM.btnLoft.Enabled = false;
-            frmM.btnPigeon.Enabled = false;
-            frmM.btnRace.Enabled = false;
-            frmM.btnSetup.Enabled = false;
-            frmM.btnTraining.Enabled = false;
-            frmM.labServerStatus.Text = "Pause Task ...";
-            Sync.IsPaused = true;
+            frmPigeon.stopSync(frmM);
         }
 
         private void ReceivingLock(bool isLocked)
         {
             if (!isLocked)
             {
-                switch (sysClockMode)
-                {
-                    case "V9":
-                        tCountV9 = 0;
-                        timer9.Enabled = false;
-                        break;
-                    case "V10":
-                        tCountV10 = 0;
-                        timer10.Enabled = false;
-                        this.Cursor = Cursors.Default;
-                        break;
-                }
+                // Only the timer of the clock in use (sysClockMode) ever runs.
+                tCountV9 = tCountV10 = 0;
+                timer9.Enabled = timer10.Enabled = false;
+                if (sysClockMode == "V10") this.Cursor = Cursors.Default;
             }
             btnUploadRace.Enabled = !isLocked;
             btnDownloadRace.Enabled = !isLocked;
