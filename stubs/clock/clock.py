@@ -12,6 +12,7 @@ import argparse
 import glob
 import hashlib
 import importlib
+import json
 import os
 import select
 import stat
@@ -56,6 +57,46 @@ class Clock:
     def checksum(text):
         """First 4 bytes of MD5 as 8 uppercase hex digits (the V9/V10 checksum)."""
         return hashlib.md5(text.encode("utf-8")).hexdigest()[:8].upper()
+
+    def handle(self, commands, data, encoding, answer, is_ack):
+        """Answers one V9/V10 JSON message: an ack of a streamed record (is_ack) sends the next
+        one, a command runs from the protocol's table. answer(id, method, code) is the protocol's
+        result frame, for a malformed message or params (2), an unknown method (3) or a wrong
+        checksum (4)."""
+        try:
+            msg = json.loads(data.decode(encoding))
+            id_, method, params = msg.get("id", 0), msg.get("method"), msg.get("params")
+        except (ValueError, AttributeError):
+            self.send(answer(0, "", 2))           # format error
+            return
+        if is_ack(msg):
+            self.acked()
+            return
+        params = params or {}
+        if method not in commands:
+            self.send(answer(id_, method, 3))     # method not supported
+            return
+        handler, fields = commands[method]
+        source = str(id_) + method + "".join(str(params.get(f, "")) for f in fields)
+        if params.get("checksum") != self.checksum(source):
+            self.send(answer(id_, method, 4))     # checksum error
+            return
+        try:
+            handler(self, id_, params)
+        except (ValueError, TypeError, KeyError):
+            self.send(answer(id_, method, 2))     # format error
+
+def command_table():
+    """A V9/V10 protocol's table (method -> (handler, params its checksum covers)) and the
+    decorator that fills it: @command("Method", "param", ...)."""
+    table = {}
+
+    def command(method, *fields):
+        def register(handler):
+            table[method] = (handler, fields)
+            return handler
+        return register
+    return table, command
 
 
 def main():

@@ -9,14 +9,9 @@ import json
 import re
 import time
 
-COMMANDS = {}   # method -> (handler, params its checksum covers)
+from clock import command_table
 
-
-def command(method, *fields):
-    def register(handler):
-        COMMANDS[method] = (handler, fields)
-        return handler
-    return register
+COMMANDS, command = command_table()   # method -> (handler, params its checksum covers)
 
 
 def frame(obj):
@@ -41,30 +36,11 @@ def feed(clock):
         if end < 0 or len(clock.buf) < end + 2:
             return
         data, clock.buf = clock.buf[start:end + 2], clock.buf[end + 2:]
-        try:
-            if sum(data[:-1]) & 0xFF != data[-1]:
-                raise ValueError("FCS")
-            msg = json.loads(data[4:-2].decode("utf-8"))
-            id_, method, params = msg.get("id", 0), msg.get("method"), msg.get("params")
-        except (ValueError, AttributeError):
-            clock.send(status(0, "", 2))          # format error
+        if sum(data[:-1]) & 0xFF != data[-1]:
+            clock.send(status(0, "", 2))          # format error (FCS)
             continue
-        if params is None and "result" in msg:    # the program's ack of a streamed record
-            clock.acked()
-            continue
-        if method not in COMMANDS:
-            clock.send(status(id_, method, 3))    # method not supported
-            continue
-        handler, fields = COMMANDS[method]
-        params = params or {}
-        source = str(id_) + method + "".join(str(params.get(f, "")) for f in fields)
-        if params.get("checksum") != clock.checksum(source):
-            clock.send(status(id_, method, 4))    # checksum error
-            continue
-        try:
-            handler(clock, id_, params)
-        except (ValueError, TypeError, KeyError):
-            clock.send(status(id_, method, 2))             # format error
+        clock.handle(COMMANDS, data[4:-2], "utf-8", status,
+                     lambda msg: msg.get("params") is None and "result" in msg)   # the program's ack of a streamed record
 
 
 @command("DevInfoGet10")

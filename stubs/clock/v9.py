@@ -6,14 +6,9 @@ Add a command with @command("Method9", "param", ...) here or in a v9_<topic>.py 
 """
 import json
 
-COMMANDS = {}   # method -> (handler, params its checksum covers)
+from clock import command_table
 
-
-def command(method, *fields):
-    def register(handler):
-        COMMANDS[method] = (handler, fields)
-        return handler
-    return register
+COMMANDS, command = command_table()   # method -> (handler, params its checksum covers)
 
 
 def line(obj):
@@ -29,27 +24,8 @@ def feed(clock):
         text, clock.buf = clock.buf.split(b"\n", 1)
         if not text.strip():
             continue
-        try:
-            msg = json.loads(text.decode("ascii"))
-            id_, method, params = msg.get("id", 0), msg.get("method"), msg.get("params") or {}
-        except (ValueError, AttributeError):
-            clock.send(result(0, 2))              # format error
-            continue
-        if method == "result9":                   # the program's ack of a streamed record
-            clock.acked()
-            continue
-        if method not in COMMANDS:
-            clock.send(result(id_, 3))            # method not supported
-            continue
-        handler, fields = COMMANDS[method]
-        source = str(id_) + method + "".join(str(params.get(f, "")) for f in fields)
-        if params.get("checksum") != clock.checksum(source):
-            clock.send(result(id_, 4))            # checksum error
-            continue
-        try:
-            handler(clock, id_, params)
-        except (ValueError, TypeError, KeyError):
-            clock.send(result(id_, 2))             # format error
+        clock.handle(COMMANDS, text, "ascii", lambda id_, method, code: result(id_, code),
+                     lambda msg: msg.get("method") == "result9")   # the program's ack of a streamed record
 
 
 @command("DevInfoGet9")
