@@ -70,6 +70,31 @@ namespace BrivaRen
                 return null;
             }
         }
+        /// <summary>
+        /// Same contract as GetSQLiteDataTable; each key is bound as "@" + key, as in
+        /// SQLiteInsertUpdateDelete.
+        /// </summary>
+        public static System.Data.DataTable GetSQLiteDataTable(string SQLString, Dictionary<string, object> parameters)
+        {
+            try
+            {
+                using (System.Data.SQLite.SQLiteConnection conn = OpenConnection())
+                using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(SQLString, conn))
+                {
+                    foreach (var parameter in parameters)
+                    {
+                        cmd.Parameters.AddWithValue("@" + parameter.Key, parameter.Value ?? DBNull.Value);
+                    }
+                    DataTable dt = new DataTable();
+                    new System.Data.SQLite.SQLiteDataAdapter(cmd).Fill(dt);
+                    return dt;
+                }
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
 
         /// <summary>
         /// OLD_Version

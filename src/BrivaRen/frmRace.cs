@@ -43,13 +43,9 @@ namespace BrivaRen
 
         //DB SYS
         private string sysClockCOM;
-        private string sysReaderCOM;
         private string sysClockMode;
-        private string sysAssociationCoide;
         private string sysClubNo;
-        private string sysSMode;
         private string sysUsername;
-        private string sysLoftNo;
 
         public frmRace(frmMain frm1)
         {
@@ -103,14 +99,10 @@ namespace BrivaRen
             DataTable dtSys = cnndb.GetSQLiteDataTable(strSql);
             if (dtSys.Rows.Count > 0)
             {
-                sysAssociationCoide = dtSys.Rows[0]["AssociationCode"].ToString();
                 sysClockCOM = dtSys.Rows[0]["ClockCOM"].ToString();
-                sysReaderCOM = dtSys.Rows[0]["ReaderCOM"].ToString();
                 sysClockMode = dtSys.Rows[0]["ClockMode"].ToString();
                 sysClubNo = dtSys.Rows[0]["ClubNo"].ToString();
-                sysSMode = dtSys.Rows[0]["SMode"].ToString();
                 sysUsername = dtSys.Rows[0]["username"].ToString();
-                sysLoftNo = dtSys.Rows[0]["LoftNo"].ToString();
             }
         }
 
@@ -153,56 +145,23 @@ namespace BrivaRen
         public void startSync()
         {
             ReceivingLock(false);
-            frmM.TIMER_Sync.Enabled = true;
-            frmM.TIMER_Merge.Enabled = true;
-            frmM.btnHome.Enabled = true;
-            frmM.btnLoft.Enabled = true;
-            frmM.btnPigeon.Enabled = true;
-            frmM.btnRace.Enabled = true;
-            frmM.btnSetup.Enabled = true;
-            frmM.btnTraining.Enabled = true;
-            if (function.PingTest())
-            {
-                frmM.labServerStatus.Text = "State:Sync Server ....";
-            }
-            else
-            {
-                frmM.labServerStatus.Text = "State:Offline";
-            }
-            Sync.IsPaused = false;
+            frmPigeon.startSync(frmM);
         }
 
         public void stopSync()
         {
             ReceivingLock(true);
-            frmM.TIMER_Sync.Enabled = false;
-            frmM.TIMER_Merge.Enabled = false;
-            frmM.btnHome.Enabled = false;
-            frmM.btnLoft.Enabled = false;
-            frmM.btnPigeon.Enabled = false;
-            frmM.btnRace.Enabled = false;
-            frmM.btnSetup.Enabled = false;
-            frmM.btnTraining.Enabled = false;
-            frmM.labServerStatus.Text = "Pause Task ...";
-            Sync.IsPaused = true;
+            frmPigeon.stopSync(frmM);
         }
 
         private void ReceivingLock(bool isLocked)
         {
             if (!isLocked)
             {
-                switch (sysClockMode)
-                {
-                    case "V9":
-                        tCountV9 = 0;
-                        timer9.Enabled = false;
-                        break;
-                    case "V10":
-                        tCountV10 = 0;
-                        timer10.Enabled = false;
-                        this.Cursor = Cursors.Default;
-                        break;
-                }
+                // Only the timer of the clock in use (sysClockMode) ever runs.
+                tCountV9 = tCountV10 = 0;
+                timer9.Enabled = timer10.Enabled = false;
+                if (sysClockMode == "V10") this.Cursor = Cursors.Default;
             }
             btnUploadRace.Enabled = !isLocked;
             btnDownloadRace.Enabled = !isLocked;
@@ -638,7 +597,7 @@ namespace BrivaRen
                     { "RaceCode", strRaceCode }
                 };
                 cnndb.SQLiteInsertUpdateDelete("Update Races set " + string.Join(", ", columns.Select(c => c + " = @" + c)) + " where RaceCode = @RaceCode", values);
-                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + strRaceCode.Replace("'", "''") + "'");
+                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = @RaceCode", values);
                 foreach (DataRow row in dtRace.Rows)
                 {
                     sub.AddTask("Update", "Races", row["SID"].ToString());
@@ -873,7 +832,7 @@ namespace BrivaRen
                     { "Sysid", race.Sysid }, { "AssociationCode", race.AssociationCode }, { "username", sysUsername },
                     { "UpdateDate", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") }
                 };
-                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + race.RaceCode.Replace("'", "''") + "'");
+                DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = @RaceCode", parameters);
                 if (dtRace.Rows.Count > 0)
                 {
                     cnndb.SQLiteInsertUpdateDelete("Update Races Set DeviceNo=@DeviceNo, UpdateDate=@UpdateDate where RaceCode=@RaceCode", parameters);
@@ -902,7 +861,7 @@ namespace BrivaRen
         private bool UpdateRaceV10()
         {
             Race_MarkedParams race = _TransferRaceV10.Mode == TransferMode.DownloadResult ? _Race_ResultParamsV10 : _Race_MarkedParamsV10;
-            DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = '" + race.RaceCode.Replace("'", "''") + "'");
+            DataTable dtRace = cnndb.GetSQLiteDataTable("Select SID From Races where RaceCode = @RaceCode", new Dictionary<string, object> { { "RaceCode", race.RaceCode } });
             if (dtRace.Rows.Count == 0)
             {
                 return false;
@@ -1066,7 +1025,7 @@ namespace BrivaRen
             {
                 return null;
             }
-            return cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + listView1.SelectedItems[0].Tag).Rows[0];
+            return cnndb.GetSQLiteDataTable("Select * From Races where autoinx = @autoinx", new Dictionary<string, object> { { "autoinx", listView1.SelectedItems[0].Tag } }).Rows[0];
         }
         #endregion
 		 
@@ -1161,7 +1120,7 @@ namespace BrivaRen
                     if (listView1.SelectedItems.Count > 0)
                     {
                         ListViewItem race = listView1.SelectedItems[0];
-                        DataTable dtRace = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = " + race.Tag.ToString());
+                        DataTable dtRace = cnndb.GetSQLiteDataTable("Select * From Races where autoinx = @autoinx", new Dictionary<string, object> { { "autoinx", race.Tag } });
                         stopSync();
                         using (BrivaRen.Race.frmDownloadResults fDR = new BrivaRen.Race.frmDownloadResults())
                         {

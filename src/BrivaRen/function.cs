@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -110,14 +111,16 @@ namespace BrivaRen
         /// </summary>
         public static string Select_Lofts_Name(string strloftno)
         {
-            string strLoftName = "";
-            string strSql = "Select LoftName From Lofts where LoftNo = '" + (strloftno ?? "").Replace("'", "''") + "' LIMIT 1";
-            DataTable dtLoft = cnndb.GetSQLiteDataTable(strSql);
-            if (dtLoft != null && dtLoft.Rows.Count > 0)
-            {
-                strLoftName = dtLoft.Rows[0]["LoftName"].ToString();
-            }
-            return strLoftName;
+            return Select_Lofts(strloftno, "LoftName");
+        }
+
+        /// <summary>
+        /// One column of the loft with this number, or "" when there is none.
+        /// </summary>
+        private static string Select_Lofts(string strloftno, string column)
+        {
+            DataTable dtLoft = cnndb.GetSQLiteDataTable("Select " + column + " From Lofts where LoftNo = @LoftNo LIMIT 1", new Dictionary<string, object> { { "LoftNo", strloftno ?? "" } });
+            return dtLoft != null && dtLoft.Rows.Count > 0 ? dtLoft.Rows[0][column].ToString() : "";
         }
 
         /// <summary>
@@ -125,7 +128,7 @@ namespace BrivaRen
         /// </summary>
         public static bool IsExists_Loft(string strloftno)
         {
-            DataTable dt = cnndb.GetSQLiteDataTable("Select LoftNo From Lofts where LoftNo = '" + (strloftno ?? "").Replace("'", "''") + "' LIMIT 1");
+            DataTable dt = cnndb.GetSQLiteDataTable("Select LoftNo From Lofts where LoftNo = @LoftNo LIMIT 1", new Dictionary<string, object> { { "LoftNo", strloftno ?? "" } });
             return dt != null && dt.Rows.Count > 0;
         }
 
