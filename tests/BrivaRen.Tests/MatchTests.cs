@@ -12,7 +12,7 @@ namespace BrivaRen.Tests
         /// <summary>
         /// Points Sys.ReaderCOM at a port that exists and gives the stand-in reader its rings.
         /// </summary>
-        private static void Reader(params string[] rings)
+        internal static void Reader(params string[] rings)
         {
             string dir = Path.GetDirectoryName(cnndb.LocalSQLiteDB);
             File.WriteAllText(Path.Combine(dir, "reader-port"), "");

@@ -49,7 +49,7 @@ namespace BrivaRen.Tests
                 "('0001','BE2024-300002','87654321','55667788','BLK','C','2024','2025/01/02 10:00:00')");
             TestDb.Exec("insert into Races(Season,RaceName,LiberCode,LiberDate,LiberTime,LiberSite,Lo,La,RaceCode,Sysid,SID,nomination) values" +
                 "('2024','Spring One','Q1','2024/05/01','07:30:00','Quievrain','E3.68','N50.40','RACE0001','C1','sid-1','false')," +
-                "('2024','Spring Two','N2','2024/05/08','08:00:00','Noyon','E2.99','N49.58','RACE0002','C1','sid-2','true')");
+                "('2024','Spring Two','N2','2024/05/08','08:00:00','Noyon','E2°59''24.000','N49°34''48.000','RACE0002','C1','sid-2','true')");
             frmPigeon screen = ClockTests.Open(out frmMain pigeonMain);
             using (pigeonMain)
             {
@@ -147,7 +147,7 @@ namespace BrivaRen.Tests
             using (StandInClock clock = Clock())
             using (frmMain main = Start(clock))
             {
-                Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced.", "The race was sent to the clock." },
+                Assert.Equal(new[] { "Send this race to the clock now?", "The race was sent to the clock." },
                     Job(main, 0, "btnUploadRace", Yes, Ok));
                 Job(main, 1, "btnUploadRace", Yes, Ok);
                 TestDb.Exec("delete from Races where RaceCode='RACE0002'");
@@ -216,6 +216,27 @@ namespace BrivaRen.Tests
                 string page = PdfText(pdf);
                 Assert.Contains("(FINAL RESULT LIST)", page);
                 Assert.Contains("(2024/05/01 13:42:07.250)", page);
+            }
+        }
+
+        [Fact]
+        public void ATransferThatTimedOutLeavesNoRepliesForTheNext()
+        {
+            using (StandInClock clock = Clock())
+            using (frmMain main = Start(clock))
+            using (StandInClock unplugged = new StandInClock("V10", "--club C1 --loft 0001 --answers 4"))
+            {
+                TestDb.Exec("update Sys set ClockCOM='" + unplugged.Port + "' where id=1");
+                TestDb.Call(Race(main), "loadSys");
+                Job(main, 0, "btnUploadRace", Yes, Ok);
+                TestDb.Exec("delete from Races where RaceCode='RACE0001'");
+                Race(main).loadListView();
+                Assert.Equal(new[] { "The clock did not answer in time." }, Job(main, 0, "btnDownloadRace", Ok));
+
+                TestDb.Exec("update Sys set ClockCOM='" + clock.Port + "' where id=1");
+                TestDb.Call(Race(main), "loadSys");
+                Assert.Equal(new[] { "No data." }, Job(main, 0, "btnDownloadRace", Ok));
+                Assert.Equal("RACE0002", Rows("select RaceCode from Races"));
             }
         }
 

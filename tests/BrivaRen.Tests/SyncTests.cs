@@ -1,6 +1,8 @@
 using System;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
@@ -116,6 +118,48 @@ namespace BrivaRen.Tests
                 Tick(main, "TIMER_Merge");
                 Assert.Equal(0, Count("select * from Tasks"));
                 Assert.Equal("State:Sync Server ....", main.labServerStatus.Text);
+            }
+        }
+
+        [Fact]
+        public void ARingMovedFromAnotherPigeonReachesTheServerForBoth()
+        {
+            StartServer();
+            frmPigeon screen = PigeonTests.Open(out frmMain main);
+            using (main)
+            {
+                TestDb.Exec("update Sys set Username='club1' where id=1");
+                MatchTests.Reader("AABBCCDD 0A0B0C0D");
+                PigeonTests.Select(screen, "BE-2024-333333");
+                UiHelper.Answer(() => TestDb.Call(screen, "btnMatch_Click", null, EventArgs.Empty), (Action<Form>)(form => { }));
+
+                Assert.Empty(UiHelper.Answer(() => { Tick(main, "TIMER_Merge"); Tick(main, "TIMER_Merge"); }, "OK", "OK"));
+                Assert.Equal(0, Count("select * from Tasks"));
+            }
+        }
+
+        [Fact]
+        public void ARowWithAQueuedChangeStaysAsItIsWhenTheListsComeDown()
+        {
+            StartServer();
+            frmPigeon screen = PigeonTests.Open(out frmMain main);
+            using (main)
+            {
+                TestDb.Exec("update Sys set Username='club1' where id=1; update Pigeons set Sysid='C1'");
+                foreach (string sid in new[] { "sid1", "sid2", "sid3", "sid4" }) sub.AddTask("Insert", "Pigeons", sid);
+                for (int i = 0; i < 4; i++) Tick(main, "TIMER_Merge");
+
+                PigeonTests.Select(screen, "BE-2024-333333");
+                TestDb.Call(screen, "btnEdit_Click", null, EventArgs.Empty);
+                frmPigeon_Edit edit = Application.OpenForms.OfType<frmPigeon_Edit>().Single();
+                Application.DoEvents();
+                TestDb.Field<TextBox>(edit, "txtColorCode").Text = "GRZ";
+                TestDb.Field<Button>(edit, "btnSave").PerformClick();
+                PigeonTests.Select(screen, "BE-2022-044444");
+                UiHelper.Answer(() => TestDb.Call(screen, "btnDel_Click", null, EventArgs.Empty), "Yes", "OK");
+                Tick(main, "TIMER_Sync");
+
+                Assert.Equal("sid1|BLK\nsid2|RED\nsid3|GRZ", string.Join("\n", PigeonTests.Rows("select SID, ColorCode from Pigeons order by SID").Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1])));
             }
         }
     }
