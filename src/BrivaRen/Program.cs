@@ -26,7 +26,17 @@ namespace BrivaRen
             {
                 Environment.Exit(1);
             }
-            // The database is created from its schema on the first start.
+            CreateDatabase();
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new frmLogin());
+        }
+
+        /// <summary>
+        /// The database is created from its schema on the first start.
+        /// </summary>
+        internal static void CreateDatabase()
+        {
             if (!System.IO.File.Exists(cnndb.LocalSQLiteDB))
             {
                 System.IO.Directory.CreateDirectory("db");
@@ -36,9 +46,6 @@ namespace BrivaRen
                     if (sqlCreateTable.Trim() != "") cnndb.CreateTable(sqlCreateTable);
                 }
             }
-            Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new frmLogin());
         }
     }
 }

@@ -6,8 +6,8 @@ using System.Windows.Forms;
 namespace BrivaRen.Tests
 {
     /// <summary>
-    /// Gives each test a fresh database made from the shipped schema, the way the program's
-    /// start makes it, and reaches the private controls of a form.
+    /// Gives each test a fresh database, made by the program's start from the shipped schema, and
+    /// reaches the private controls of a form.
     /// </summary>
     public static class TestDb
     {
@@ -16,11 +16,7 @@ namespace BrivaRen.Tests
             string dir = Path.Combine(Path.GetTempPath(), "brivaren-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             cnndb.LocalSQLiteDB = Path.Combine(dir, "sellalor.db");
-            cnndb.CreateDatabase();
-            foreach (string sqlCreateTable in File.ReadAllText("db/sellalor.sql").Split(';'))
-            {
-                if (sqlCreateTable.Trim() != "") cnndb.CreateTable(sqlCreateTable);
-            }
+            Program.CreateDatabase();
             return dir;
         }
 
