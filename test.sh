@@ -27,7 +27,10 @@ rc=0
 noview=$(mktemp -d)
 printf '#!/bin/sh\nexit 0\n' > "$noview/xdg-open"
 chmod +x "$noview/xdg-open"
-(cd "$out" && PATH="$noview:$PATH" MONO_IOMAP=all xvfb-run -a -s "-screen 0 1400x900x24" env LD_PRELOAD="$shim" mono "$runner" BrivaRen.Tests.dll -parallel none -noshadow -xml results.xml) || rc=$?
+# Mono never ends playing a sound (the ring reader's ok.wav) where ALSA finds no sound card, and
+# keeps a CPU busy for the rest of the run: the tests play to ALSA's null device.
+printf 'pcm.!default { type null }\n' > "$noview/asound.conf"
+(cd "$out" && PATH="$noview:$PATH" ALSA_CONFIG_PATH="$noview/asound.conf" MONO_IOMAP=all xvfb-run -a -s "-screen 0 1400x900x24" env LD_PRELOAD="$shim" mono "$runner" BrivaRen.Tests.dll -parallel none -noshadow -xml results.xml) || rc=$?
 python3 - "$out/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
 try:
