@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -14,23 +12,12 @@ namespace BrivaRen.Tests
     /// </summary>
     public class ClockTests
     {
-        // A modal form the job opens and runs by itself.
-        private static readonly Action<Form> Leave = form => { };
-
         // frmDownloadV9 waits for its Download button once the clock has told the count.
         private static readonly Action<Form> PressDownload = form =>
         {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                Button button = TestDb.Field<Button>(form, "btnDownloadPigeon");
-                if (!form.Visible || button.Enabled && TestDb.Field<Label>(form, "labPigeonTotal").Text != "--")
-                {
-                    timer.Dispose();
-                    if (form.Visible) button.PerformClick();
-                }
-            };
-            timer.Start();
+            Button button = TestDb.Field<Button>(form, "btnDownloadPigeon");
+            TestDb.Until(() => !form.Visible || button.Enabled && TestDb.Field<Label>(form, "labPigeonTotal").Text != "--");
+            if (form.Visible) button.PerformClick();
         };
 
         private const string ThreeBirds = "insert into Pigeons(LoftNo,AssociationCode,PRingNo,RingNo,UID,ColorCode,Sex,BirthYear,RegNumber,Code,CreateDate) values"
@@ -49,12 +36,8 @@ namespace BrivaRen.Tests
         // The main window, and the Pigeon screen opened from its button with loft 0001 chosen.
         internal static frmPigeon Open(out frmMain main)
         {
-            main = new frmMain();
-            main.Show();
-            Application.DoEvents();
-            main.btnPigeon.PerformClick();
-            Application.DoEvents();
-            frmPigeon screen = (frmPigeon)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
+            main = UiHelper.Open("btnPigeon");
+            frmPigeon screen = UiHelper.Screen<frmPigeon>(main);
             screen.cbxLoft.SelectedIndex = 1;
             return screen;
         }
@@ -63,26 +46,19 @@ namespace BrivaRen.Tests
         /// Presses a clock button of the screen and answers the windows the job opens until the
         /// screen takes its buttons again; returns the texts of the windows answered.
         /// </summary>
-        internal static List<string> Press(frmPigeon screen, string name, params object[] answers)
+        internal static List<string> Press(frmPigeon screen, string name, params Action<Form>[] answers)
         {
             Button button = TestDb.Field<Button>(screen, name);
             return UiHelper.Answer(() =>
             {
                 button.PerformClick();
-                DateTime end = DateTime.Now.AddSeconds(60);
-                while (!button.Enabled && DateTime.Now < end)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-                Assert.True(button.Enabled, name + " did not end");
+                TestDb.Until(() => button.Enabled);
             }, answers);
         }
 
         private static string Birds()
         {
-            DataTable dt = cnndb.GetSQLiteDataTable("select LoftNo, PRingNo, RingNo, UID, ColorCode, Sex from Pigeons order by PRingNo");
-            return string.Join("\n", dt.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+            return TestDb.Rows("select LoftNo, PRingNo, RingNo, UID, ColorCode, Sex from Pigeons order by PRingNo");
         }
 
         [Theory]
@@ -99,7 +75,7 @@ namespace BrivaRen.Tests
                 frmPigeon screen = Open(out frmMain main);
                 using (main)
                 {
-                    Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced." }, Press(screen, "btnUploadPigeon", "Yes"));
+                    Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced." }, Press(screen, "btnUploadPigeon", UiHelper.Yes));
                 }
 
                 NewDatabase(mode, clock.Port);
@@ -108,7 +84,7 @@ namespace BrivaRen.Tests
                 {
                     for (int round = 0; round < 2; round++)
                     {
-                        object[] answers = mode == "V9" ? new object[] { "Yes", PressDownload } : new object[] { "Yes" };
+                        Action<Form>[] answers = mode == "V9" ? new[] { UiHelper.Yes, PressDownload } : new[] { UiHelper.Yes };
                         Assert.Equal("Download from the clock now?", Press(screen, "btnDownloadPigeon", answers)[0]);
                         Assert.Equal(uploaded, Birds());
                         TestDb.Exec("update Pigeons set ColorCode='changed'");
@@ -134,7 +110,7 @@ namespace BrivaRen.Tests
                 frmPigeon screen = Open(out frmMain main);
                 using (main)
                 {
-                    object[] answers = mode == "V8" ? new object[] { "Yes", Leave, "No" } : new object[] { "OK" };
+                    Action<Form>[] answers = mode == "V8" ? new[] { UiHelper.Yes, UiHelper.Leave, UiHelper.No } : new[] { UiHelper.OK };
                     Assert.Equal(message, Press(screen, "btnDownloadPigeon", answers).Last());
                 }
             }
@@ -151,7 +127,7 @@ namespace BrivaRen.Tests
                 frmPigeon screen = Open(out frmMain main);
                 using (main)
                 {
-                    Assert.Equal("Continue?", Press(screen, "btnUploadPigeon", "Yes", Leave, "No").Last());
+                    Assert.Equal("Continue?", Press(screen, "btnUploadPigeon", UiHelper.Yes, UiHelper.Leave, UiHelper.No).Last());
                 }
             }
         }
@@ -166,7 +142,7 @@ namespace BrivaRen.Tests
             frmPigeon screen = Open(out frmMain main);
             using (main)
             {
-                object[] answers = mode == "V8" ? new object[] { "Yes", Leave, "OK" } : new object[] { "OK" };
+                Action<Form>[] answers = mode == "V8" ? new[] { UiHelper.Yes, UiHelper.Leave, UiHelper.OK } : new[] { UiHelper.OK };
                 Assert.Equal(message, Press(screen, "btnDownloadPigeon", answers).Last());
             }
         }

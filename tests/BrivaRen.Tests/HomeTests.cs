@@ -12,12 +12,9 @@ namespace BrivaRen.Tests
             TestDb.Exec("insert into Lofts(LoftName,LoftNo) values('Blue Loft','0001')");
             TestDb.Exec("insert into Devices(Sysid,LoftNo,DeviceNo,SyncDate) values('C1','0001','DEV-A','2026/12/01 10:00:00'),('C1','0099','DEV-B','2026/12/02 11:00:00')");
 
-            using (frmMain main = new frmMain())
+            using (frmMain main = UiHelper.Open())
             {
-                main.Show();
-                Application.DoEvents();
-                frmHome home = (frmHome)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
-                ListView list = TestDb.Field<ListView>(home, "listView1");
+                ListView list = TestDb.Field<ListView>(UiHelper.Screen<frmHome>(main), "listView1");
 
                 Assert.Single(list.Items);
                 Assert.Equal("DEV-A", list.Items[0].Text);

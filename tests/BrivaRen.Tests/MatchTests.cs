@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -12,7 +11,7 @@ namespace BrivaRen.Tests
         /// <summary>
         /// Points Sys.ReaderCOM at a port that exists and gives the stand-in reader its rings.
         /// </summary>
-        private static void Reader(params string[] rings)
+        internal static void Reader(params string[] rings)
         {
             string dir = Path.GetDirectoryName(cnndb.LocalSQLiteDB);
             File.WriteAllText(Path.Combine(dir, "reader-port"), "");
@@ -20,8 +19,6 @@ namespace BrivaRen.Tests
             Environment.SetEnvironmentVariable("SCREADER_RINGS", Path.Combine(dir, "rings.txt"));
             TestDb.Exec("update Sys set ReaderCOM='" + Path.Combine(dir, "reader-port") + "' where id=1");
         }
-
-        private static Action<Form> WaitForTheRing = form => { };
 
         [Fact]
         public void MatchesThePigeonWithTheRingTheReaderReads()
@@ -31,13 +28,11 @@ namespace BrivaRen.Tests
             {
                 Reader("AABBCCDD 0A0B0C0D");
                 PigeonTests.Select(screen, "BE-2024-333333");
-                Assert.Equal(new[] { "Match E_Ring" }, UiHelper.Answer(() => TestDb.Call(screen, "btnMatch_Click", null, EventArgs.Empty), WaitForTheRing));
+                Assert.Equal(new[] { "frmMatch" }, UiHelper.Answer(() => TestDb.Call(screen, "btnMatch_Click", null, EventArgs.Empty), UiHelper.Leave));
 
-                DataTable rows = PigeonTests.Rows("Select SID, RingNo, UID, AssignDate From Pigeons where SID in ('sid2','sid3') order by SID");
-                Assert.Equal("sid2|||", string.Join("|", rows.Rows[0].ItemArray));
-                Assert.Equal("sid3|AABBCCDD|0A0B0C0D", string.Join("|", rows.Rows[1].ItemArray.Take(3)));
-                Assert.NotEqual("", rows.Rows[1]["AssignDate"]);
-                Assert.Equal(new[] { "Update|Pigeons|sid2", "Update|Pigeons|sid3" }, PigeonTests.Rows("Select Cmd From Tasks order by autoinx").Rows.Cast<DataRow>().Select(r => r[0]));
+                Assert.Equal("sid2|||", TestDb.Rows("Select SID, RingNo, UID, AssignDate From Pigeons where SID='sid2'"));
+                Assert.Equal("sid3|AABBCCDD|0A0B0C0D|1", TestDb.Rows("Select SID, RingNo, UID, AssignDate <> '' From Pigeons where SID='sid3'"));
+                Assert.Equal("Update|Pigeons|sid2\nUpdate|Pigeons|sid3", TestDb.Rows("Select Cmd From Tasks order by autoinx"));
                 ListViewItem item = PigeonTests.List(screen).Items.Cast<ListViewItem>().Single(i => i.SubItems[3].Text == "BE-2024-333333");
                 Assert.Equal("AABBCCDD|0A0B0C0D", item.SubItems[7].Text + "|" + item.SubItems[12].Text);
                 Assert.False(Sync.IsPaused);
@@ -55,9 +50,9 @@ namespace BrivaRen.Tests
                 box.Text = "333333";
                 string code = null;
                 UiHelper.Answer(() => TestDb.Call(screen, "txbPRingMatch_KeyDown", null, new KeyEventArgs(Keys.Enter)),
-                    (Action<Form>)(form => code = ((frmMatch_V9)form).Controls["labCode"].Text));
+                    form => code = form.Controls["labCode"].Text);
                 Assert.Equal("7", code);
-                Assert.Equal("BBCCDDEE", PigeonTests.Rows("Select RingNo From Pigeons where SID='sid3'").Rows[0][0]);
+                Assert.Equal("BBCCDDEE", TestDb.Rows("Select RingNo From Pigeons where SID='sid3'"));
             }
         }
 
@@ -69,13 +64,13 @@ namespace BrivaRen.Tests
             {
                 TestDb.Field<TextBox>(screen, "txbPRingMatch").Text = "999999";
                 Assert.Equal(new[] { "No pigeon matches this ring." },
-                    UiHelper.Answer(() => TestDb.Call(screen, "txbPRingMatch_KeyDown", null, new KeyEventArgs(Keys.Enter)), "OK"));
+                    UiHelper.Answer(() => TestDb.Call(screen, "txbPRingMatch_KeyDown", null, new KeyEventArgs(Keys.Enter)), UiHelper.OK));
 
                 TestDb.Exec("update Sys set ReaderCOM='/nonexistent/ttyUSB9' where id=1");
                 PigeonTests.Select(screen, "BE-2024-123456");
-                Assert.Equal(new[] { "Match E_Ring", "The ring reader could not be opened." },
-                    UiHelper.Answer(() => TestDb.Call(screen, "btnMatch_Click", null, EventArgs.Empty), WaitForTheRing, "OK"));
-                Assert.Equal("", PigeonTests.Rows("Select RingNo From Pigeons where SID='sid1'").Rows[0][0]);
+                Assert.Equal(new[] { "frmMatch", "The ring reader could not be opened." },
+                    UiHelper.Answer(() => TestDb.Call(screen, "btnMatch_Click", null, EventArgs.Empty), UiHelper.Leave, UiHelper.OK));
+                Assert.Equal("", TestDb.Rows("Select RingNo From Pigeons where SID='sid1'"));
                 Assert.False(Sync.IsPaused);
             }
         }

@@ -1,13 +1,10 @@
 using System;
-using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Windows.Forms;
-using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace BrivaRen.Tests
@@ -33,45 +30,23 @@ namespace BrivaRen.Tests
         /// <summary>A fresh database, two lofts with three ringed pigeons, two races; the race screen open.</summary>
         static frmMain Start(params string[] rings)
         {
-            string dir = TestDb.Create();
-            File.WriteAllText(Path.Combine(dir, "reader-port"), "");
-            File.WriteAllLines(Path.Combine(dir, "rings.txt"), rings);
-            Environment.SetEnvironmentVariable("SCREADER_RINGS", Path.Combine(dir, "rings.txt"));
-            Environment.SetEnvironmentVariable("BROWSER", "true");
-            TestDb.Exec("update Sys set Username='club1', ClubNo='C1', ClubName='Test Club', ClockMode='SellaLor', SMode='OLR', TimeZone='2', DST='N', ReaderCOM='" + Path.Combine(dir, "reader-port") + "' where id=1");
+            TestDb.Create();
+            MatchTests.Reader(rings);
+            TestDb.Exec("update Sys set Username='club1', ClubNo='C1', ClubName='Test Club', ClockMode='SellaLor', SMode='OLR', TimeZone='2', DST='N' where id=1");
             TestDb.Exec("insert into Lofts(LoftName,LoftNo,Country,Sysid,SID) values('Blue Loft','0001','Belgium','C1','L1'),('Red Loft','0002','France','C1','L2')");
             TestDb.Exec("insert into Pigeons(LoftNo,PRingNo,RingNo,UID,Sex,ColorCode,Feed,RegNumber,Sysid,SID) values('0001','BE-2024-111111','AA000001','0A0B0C01','C','BB','F1','R1','C1','P1'),"
                 + "('0002','FR-2024-222222','AA000002','0A0B0C02','H','RC','','R2','C1','P2'),('0002','FR-2024-333333','AA000003','0A0B0C03','H','RC','','R3','C1','P3')");
             TestDb.Exec("insert into Races(Season,RaceName,LiberCode,LiberDate,LiberTime,LiberSite,RaceCode,Sysid,SID,username) values"
                 + "('2024','Spring One','Q1','2024/05/01','07:30:00','Quievrain','RACE0001','C1','SR1','club1'),('2024','Spring Two','Q2','2024/05/08','07:30:00','Quievrain','RACE0002','C1','SR2','club1')");
-            frmMain main = new frmMain();
-            main.Show();
-            main.btnRace.PerformClick();
-            Application.DoEvents();
-            return main;
+            return UiHelper.Open("btnRace");
         }
 
         /// <summary>Chooses the race and clicks "transfer ring info"; the windows it opens get the answers.</summary>
         static string[] Transfer(frmMain main, int race, params Action<Form>[] answers)
         {
-            frmRace screen = (frmRace)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
+            frmRace screen = UiHelper.Screen<frmRace>(main);
             TestDb.Field<ListView>(screen, "listView1").Items[race].Selected = true;
-            return RaceUi.Run(() => TestDb.Field<Button>(screen, "btnOLRMarked").PerformClick(), answers).ToArray();
-        }
-
-        static void Pump(Func<bool> done)
-        {
-            Stopwatch wait = Stopwatch.StartNew();
-            while (!done() && wait.Elapsed.TotalSeconds < 20)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-
-        static string Rows(string sql)
-        {
-            return string.Join("\n", cnndb.GetSQLiteDataTable(sql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+            return UiHelper.Answer(() => TestDb.Field<Button>(screen, "btnOLRMarked").PerformClick(), answers).ToArray();
         }
 
         [Fact]
@@ -79,37 +54,28 @@ namespace BrivaRen.Tests
         {
             using (frmMain main = Start("AA000001 0A0B0C01"))
             {
-                string dir = Path.GetDirectoryName(cnndb.LocalSQLiteDB);
-                Form form = null;
-                Action<Form> then(string next) => f =>
-                {
-                    f.DialogResult = DialogResult.OK;
-                    form.BeginInvoke(new Action(() => { if (next == null) form.Close(); else RaceUi.Find<Button>(form, next).PerformClick(); }));
-                };
                 string[] texts = Transfer(main, 0, f =>
                 {
-                    form = f;
                     // The second bird comes to the reader once the first is listed.
-                    Pump(() => TestDb.Field<ListView>(f, "listView1").Items.Count == 1);
+                    TestDb.Until(() => TestDb.Field<ListView>(f, "listView1").Items.Count == 1);
                     File.AppendAllText(Environment.GetEnvironmentVariable("SCREADER_RINGS"), "AA000002 0A0B0C02\n");
-                    Pump(() => TestDb.Field<ListView>(f, "listView1").Items.Count == 2);
-                    RaceUi.Find<Button>(f, "btnExcel").PerformClick();
-                }, RaceUi.SaveAs(Path.Combine(dir, "m.xls")), then("btnPrint"), RaceUi.SaveAs(Path.Combine(dir, "m.pdf")), then(null));
+                    TestDb.Until(() => TestDb.Field<ListView>(f, "listView1").Items.Count == 2);
+                    TestDb.Field<Button>(f, "btnExcel").PerformClick();
+                    TestDb.Field<Button>(f, "btnPrint").PerformClick();
+                    f.Close();
+                }, UiHelper.FileName(TestDb.OutFile("m.xls")), UiHelper.OK, UiHelper.FileName(TestDb.OutFile("m.pdf")), UiHelper.OK);
 
                 Assert.Equal(new[] { "The Excel file was saved.", "The basketing list was saved as PDF." }, new[] { texts[2], texts[4] });
                 Assert.Equal("C1|0001|BE-2024-111111|AA000001|0A0B0C01|Q1|2024/05/01|C|BB|F1|1|Blue Loft\nC1|0002|FR-2024-222222|AA000002|0A0B0C02|Q1|2024/05/01|H|RC||2|Red Loft",
-                    Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,LiberCode,LiberDate,Sex,ColorCode,Feed,NOM,LoftName from Markeds where RaceCode='RACE0001' order by NOM"));
-                Assert.Equal(Rows("select 'Insert|Markeds|' || SID from Markeds order by NOM"), Rows("select Cmd from Tasks order by autoinx"));
-                Assert.Equal("2", Rows("select count(distinct SID) from Markeds"));
+                    TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,LiberCode,LiberDate,Sex,ColorCode,Feed,NOM,LoftName from Markeds where RaceCode='RACE0001' order by NOM"));
+                Assert.Equal(TestDb.Rows("select 'Insert|Markeds|' || SID from Markeds order by NOM"), TestDb.Rows("select Cmd from Tasks order by autoinx"));
+                Assert.Equal("2", TestDb.Rows("select count(distinct SID) from Markeds"));
                 // The list shows the basketing time two hours (Sys.TimeZone) ahead of the UTC kept.
-                string shown = DateTime.ParseExact(Rows("select MarkTime from Markeds where NOM='1'"), "yyyy/MM/dd HH:mm:ss", null).AddHours(2).ToString("yyyy/MM/dd HH:mm:ss");
-                using (FileStream fs = File.OpenRead(Path.Combine(dir, "m.xls")))
-                {
-                    var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
-                    Assert.Equal("Loft|LoftName|Lift Ring Number|Color|Sex of bird|LiberCode|LiberDate|Marked Time", string.Join("|", sheet.GetRow(0).Cells.Select(c => c.StringCellValue)));
-                    Assert.Equal("0001|Blue Loft|BE-2024-111111||Cock|Q1|2024/5/1|" + shown, string.Join("|", sheet.GetRow(1).Cells.Select(c => c.StringCellValue.TrimEnd('\t'))));
-                }
-                string pdf = Encoding.ASCII.GetString(new iTextSharp.text.pdf.PdfReader(Path.Combine(dir, "m.pdf")).GetPageContent(1));
+                string shown = DateTime.ParseExact(TestDb.Rows("select MarkTime from Markeds where NOM='1'"), "yyyy/MM/dd HH:mm:ss", null).AddHours(2).ToString("yyyy/MM/dd HH:mm:ss");
+                string[] rows = TestDb.Sheet(TestDb.OutFile("m.xls"));
+                Assert.Equal("Loft|LoftName|Lift Ring Number|Color|Sex of bird|LiberCode|LiberDate|Marked Time", rows[0]);
+                Assert.Equal("0001|Blue Loft|BE-2024-111111||Cock|Q1|2024/5/1|" + shown, rows[1].Replace("\t", ""));
+                string pdf = TestDb.PdfText(TestDb.OutFile("m.pdf"));
                 Assert.Contains("(BASKETING LIST)", pdf);
                 Assert.Contains("(Belgium)", pdf);
                 Assert.Contains("(" + shown + ")", pdf);
@@ -122,15 +88,15 @@ namespace BrivaRen.Tests
         {
             using (frmMain main = Start())
             {
+                // The message is answered, then the form is closed.
                 Form form = null;
+                Action<Form> okThenClose = f => { f.DialogResult = DialogResult.OK; form.BeginInvoke(new Action(form.Close)); };
                 Assert.Equal(new[] { "frmOLRMarked", "No pigeon matches this ring." },
-                    Transfer(main, 0, f => { form = f; File.WriteAllText(Environment.GetEnvironmentVariable("SCREADER_RINGS"), "AA0000FF 0A0B0CFF\n"); },
-                        f => { f.DialogResult = DialogResult.OK; form.BeginInvoke(new Action(form.Close)); }));
+                    Transfer(main, 0, f => { form = f; File.WriteAllText(Environment.GetEnvironmentVariable("SCREADER_RINGS"), "AA0000FF 0A0B0CFF\n"); }, okThenClose));
 
                 TestDb.Exec("update Sys set ReaderCOM='/nonexistent/ttyUSB9' where id=1");
-                Assert.Equal(new[] { "The ring reader could not be opened.", "frmOLRMarked" },
-                    Transfer(main, 0, RaceUi.Press(DialogResult.OK), f => f.Close()));
-                Assert.Equal("0|0", Rows("select (select count(*) from Markeds), (select count(*) from Tasks)"));
+                Assert.Equal(new[] { "frmOLRMarked", "The ring reader could not be opened." }, Transfer(main, 0, f => form = f, okThenClose));
+                Assert.Equal("0|0", TestDb.Rows("select (select count(*) from Markeds), (select count(*) from Tasks)"));
                 Assert.False(Sync.IsPaused);
             }
         }
@@ -157,7 +123,7 @@ namespace BrivaRen.Tests
                     + "('C1','0002','FR-2024-222222','AA000002','0A0B0C02','4D','RACE0001','Q1','2024/05/01','2024/04/30 17:01:00','H','2','Red Loft','M2')");
                 foreach (string task in new[] { "Races|SR1", "Races|SR2", "Markeds|M1", "Markeds|M2" }) TestDb.Exec("insert into Tasks(Cmd) values('Insert|" + task + "')");
                 for (int i = 0; i < 3; i++) TestDb.Call(main, "TIMER_Merge_Tick", main, EventArgs.Empty);
-                Assert.Equal("", Rows("select * from Tasks"));
+                Assert.Equal("", TestDb.Rows("select * from Tasks"));
 
                 string[] listed = null;
                 Transfer(main, 1, f =>
@@ -165,16 +131,16 @@ namespace BrivaRen.Tests
                     ComboBox old = TestDb.Field<ComboBox>(f, "cbxoldRaceNo");
                     old.SelectedIndex = 1;
                     listed = TestDb.Field<ListView>(f, "listView1").Items.Cast<ListViewItem>().Select(i => old.Text + " " + i.SubItems[2].Text).ToArray();
-                    RaceUi.Find<Button>(f, "btnDownload").PerformClick();
+                    TestDb.Field<Button>(f, "btnDownload").PerformClick();
                 });
                 Assert.Equal(new[] { "RACE0001 BE-2024-111111", "RACE0001 FR-2024-222222" }, listed);
-                Assert.Equal("Insert|Markeds1|SR2|SR1", Rows("select Cmd from Tasks"));
+                Assert.Equal("Insert|Markeds1|SR2|SR1", TestDb.Rows("select Cmd from Tasks"));
                 Assert.False(Sync.IsPaused);
 
                 TestDb.Call(main, "TIMER_Merge_Tick", main, EventArgs.Empty);
-                Assert.Equal("", Rows("select * from Tasks"));
+                Assert.Equal("", TestDb.Rows("select * from Tasks"));
                 Assert.Equal("C1|0001|BE-2024-111111|AA000001|3C|Q2|2024/05/08|2024/04/30 17:00:00|1\nC1|0002|FR-2024-222222|AA000002|4D|Q2|2024/05/08|2024/04/30 17:01:00|2",
-                    Rows("select Sysid,LoftNo,PRingNo,RingNo,Random,LiberCode,LiberDate,MarkTime,NOM from Markeds where RaceCode='RACE0002' order by NOM"));
+                    TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,Random,LiberCode,LiberDate,MarkTime,NOM from Markeds where RaceCode='RACE0002' order by NOM"));
                 Assert.Equal(0, cnndb.GetSQLiteDataTable("select * from Markeds where RaceCode='RACE0002' and SID in ('M1','M2')").Rows.Count);
             }
         }

@@ -28,12 +28,8 @@ namespace BrivaRen.Tests
                 "('0001','BE','-','2023','0000','-','222222','BE-2023-222222','H','RED','2025/01/02 10:01:00','AABBCCDD','01020304','sid2','1','',''),"+
                 "('0002','BE','-','2024','0000','-','333333','BE-2024-333333','U','BLU','2025/01/02 10:02:00','','','sid3','','7','2')," +
                 "('0002','BE','-','2022','0000','-','044444','BE-2022-044444','C','WHT','2025/01/02 10:03:00','','','sid4','2','','')");
-            main = new frmMain();
-            main.Show();
-            Application.DoEvents();
-            main.btnPigeon.PerformClick();
-            Application.DoEvents();
-            return (frmPigeon)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
+            main = UiHelper.Open("btnPigeon");
+            return UiHelper.Screen<frmPigeon>(main);
         }
 
         public static ListView List(frmPigeon screen)
@@ -49,19 +45,9 @@ namespace BrivaRen.Tests
             }
         }
 
-        public static DataTable Rows(string sql)
-        {
-            return cnndb.GetSQLiteDataTable(sql);
-        }
-
         private static void Press(object form, string handler)
         {
             TestDb.Call(form, handler, null, EventArgs.Empty);
-        }
-
-        private static string TempFile(string name)
-        {
-            return Path.Combine(Path.GetDirectoryName(cnndb.LocalSQLiteDB), name);
         }
 
         [Fact]
@@ -115,9 +101,9 @@ namespace BrivaRen.Tests
                 TestDb.Field<Button>(add, "btnSave").PerformClick();
                 Application.DoEvents();
 
-                DataRow row = Rows("Select * From Pigeons where PRingNo='BE-2025-555555'").Rows[0];
+                DataRow row = cnndb.GetSQLiteDataTable("Select * From Pigeons where PRingNo='BE-2025-555555'").Rows[0];
                 Assert.Equal(new object[] { "0001", "BE", "2025", "0000", "555555", "H", "GRZ", "C1" }, new[] { row["LoftNo"], row["AssociationCode"], row["BirthYear"], row["YearMode"], row["RegNumber"], row["Sex"], row["ColorCode"], row["Sysid"] });
-                Assert.Equal(1, Rows("Select * From Tasks where Cmd='Insert|Pigeons|" + row["SID"] + "'").Rows.Count);
+                Assert.Equal("1", TestDb.Rows("Select count(*) From Tasks where Cmd='Insert|Pigeons|" + row["SID"] + "'"));
                 Assert.True(List(screen).Items.Cast<ListViewItem>().Single(i => i.Selected).SubItems[3].Text == "BE-2025-555555");
                 Assert.False(Sync.IsPaused);
                 Assert.True(main.TIMER_Sync.Enabled);
@@ -135,17 +121,17 @@ namespace BrivaRen.Tests
                 Application.DoEvents();
                 Button save = TestDb.Field<Button>(add, "btnSave");
                 TestDb.Field<ComboBox>(add, "cbxLoft").Text = "0009";
-                Assert.Equal(new[] { "This loft does not exist." }, UiHelper.Answer(save.PerformClick, "OK"));
+                Assert.Equal(new[] { "This loft does not exist." }, UiHelper.Answer(save.PerformClick, UiHelper.OK));
                 TestDb.Field<ComboBox>(add, "cbxLoft").Text = "0002";
-                Assert.Equal(new[] { "Enter the ring number." }, UiHelper.Answer(save.PerformClick, "OK"));
+                Assert.Equal(new[] { "Enter the ring number." }, UiHelper.Answer(save.PerformClick, UiHelper.OK));
                 TestDb.Field<TextBox>(add, "txtRegNumber").Text = "33333é";
-                Assert.Equal(new[] { "The entry has a wrong format." }, UiHelper.Answer(save.PerformClick, "OK"));
+                Assert.Equal(new[] { "The entry has a wrong format." }, UiHelper.Answer(save.PerformClick, UiHelper.OK));
                 TestDb.Field<TextBox>(add, "txtDelimiter1").Text = "-";
                 TestDb.Field<TextBox>(add, "txtBirthYear").Text = "2024";
                 TestDb.Field<TextBox>(add, "txtDelimiter2").Text = "-";
                 TestDb.Field<TextBox>(add, "txtRegNumber").Text = "333333";
-                Assert.Equal(new[] { "A pigeon with this ring already exists." }, UiHelper.Answer(save.PerformClick, "OK"));
-                Assert.Equal(4, Rows("Select * From Pigeons").Rows.Count);
+                Assert.Equal(new[] { "A pigeon with this ring already exists." }, UiHelper.Answer(save.PerformClick, UiHelper.OK));
+                Assert.Equal("4", TestDb.Rows("Select count(*) From Pigeons"));
                 add.Close();
             }
         }
@@ -164,16 +150,16 @@ namespace BrivaRen.Tests
                 TestDb.Field<TextBox>(edit, "txtColorCode").Text = "GRZ";
                 TestDb.Field<Button>(edit, "btnSave").PerformClick();
                 Application.DoEvents();
-                Assert.Equal("GRZ", Rows("Select ColorCode From Pigeons where SID='sid3'").Rows[0][0]);
+                Assert.Equal("GRZ", TestDb.Rows("Select ColorCode From Pigeons where SID='sid3'"));
 
                 Select(screen, "BE-2022-044444");
-                UiHelper.Answer(() => Press(screen, "listView1_DoubleClick"), (Action<Form>)(form =>
+                UiHelper.Answer(() => Press(screen, "listView1_DoubleClick"), form =>
                 {
                     TestDb.Field<TextBox>(form, "txtRegNumber").Text = "044445";
-                    UiHelper.Click(form, "Save");
-                }));
-                Assert.Equal("BE-2022-044445", Rows("Select PRingNo From Pigeons where SID='sid4'").Rows[0][0]);
-                Assert.Equal(new[] { "Update|Pigeons|sid3", "Update|Pigeons|sid4" }, Rows("Select Cmd From Tasks order by autoinx").Rows.Cast<DataRow>().Select(r => r[0]));
+                    TestDb.Field<Button>(form, "btnSave").PerformClick();
+                });
+                Assert.Equal("BE-2022-044445", TestDb.Rows("Select PRingNo From Pigeons where SID='sid4'"));
+                Assert.Equal("Update|Pigeons|sid3\nUpdate|Pigeons|sid4", TestDb.Rows("Select Cmd From Tasks order by autoinx"));
                 Assert.Contains(List(screen).Items.Cast<ListViewItem>(), i => i.SubItems[3].Text == "BE-2022-044445");
             }
         }
@@ -185,17 +171,16 @@ namespace BrivaRen.Tests
             using (main)
             {
                 Select(screen, "BE-2024-123456", "BE-2024-333333");
-                UiHelper.Answer(() => Press(screen, "btnEdit_Click"), (Action<Form>)(form =>
+                UiHelper.Answer(() => Press(screen, "btnEdit_Click"), form =>
                 {
                     TestDb.Field<CheckBox>(form, "chkLoft").Checked = true;
                     TestDb.Field<ComboBox>(form, "cbxLoft").Text = "0002";
                     TestDb.Field<CheckBox>(form, "chkFeed").Checked = true;
                     TestDb.Field<TextBox>(form, "txtFeed").Text = "5";
-                    UiHelper.Click(form, "Save");
-                }));
-                Assert.Equal(new[] { "sid1|0002|5", "sid2|0001|1", "sid3|0002|5", "sid4|0002|2" },
-                    Rows("Select SID || '|' || LoftNo || '|' || Feed From Pigeons order by autoinx").Rows.Cast<DataRow>().Select(r => r[0]));
-                Assert.Equal(2, Rows("Select * From Tasks where Cmd like 'Update|Pigeons|%'").Rows.Count);
+                    TestDb.Field<Button>(form, "btnSave").PerformClick();
+                });
+                Assert.Equal("sid1|0002|5\nsid2|0001|1\nsid3|0002|5\nsid4|0002|2", TestDb.Rows("Select SID, LoftNo, Feed From Pigeons order by autoinx"));
+                Assert.Equal("2", TestDb.Rows("Select count(*) From Tasks where Cmd like 'Update|Pigeons|%'"));
                 Assert.False(Sync.IsPaused);
             }
         }
@@ -207,9 +192,9 @@ namespace BrivaRen.Tests
             using (main)
             {
                 Select(screen, "BE-2023-222222");
-                Assert.Equal(new[] { "Delete the selected rows?", "Deleted." }, UiHelper.Answer(() => Press(screen, "btnDel_Click"), "Yes", "OK"));
-                Assert.Empty(Rows("Select * From Pigeons where SID='sid2'").Rows);
-                Assert.Equal("Delete|Pigeons|sid2", Rows("Select Cmd From Tasks").Rows[0][0]);
+                Assert.Equal(new[] { "Delete the selected rows?", "Deleted." }, UiHelper.Answer(() => Press(screen, "btnDel_Click"), UiHelper.Yes, UiHelper.OK));
+                Assert.Equal("0", TestDb.Rows("Select count(*) From Pigeons where SID='sid2'"));
+                Assert.Equal("Delete|Pigeons|sid2", TestDb.Rows("Select Cmd From Tasks"));
                 Assert.Equal(3, List(screen).Items.Count);
             }
         }
@@ -221,8 +206,8 @@ namespace BrivaRen.Tests
             using (main)
             {
                 screen.cbxLoft.SelectedIndex = 1;
-                string file = TempFile("new.xls");
-                Assert.Equal("The Excel file was saved.", UiHelper.Answer(() => Press(screen, "btn_NewExcel_Click"), file, "OK")[1]);
+                string file = TestDb.OutFile("new.xls");
+                Assert.Equal("The Excel file was saved.", UiHelper.Answer(() => Press(screen, "btn_NewExcel_Click"), UiHelper.FileName(file), UiHelper.OK)[1]);
                 DataTable sheet = function.ExcelImport(file);
                 Assert.Equal("Loft,Feed,Public Ring No.,Color,Birth Year,Sex of bird,E_Ring No.,Create Date,Assign Date,Last Update,UID,Delimiter1,Delimiter2,AssociationCode,ColorCode,RegNumber",
                     string.Join(",", sheet.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
@@ -238,8 +223,8 @@ namespace BrivaRen.Tests
             using (main)
             {
                 screen.cbxLoft.SelectedIndex = 1;
-                string file = TempFile("old.xls");
-                UiHelper.Answer(() => Press(screen, "btn_OldExcel_Click"), file, "OK");
+                string file = TestDb.OutFile("old.xls");
+                UiHelper.Answer(() => Press(screen, "btn_OldExcel_Click"), UiHelper.FileName(file), UiHelper.OK);
                 DataTable sheet = function.ExcelImport(file);
                 Assert.Equal("LoftNo,RCountry,RYear,RRegletter,RRegNum,Sex,ColorType,PRingNo,E_Ring", string.Join(",", sheet.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
                 Assert.Equal(4, sheet.Rows.Count);
@@ -255,11 +240,11 @@ namespace BrivaRen.Tests
             {
                 Press(screen, "btnExcel_Click");
                 Assert.True(TestDb.Field<Button>(screen, "btn_txt").Visible);
-                string file = TempFile("Ring.txt");
+                string file = TestDb.OutFile("Ring.txt");
                 List<string> seen = UiHelper.Answer(() =>
                 {
                     Press(screen, "btn_txt_Click");
-                }, file, "OK");
+                }, UiHelper.FileName(file), UiHelper.OK);
                 Assert.Equal("The text file was saved.", seen[1]);
                 Assert.Equal(new[]
                 {
@@ -283,7 +268,7 @@ namespace BrivaRen.Tests
                     row.CreateCell(j).SetCellValue(rows[i][j]);
                 }
             }
-            string file = TempFile(name);
+            string file = TestDb.OutFile(name);
             using (FileStream stream = File.Create(file))
             {
                 workbook.Write(stream);
@@ -297,7 +282,7 @@ namespace BrivaRen.Tests
             Sys.FrontAPI_R = "http://127.0.0.1:9/front/index.asp";
             try
             {
-                return UiHelper.Answer(() => Press(screen, "btnImport_Click"), file, "Yes", "OK");
+                return UiHelper.Answer(() => Press(screen, "btnImport_Click"), UiHelper.FileName(file), UiHelper.Yes, UiHelper.OK);
             }
             finally
             {
@@ -314,13 +299,13 @@ namespace BrivaRen.Tests
                 string old = WriteXls("old.xls", new[] { "LoftNo", "RCountry", "RYear", "RRegletter", "RRegNum", "Sex", "ColorType", "PRingNo", "E_Ring" },
                     new[] { "0001", "NL", "2024", "", "1234567", "Hen", "BLK", "", "11223344" });
                 Assert.Equal("The Excel file was imported.", Import(screen, old)[2]);
-                DataRow row = Rows("Select * From Pigeons where PRingNo='NL20241234567'").Rows[0];
+                DataRow row = cnndb.GetSQLiteDataTable("Select * From Pigeons where PRingNo='NL20241234567'").Rows[0];
                 Assert.Equal("0001|NL|2024|1234567|H|11223344|00000000", string.Join("|", row["LoftNo"], row["AssociationCode"], row["BirthYear"], row["RegNumber"], row["Sex"], row["RingNo"], row["UID"]));
 
                 string[] head = { "Loft", "Feed", "Public Ring No.", "Color", "Birth Year", "Sex of bird", "E_Ring No.", "Create Date", "Assign Date", "Last Update", "UID", "Delimiter1", "Delimiter2", "AssociationCode", "ColorCode", "RegNumber" };
                 string layout = WriteXls("new.xls", head, new[] { "0002\t", "3\t", "BE-2024-333333\t", "GRZ\t", "2024\t", "Cock\t", "CCDDEEFF\t", "", "", "", "55667788\t", "-\t", "-\t", "BE\t", "GRZ\t", "333333\t" });
                 Import(screen, layout);
-                row = Rows("Select * From Pigeons where SID='sid3'").Rows[0];
+                row = cnndb.GetSQLiteDataTable("Select * From Pigeons where SID='sid3'").Rows[0];
                 Assert.Equal("3|GRZ|C|CCDDEEFF|55667788", string.Join("|", row["Feed"], row["ColorCode"], row["Sex"], row["RingNo"], row["UID"]));
 
                 TestDb.Exec("update Sys set ClockMode='V9', SMode='Club' where id=1");
@@ -328,9 +313,9 @@ namespace BrivaRen.Tests
                 string v9 = WriteXls("v9.xls", new[] { "Code" }.Concat(head.Take(7)).Concat(new[] { "NOM" }).Concat(head.Skip(7)).ToArray(),
                     new[] { "12", "0002", "", "BE-2025-777777", "RED", "2025", "Hen", "", "3", "", "", "", "", "-", "-", "BE", "RED", "777777" });
                 Import(screen, v9);
-                row = Rows("Select * From Pigeons where PRingNo='BE-2025-777777'").Rows[0];
+                row = cnndb.GetSQLiteDataTable("Select * From Pigeons where PRingNo='BE-2025-777777'").Rows[0];
                 Assert.Equal("0002|12|3|H|-|-|777777", string.Join("|", row["LoftNo"], row["Code"], row["NOM"], row["Sex"], row["Delimiter1"], row["Delimiter2"], row["RegNumber"]));
-                Assert.Equal(3, Rows("Select * From Tasks").Rows.Count);
+                Assert.Equal("3", TestDb.Rows("Select count(*) From Tasks"));
                 Assert.Equal(6, List(screen).Items.Count);
             }
         }
@@ -345,7 +330,7 @@ namespace BrivaRen.Tests
                     new[] { "0001", "NL", "2024", "", "1111111", "Hen", "BLK", "", "" },
                     new[] { "0001", "NL", "2024", "", "222222é", "Hen", "BLK", "", "" });
                 Assert.Equal("(3) The entry has a wrong format.", Import(screen, old)[2]);
-                Assert.Single(Rows("Select * From Pigeons where AssociationCode='NL'").Rows);
+                Assert.Equal("1", TestDb.Rows("Select count(*) From Pigeons where AssociationCode='NL'"));
             }
         }
     }

@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace BrivaRen.Tests
@@ -22,27 +21,17 @@ namespace BrivaRen.Tests
             TestDb.Exec("insert into Races(Season,RaceName,LiberCode,LiberDate,LiberTime,LiberSite,RaceCode,Sysid,SID) values" +
                 "('2024','Spring One','Q1','2024/05/01','07:30:00','Quievrain','RACE0001','C1','sid-1')," +
                 "('2024','Spring Two','N2','2024/05/08','08:00:00','Noyon','RACE0002','C1','sid-2')");
-            frmMain main = new frmMain();
-            main.Show();
-            Application.DoEvents();
-            main.btnRace.PerformClick();
-            Application.DoEvents();
-            return main;
-        }
-
-        static frmRace Race(frmMain main)
-        {
-            return (frmRace)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
+            return UiHelper.Open("btnRace");
         }
 
         static ListView List(frmMain main)
         {
-            return TestDb.Field<ListView>(Race(main), "listView1");
+            return TestDb.Field<ListView>(UiHelper.Screen<frmRace>(main), "listView1");
         }
 
         static void Click(frmMain main, string button)
         {
-            TestDb.Field<Button>(Race(main), button).PerformClick();
+            TestDb.Field<Button>(UiHelper.Screen<frmRace>(main), button).PerformClick();
         }
 
         static string[] Tasks()
@@ -50,18 +39,13 @@ namespace BrivaRen.Tests
             return cnndb.GetSQLiteDataTable("select Cmd from Tasks order by autoinx").Rows.Cast<DataRow>().Select(r => r["Cmd"].ToString()).ToArray();
         }
 
-        static string OutFile(string name)
-        {
-            return Path.Combine(Path.GetDirectoryName(cnndb.LocalSQLiteDB), name);
-        }
-
         static Action<Form> Enter(string raceCode, string raceName)
         {
             return f =>
             {
-                RaceUi.Find<TextBox>(f, "txtRaceCode").Text = raceCode;
-                RaceUi.Find<TextBox>(f, "txtRaceName").Text = raceName;
-                RaceUi.Find<Button>(f, "btnSave").PerformClick();
+                TestDb.Field<TextBox>(f, "txtRaceCode").Text = raceCode;
+                TestDb.Field<TextBox>(f, "txtRaceName").Text = raceName;
+                TestDb.Field<Button>(f, "btnSave").PerformClick();
                 f.Close();
             };
         }
@@ -86,9 +70,9 @@ namespace BrivaRen.Tests
             using (frmMain main = Start())
             {
                 ListView list = List(main);
-                TestDb.Call(Race(main), "listView1_ColumnClick", list, new ColumnClickEventArgs(4));
+                TestDb.Call(UiHelper.Screen<frmRace>(main), "listView1_ColumnClick", list, new ColumnClickEventArgs(4));
                 Assert.Equal("RACE0001", list.Items[0].SubItems[7].Text);
-                TestDb.Call(Race(main), "listView1_ColumnClick", list, new ColumnClickEventArgs(4));
+                TestDb.Call(UiHelper.Screen<frmRace>(main), "listView1_ColumnClick", list, new ColumnClickEventArgs(4));
                 Assert.Equal("RACE0002", list.Items[0].SubItems[7].Text);
             }
         }
@@ -98,11 +82,11 @@ namespace BrivaRen.Tests
         {
             using (frmMain main = Start())
             {
-                RaceUi.Run(() => Click(main, "btnAdd"), f =>
+                UiHelper.Answer(() => Click(main, "btnAdd"), f =>
                 {
-                    RaceUi.Find<ComboBox>(f, "cbxLiberSite").SelectedIndex = 0;
-                    RaceUi.Find<DateTimePicker>(f, "dtpLiberDate").Value = new DateTime(2024, 6, 2);
-                    RaceUi.Find<DateTimePicker>(f, "dtpLiberTime").Value = new DateTime(2024, 6, 2, 6, 45, 0);
+                    TestDb.Field<ComboBox>(f, "cbxLiberSite").SelectedIndex = 0;
+                    TestDb.Field<DateTimePicker>(f, "dtpLiberDate").Value = new DateTime(2024, 6, 2);
+                    TestDb.Field<DateTimePicker>(f, "dtpLiberTime").Value = new DateTime(2024, 6, 2, 6, 45, 0);
                     Enter("RACE0003", "Summer")(f);
                 });
 
@@ -119,7 +103,7 @@ namespace BrivaRen.Tests
         {
             using (frmMain main = Start())
             {
-                var texts = RaceUi.Run(() => Click(main, "btnAdd"), Enter("RACE0001", "Again"), RaceUi.Press(DialogResult.OK));
+                var texts = UiHelper.Answer(() => Click(main, "btnAdd"), Enter("RACE0001", "Again"), UiHelper.OK);
 
                 Assert.Equal("A race with this race code already exists.", texts[1]);
                 Assert.Equal(2, cnndb.GetSQLiteDataTable("select * from Races").Rows.Count);
@@ -132,12 +116,12 @@ namespace BrivaRen.Tests
         {
             using (frmMain main = Start())
             {
-                var texts = RaceUi.Run(() => Click(main, "btnAdd"), Enter("RACE00003", "Long"), RaceUi.Press(DialogResult.OK));
+                var texts = UiHelper.Answer(() => Click(main, "btnAdd"), Enter("RACE00003", "Long"), UiHelper.OK);
                 Assert.Equal("RaceCode may have at most 8 characters for the V10 clock.", texts[1]);
                 Assert.Empty(Tasks());
 
                 TestDb.Exec("update Sys set ClockMode='V9' where id=1");
-                RaceUi.Run(() => Click(main, "btnAdd"), Enter("20240601GH0452450", "Long"));
+                UiHelper.Answer(() => Click(main, "btnAdd"), Enter("20240601GH0452450", "Long"));
                 Assert.Single(cnndb.GetSQLiteDataTable("select * from Races where RaceCode='20240601GH0452450'").Rows);
             }
         }
@@ -149,9 +133,9 @@ namespace BrivaRen.Tests
             {
                 List(main).Items[0].Selected = true;
                 bool codeLocked = false;
-                RaceUi.Run(() => Click(main, "btnEdit"), f =>
+                UiHelper.Answer(() => Click(main, "btnEdit"), f =>
                 {
-                    codeLocked = RaceUi.Find<TextBox>(f, "txtRaceCode").ReadOnly;
+                    codeLocked = TestDb.Field<TextBox>(f, "txtRaceCode").ReadOnly;
                     Enter("RACE0001", "Spring Opener")(f);
                 });
 
@@ -171,9 +155,9 @@ namespace BrivaRen.Tests
                 ListView list = List(main);
                 list.Items[1].Selected = true;
                 string code = null;
-                var texts = RaceUi.Run(() => TestDb.Call(Race(main), "listView1_DoubleClick", list, EventArgs.Empty), f =>
+                var texts = UiHelper.Answer(() => TestDb.Call(UiHelper.Screen<frmRace>(main), "listView1_DoubleClick", list, EventArgs.Empty), f =>
                 {
-                    code = RaceUi.Find<TextBox>(f, "txtRaceCode").Text;
+                    code = TestDb.Field<TextBox>(f, "txtRaceCode").Text;
                     f.Close();
                 });
 
@@ -188,7 +172,7 @@ namespace BrivaRen.Tests
             using (frmMain main = Start())
             {
                 List(main).Items[0].Selected = true;
-                var texts = RaceUi.Run(() => Click(main, "btnDel"), RaceUi.Press(DialogResult.Yes), RaceUi.Press(DialogResult.OK));
+                var texts = UiHelper.Answer(() => Click(main, "btnDel"), UiHelper.Yes, UiHelper.OK);
 
                 Assert.Equal(new[] { "Delete the selected rows?", "Deleted." }, texts);
                 Assert.Equal("RACE0002", cnndb.GetSQLiteDataTable("select RaceCode from Races").Rows.Cast<DataRow>().Single()[0]);
@@ -202,17 +186,14 @@ namespace BrivaRen.Tests
         {
             using (frmMain main = Start())
             {
-                string path = OutFile("races.xls");
-                var texts = RaceUi.Run(() => Click(main, "btnExcel"), RaceUi.SaveAs(path), RaceUi.Press(DialogResult.OK));
+                string path = TestDb.OutFile("races.xls");
+                var texts = UiHelper.Answer(() => Click(main, "btnExcel"), UiHelper.FileName(path), UiHelper.OK);
 
                 Assert.Equal("The Excel file was saved.", texts[1]);
-                using (FileStream fs = File.OpenRead(path))
-                {
-                    var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
-                    Assert.Equal(2, sheet.LastRowNum);
-                    Assert.Equal("Club No|Race Name|Liber Code|Liber Site|Liber Date|Liber Time|Season|Race Code", string.Join("|", sheet.GetRow(0).Cells.Select(c => c.StringCellValue)));
-                    Assert.Equal("C1|Spring One\t|Q1\t|Quievrain\t|2024/05/01\t|07:30:00\t|2024\t|RACE0001\t", string.Join("|", sheet.GetRow(1).Cells.Select(c => c.StringCellValue)));
-                }
+                string[] rows = TestDb.Sheet(path);
+                Assert.Equal(3, rows.Length);
+                Assert.Equal("Club No|Race Name|Liber Code|Liber Site|Liber Date|Liber Time|Season|Race Code", rows[0]);
+                Assert.Equal("C1|Spring One\t|Q1\t|Quievrain\t|2024/05/01\t|07:30:00\t|2024\t|RACE0001\t", rows[1]);
             }
         }
 
@@ -224,14 +205,14 @@ namespace BrivaRen.Tests
                 TestDb.Exec("insert into Markeds(LoftNo,PRingNo,RaceCode,MarkTime,Sysid) values('0001','BE-24-1001','RACE0001','2024/04/30 19:05:03','C1'),('0001','BE-24-1002','RACE0001','2024/04/30 19:02:10','C1')");
                 TestDb.Exec("insert into Results(LoftNo,PRingNo,RaceCode,Arrival,Sex,ColorCode) values('0001','BE-24-1001','RACE0001','2024/05/01 10:15:20','C','BB'),('0001','BE_24-1002','RACE0001','2024/05/01 10:17:45','H','BC')");
                 TestDb.Exec("insert into Races(LiberCode,LiberDate,RaceCode) values('X9','2024/06/01','RACE0009')");
-                string path = OutFile("races.d00");
-                RaceUi.Run(() => Click(main, "btnWinSpeed"), f =>
+                string path = TestDb.OutFile("races.d00");
+                UiHelper.Answer(() => Click(main, "btnWinSpeed"), f =>
                 {
-                    RaceUi.Find<DateTimePicker>(f, "dtpStartDate").Value = new DateTime(2024, 5, 1);
-                    RaceUi.Find<DateTimePicker>(f, "dtpEndDate").Value = new DateTime(2024, 5, 31);
-                    RaceUi.Find<Button>(f, "btnD00").PerformClick();
+                    TestDb.Field<DateTimePicker>(f, "dtpStartDate").Value = new DateTime(2024, 5, 1);
+                    TestDb.Field<DateTimePicker>(f, "dtpEndDate").Value = new DateTime(2024, 5, 31);
+                    TestDb.Field<Button>(f, "btnD00").PerformClick();
                     f.Close();
-                }, RaceUi.SaveAs(path), RaceUi.Press(DialogResult.OK));
+                }, UiHelper.FileName(path), UiHelper.OK);
 
                 Assert.Equal(new[]
                 {

@@ -1,13 +1,9 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using BrivaRen.Pigeon;
-using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace BrivaRen.Tests
@@ -53,20 +49,10 @@ namespace BrivaRen.Tests
             frmPigeon screen = ClockTests.Open(out frmMain pigeonMain);
             using (pigeonMain)
             {
-                ClockTests.Press(screen, "btnUploadPigeon", "Yes");
+                ClockTests.Press(screen, "btnUploadPigeon", UiHelper.Yes);
             }
             TestDb.Exec("delete from Tasks");
-            frmMain main = new frmMain();
-            main.Show();
-            Application.DoEvents();
-            main.btnRace.PerformClick();
-            Application.DoEvents();
-            return main;
-        }
-
-        static frmRace Race(frmMain main)
-        {
-            return (frmRace)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
+            return UiHelper.Open("btnRace");
         }
 
         /// <summary>Chooses the race in the list and presses the button; waits until the last window is answered.</summary>
@@ -75,70 +61,33 @@ namespace BrivaRen.Tests
             bool done = false;
             Action<Form> last = answers[answers.Length - 1];
             answers[answers.Length - 1] = f => { last(f); done = true; };
-            ListView list = TestDb.Field<ListView>(Race(main), "listView1");
+            frmRace screen = UiHelper.Screen<frmRace>(main);
+            ListView list = TestDb.Field<ListView>(screen, "listView1");
             list.SelectedItems.Clear();
             list.Items[race].Selected = true;
-            return RaceUi.Run(() =>
+            return UiHelper.Answer(() =>
             {
-                TestDb.Field<Button>(Race(main), button).PerformClick();
-                Until(() => done);
+                TestDb.Field<Button>(screen, button).PerformClick();
+                TestDb.Until(() => done);
             }, answers).ToArray();
         }
 
-        static void Until(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.ElapsedMilliseconds < 20000, "timed out");
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-
-        static Action<Form> Yes = RaceUi.Press(DialogResult.Yes);
-        static Action<Form> Ok = RaceUi.Press(DialogResult.OK);
-
-        static string Rows(string sql)
-        {
-            return string.Join("\n", cnndb.GetSQLiteDataTable(sql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
-        }
-
-        static string OutFile(string name)
-        {
-            return Path.Combine(Path.GetDirectoryName(cnndb.LocalSQLiteDB), name);
-        }
-
         /// <summary>
-        /// In the download form: chooses the loft, waits for the clock's records, saves the list as
-        /// .xls and as PDF and closes.
+        /// Sends RACE0001 to the clock and downloads it again with the button; in the download
+        /// form chooses the loft, waits for the clock's records (the count label), saves the list
+        /// as list.xls and as list.pdf and closes. Returns the texts of the windows met.
         /// </summary>
-        static Action<Form> LoftListsAndFiles(string count, int rows)
+        static string[] Download(frmMain main, string button, string count, int rows)
         {
-            return f =>
+            Job(main, 0, "btnUploadRace", UiHelper.Yes, UiHelper.OK);
+            return Job(main, 0, button, UiHelper.Yes, f =>
             {
                 TestDb.Field<ComboBox>(f, "cbxLoft").SelectedIndex = 1;
-                Until(() => TestDb.Field<Label>(f, count).Text == rows.ToString() && TestDb.Field<ComboBox>(f, "cbxLoft").Enabled);
+                TestDb.Until(() => TestDb.Field<Label>(f, count).Text == rows.ToString() && TestDb.Field<ComboBox>(f, "cbxLoft").Enabled);
                 TestDb.Field<Button>(f, "btnExcel").PerformClick();
                 TestDb.Call(f, "btnPrint_Click", null, EventArgs.Empty);
                 f.Close();
-            };
-        }
-
-        static string[] Sheet(string path)
-        {
-            using (FileStream fs = File.OpenRead(path))
-            {
-                var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
-                return Enumerable.Range(0, sheet.LastRowNum + 1).Select(i => string.Join("|", sheet.GetRow(i).Cells.Select(c => c.StringCellValue.TrimEnd('\t')))).ToArray();
-            }
-        }
-
-        static string PdfText(string path)
-        {
-            iTextSharp.text.pdf.PdfReader reader = new iTextSharp.text.pdf.PdfReader(path);
-            Assert.Equal(1, reader.NumberOfPages);
-            return Encoding.ASCII.GetString(reader.GetPageContent(1));
+            }, UiHelper.FileName(TestDb.OutFile("list.xls")), UiHelper.OK, UiHelper.FileName(TestDb.OutFile("list.pdf")), UiHelper.OK);
         }
 
         [Fact]
@@ -148,20 +97,20 @@ namespace BrivaRen.Tests
             using (frmMain main = Start(clock))
             {
                 Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced.", "The race was sent to the clock." },
-                    Job(main, 0, "btnUploadRace", Yes, Ok));
-                Job(main, 1, "btnUploadRace", Yes, Ok);
+                    Job(main, 0, "btnUploadRace", UiHelper.Yes, UiHelper.OK));
+                Job(main, 1, "btnUploadRace", UiHelper.Yes, UiHelper.OK);
                 TestDb.Exec("delete from Races where RaceCode='RACE0002'");
-                Race(main).loadListView();
+                UiHelper.Screen<frmRace>(main).loadListView();
 
-                Job(main, 0, "btnDownloadRace", Yes);
+                Job(main, 0, "btnDownloadRace", UiHelper.Yes);
 
                 Assert.Equal("RACE0001|Spring One|2024|0A1B2C3D\nRACE0002|Spring Two|Race_RACE0002|0A1B2C3D",
-                    Rows("select RaceCode,RaceName,Season,DeviceNo from Races order by RaceCode"));
+                    TestDb.Rows("select RaceCode,RaceName,Season,DeviceNo from Races order by RaceCode"));
                 Assert.Equal("N2|2024/05/08|08:00|E2°59'24.000|N49°34'48.000|true|C1|tester",
-                    Rows("select LiberCode,LiberDate,LiberTime,Lo,La,nomination,Sysid,username from Races where RaceCode='RACE0002'"));
-                string sid = Rows("select SID from Races where RaceCode='RACE0002'");
-                Assert.Equal("Update|Races|sid-1\nInsert|Races|" + sid, Rows("select Cmd from Tasks order by autoinx"));
-                Assert.Equal(2, TestDb.Field<ListView>(Race(main), "listView1").Items.Count);
+                    TestDb.Rows("select LiberCode,LiberDate,LiberTime,Lo,La,nomination,Sysid,username from Races where RaceCode='RACE0002'"));
+                string sid = TestDb.Rows("select SID from Races where RaceCode='RACE0002'");
+                Assert.Equal("Update|Races|sid-1\nInsert|Races|" + sid, TestDb.Rows("select Cmd from Tasks order by autoinx"));
+                Assert.Equal(2, TestDb.Field<ListView>(UiHelper.Screen<frmRace>(main), "listView1").Items.Count);
             }
         }
 
@@ -171,22 +120,17 @@ namespace BrivaRen.Tests
             using (StandInClock clock = Clock())
             using (frmMain main = Start(clock))
             {
-                Job(main, 0, "btnUploadRace", Yes, Ok);
-                string xls = OutFile("marked.xls"), pdf = OutFile("marked.pdf");
-
-                string[] texts = Job(main, 0, "btnDownloadMarked", Yes, LoftListsAndFiles("lblMarkNum", 3),
-                    RaceUi.SaveAs(xls), Ok, RaceUi.SaveAs(pdf), Ok);
-
-                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV10", "", "The Excel file was saved.", "", "The basketing list was saved as PDF." }, texts);
+                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV10", "", "The Excel file was saved.", "", "The basketing list was saved as PDF." },
+                    Download(main, "btnDownloadMarked", "lblMarkNum", 3));
                 Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120|2024/05/01 05:10:00.000",
-                    Rows("select DeviceNo,MarkDeviceTime,MarkDeviceTimeZone,MarkReaderTime from Races where RaceCode='RACE0001'"));
+                    TestDb.Rows("select DeviceNo,MarkDeviceTime,MarkDeviceTimeZone,MarkReaderTime from Races where RaceCode='RACE0001'"));
                 Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|Q1|2024/05/01|2024/05/01 05:10:00.000|C|BLK|1|Blue Loft\n" +
                     "C1|0001|BE2024-200001|23456789|11223344|Q1|2024/05/01|2024/05/01 05:11:30.500|H|RED|2|Blue Loft\n" +
                     "C1|0001|BE2024-300002|87654321|55667788|Q1|2024/05/01|2024/05/01 05:12:00.000|C|BLK|3|Blue Loft",
-                    Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,LiberCode,LiberDate,MarkTime,Sex,ColorCode,NOM,LoftName from Markeds where RaceCode='RACE0001' order by MarkTime"));
+                    TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,LiberCode,LiberDate,MarkTime,Sex,ColorCode,NOM,LoftName from Markeds where RaceCode='RACE0001' order by MarkTime"));
                 Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Markeds|%'").Rows.Count);
-                Assert.Equal("0001|BE2024-200001|H|Red|Q1|2024/05/01|2024/05/01 07:11:30.500|2", Sheet(xls)[2]);
-                string page = PdfText(pdf);
+                Assert.Equal("0001|BE2024-200001|H|Red|Q1|2024/05/01|2024/05/01 07:11:30.500|2", TestDb.Sheet(TestDb.OutFile("list.xls"))[2].Replace("\t", ""));
+                string page = TestDb.PdfText(TestDb.OutFile("list.pdf"));
                 Assert.Contains("(BASKETING LIST)", page);
                 Assert.Contains("(2024/05/01 07:12:00.000)", page);
             }
@@ -198,22 +142,17 @@ namespace BrivaRen.Tests
             using (StandInClock clock = Clock())
             using (frmMain main = Start(clock))
             {
-                Job(main, 0, "btnUploadRace", Yes, Ok);
-                string xls = OutFile("results.xls"), pdf = OutFile("results.pdf");
-
-                string[] texts = Job(main, 0, "btnDownloadResult", Yes, LoftListsAndFiles("lblResultsNum", 2),
-                    RaceUi.SaveAs(xls), Ok, RaceUi.SaveAs(pdf), Ok);
-
-                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV10", "", "The Excel file was saved.", "", "The result list was saved as PDF." }, texts);
+                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV10", "", "The Excel file was saved.", "", "The result list was saved as PDF." },
+                    Download(main, "btnDownloadResult", "lblResultsNum", 2));
                 DataRow race = cnndb.GetSQLiteDataTable("select * from Races where RaceCode='RACE0001'").Rows[0];
                 Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120", race["DeviceNo"] + "|" + race["MarkDeviceTime"] + "|" + race["MarkDeviceTimeZone"]);
                 Assert.NotEqual("", race["DeviceArriveTime"].ToString());
                 Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|2024/05/01 11:40:00.125|C|BLK|E4°21'00.000|N50°51'00.000|120|Quievrain|0A1B2C3D\n" +
                     "C1|0001|BE2024-200001|23456789|11223344|2024/05/01 11:42:07.250|H|RED|E4°21'00.000|N50°51'00.000|120|Quievrain|0A1B2C3D",
-                    Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,Arrival,Sex,ColorCode,Lo,La,TimeZone,LiberName,DeviceNo from Results where RaceCode='RACE0001' order by Arrival"));
+                    TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,Arrival,Sex,ColorCode,Lo,La,TimeZone,LiberName,DeviceNo from Results where RaceCode='RACE0001' order by Arrival"));
                 Assert.Equal(2, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Results|%'").Rows.Count);
-                Assert.Equal("0001|BE2024-123456|C|Black|Q1|2024/05/01|2024/05/01 13:40:00.125", string.Join("|", Sheet(xls)[1].Split('|').Take(7)));
-                string page = PdfText(pdf);
+                Assert.Equal("0001|BE2024-123456|C|Black|Q1|2024/05/01|2024/05/01 13:40:00.125", string.Join("|", TestDb.Sheet(TestDb.OutFile("list.xls"))[1].Replace("\t", "").Split('|').Take(7)));
+                string page = TestDb.PdfText(TestDb.OutFile("list.pdf"));
                 Assert.Contains("(FINAL RESULT LIST)", page);
                 Assert.Contains("(2024/05/01 13:42:07.250)", page);
             }
@@ -225,8 +164,8 @@ namespace BrivaRen.Tests
             using (StandInClock clock = Clock())
             using (frmMain main = Start(clock))
             {
-                Assert.Equal(new[] { "No data." }, Job(main, 1, "btnDownloadResult", Ok));
-                Assert.Equal(new[] { "No data." }, Job(main, 1, "btnDownloadMarked", Ok));
+                Assert.Equal(new[] { "No data." }, Job(main, 1, "btnDownloadResult", UiHelper.OK));
+                Assert.Equal(new[] { "No data." }, Job(main, 1, "btnDownloadMarked", UiHelper.OK));
                 Assert.Empty(cnndb.GetSQLiteDataTable("select * from Tasks").Rows);
                 Assert.True(main.btnRace.Enabled);
             }

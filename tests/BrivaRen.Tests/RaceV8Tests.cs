@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
-using NPOI.HSSF.UserModel;
 using PigeonEuropeanVersion;
 using Xunit;
 
@@ -33,22 +31,14 @@ namespace BrivaRen.Tests
             TestDb.Exec("insert into Markeds(Sysid,LoftNo,PRingNo,RingNo,RaceCode,LiberCode,LiberDate) values"
                 + "('C1','0001','BE-22-1001','AB000001','RACE0001','Q1','2024/05/01'),('C1','0001','BE-23-1002','AB000002','RACE0001','Q1','2024/05/01'),"
                 + "('C1','0001','BE-23-1003','AB000003','RACE0001','Q1','2024/05/01')");
-            frmMain main = new frmMain();
-            main.Show();
-            main.btnRace.PerformClick();
-            Application.DoEvents();
-            TestDb.Field<ListView>(Race(main), "listView1").Items[0].Selected = true;
+            frmMain main = UiHelper.Open("btnRace");
+            TestDb.Field<ListView>(UiHelper.Screen<frmRace>(main), "listView1").Items[0].Selected = true;
             return main;
-        }
-
-        static frmRace Race(frmMain main)
-        {
-            return (frmRace)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
         }
 
         static List<string> Click(frmMain main, string button, params Action<Form>[] answers)
         {
-            return RaceUi.Run(() => TestDb.Field<Button>(Race(main), button).PerformClick(), answers);
+            return UiHelper.Answer(() => TestDb.Field<Button>(UiHelper.Screen<frmRace>(main), button).PerformClick(), answers);
         }
 
         [Fact]
@@ -57,7 +47,7 @@ namespace BrivaRen.Tests
             using (StandInClock clock = new StandInClock("V8"))
             using (frmMain main = Start(clock.Port))
             {
-                Assert.Equal(new[] { "The race was sent to the clock." }, Click(main, "btnUploadRace", RaceUi.Press(DialogResult.OK)));
+                Assert.Equal(new[] { "The race was sent to the clock." }, Click(main, "btnUploadRace", UiHelper.OK));
 
                 PigeonDevice device = new PigeonDevice();
                 device.OnJsonReceived += json => { };
@@ -83,29 +73,26 @@ namespace BrivaRen.Tests
             using (StandInClock clock = new StandInClock("V8"))
             using (frmMain main = Start(clock.Port))
             {
-                Click(main, "btnUploadRace", RaceUi.Press(DialogResult.OK));
+                Click(main, "btnUploadRace", UiHelper.OK);
                 // A bird the server lists as not arrived; the list and the PDF show its placeholder.
                 TestDb.Exec("insert into Results(Sysid,LoftNo,PRingNo,RingNo,LiberCode,LiberDate,RaceCode,Arrival,Sex) values('C1','0001','BE-21-1004','AB000004','Q1','2024/05/01','RACE0001','2000/00/00 00:00:00.000','C')");
-                string dir = Path.GetDirectoryName(cnndb.LocalSQLiteDB), xls = Path.Combine(dir, "r.xls"), pdf = Path.Combine(dir, "r.pdf");
+                string xls = TestDb.OutFile("r.xls"), pdf = TestDb.OutFile("r.pdf");
                 Click(main, "btnDownloadResult", f =>
                 {
-                    RaceUi.Find<ComboBox>(f, "cbxLoft").SelectedIndex = 1;
-                    RaceUi.Find<Button>(f, "btnExcel").PerformClick();
-                    RaceUi.Find<Button>(f, "btnPrint").PerformClick();
+                    TestDb.Field<ComboBox>(f, "cbxLoft").SelectedIndex = 1;
+                    TestDb.Field<Button>(f, "btnExcel").PerformClick();
+                    TestDb.Field<Button>(f, "btnPrint").PerformClick();
                     f.Close();
-                }, RaceUi.SaveAs(xls), RaceUi.Press(DialogResult.OK), RaceUi.SaveAs(pdf), RaceUi.Press(DialogResult.OK));
+                }, UiHelper.FileName(xls), UiHelper.OK, UiHelper.FileName(pdf), UiHelper.OK);
 
                 DataTable results = cnndb.GetSQLiteDataTable("select PRingNo, Arrival, TimeZone, DeviceNo, La from Results order by Arrival");
                 Assert.Equal(new[] { "BE-21-1004|2000/00/00 00:00:00.000|||", "BE-22-1001|2024/05/01 09:12:34.567|120|0A1B2C3D|N50°51'00.000", "BE-23-1002|2024/05/01 09:15:01.250|120|0A1B2C3D|N0°00'00.000" },
                     results.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
-                using (FileStream fs = File.OpenRead(xls))
-                {
-                    var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
-                    Assert.Equal("Arrival", sheet.GetRow(0).GetCell(3).StringCellValue);
-                    Assert.Equal("2000/00/00 00:00:00.000\t|2024/05/01 11:12:34.567\t|2024/05/01 11:15:01.250\t",
-                        string.Join("|", Enumerable.Range(1, 3).Select(i => sheet.GetRow(i).GetCell(3).StringCellValue)));
-                }
-                string page = Encoding.ASCII.GetString(new iTextSharp.text.pdf.PdfReader(pdf).GetPageContent(1));
+                string[] rows = TestDb.Sheet(xls);
+                Assert.Equal("Arrival", rows[0].Split('|')[3]);
+                Assert.Equal("2000/00/00 00:00:00.000\t|2024/05/01 11:12:34.567\t|2024/05/01 11:15:01.250\t",
+                    string.Join("|", rows.Skip(1).Take(3).Select(r => r.Split('|')[3])));
+                string page = TestDb.PdfText(pdf);
                 Assert.Contains("(2000/00/00 00:00:00.000)", page);
                 Assert.Contains("(2024/05/01 11:15:01.250)", page);
                 Assert.True(main.btnRace.Enabled);
@@ -119,7 +106,7 @@ namespace BrivaRen.Tests
             using (StandInClock clock = new StandInClock("V8", "--mute"))
             using (frmMain main = Start(clock.Port))
             {
-                Assert.Equal(new[] { "The transfer failed." }, Click(main, "btnUploadRace", RaceUi.Press(DialogResult.OK)));
+                Assert.Equal(new[] { "The transfer failed." }, Click(main, "btnUploadRace", UiHelper.OK));
                 Assert.True(main.btnRace.Enabled);
             }
         }

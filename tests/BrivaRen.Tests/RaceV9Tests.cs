@@ -1,11 +1,7 @@
 using System;
-using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
-using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace BrivaRen.Tests
@@ -32,11 +28,8 @@ namespace BrivaRen.Tests
             TestDb.Exec("update Sys set ClockMode='V9', ClockCOM='" + clock.Port + "', ClubNo='C1', ClubName='Test Club' where id=1");
             TestDb.Exec("insert into Lofts(LoftName,LoftNo) values('Blue Loft','0001')");
             TestDb.Exec("insert into Races(Season,RaceName,LiberCode,LiberDate,LiberTime,LiberSite,RaceCode,Sysid,SID) values('2024','Spring One','Q1','2024/05/01','07:30:00','Quievrain','RACE0001','C1','sid-1')");
-            frmMain main = new frmMain();
-            main.Show();
-            main.btnRace.PerformClick();
-            Application.DoEvents();
-            TestDb.Field<ListView>(Race(main), "listView1").Items[0].Selected = true;
+            frmMain main = UiHelper.Open("btnRace");
+            TestDb.Field<ListView>(UiHelper.Screen<frmRace>(main), "listView1").Items[0].Selected = true;
             return main;
         }
 
@@ -46,65 +39,29 @@ namespace BrivaRen.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(races));
             File.WriteAllText(races, Recorded);
             Environment.SetEnvironmentVariable("CLOCK_V9_RACES", races);
-            // The PDF lists open in the desktop's viewer (xdg-open); none is wanted here.
-            Environment.SetEnvironmentVariable("BROWSER", "true");
             return new StandInClock("V9", "--club C1 --loft 0001 --device-id 0A1B2C3D " + extra);
-        }
-
-        static frmRace Race(frmMain main)
-        {
-            return (frmRace)TestDb.Field<Panel>(main, "pnlMain").Controls[0];
-        }
-
-        static string Rows(string sql)
-        {
-            return string.Join("\n", cnndb.GetSQLiteDataTable(sql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
         }
 
         /// <summary>
         /// Clicks the race screen's button, answers "download the race first?", then in the
-        /// download form: Connect Clock, Excel, PDF, close. Returns the message texts met.
+        /// download form: Connect Clock, Excel (list.xls), PDF (list.pdf), close. Returns the
+        /// message texts met.
         /// </summary>
-        static string[] Download(frmMain main, string button, string xls, string pdf)
+        static string[] Download(frmMain main, string button)
         {
             Form form = null;
             Action<Form> then(string next) => f =>
             {
                 f.DialogResult = DialogResult.OK;
-                form.BeginInvoke(new Action(() => { if (next == null) form.Close(); else RaceUi.Find<Button>(form, next).PerformClick(); }));
+                form.BeginInvoke(new Action(() => { if (next == null) form.Close(); else TestDb.Field<Button>(form, next).PerformClick(); }));
             };
-            return RaceUi.Run(() =>
+            return UiHelper.Answer(() =>
             {
-                TestDb.Field<Button>(Race(main), button).PerformClick();
-                Pump(() => form != null && form.IsDisposed);
-            }, RaceUi.Press(DialogResult.Yes),
-               f => { form = f; RaceUi.Find<Button>(f, "btnDownload").PerformClick(); },
-               then("btnExcel"), RaceUi.SaveAs(xls), then("btnPrint"), RaceUi.SaveAs(pdf), then(null)).ToArray();
-        }
-
-        /// <summary>Runs the screen's message loop until the job is done (at most 40 s).</summary>
-        static void Pump(Func<bool> done)
-        {
-            Stopwatch wait = Stopwatch.StartNew();
-            while (!done() && wait.Elapsed.TotalSeconds < 40)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-
-        static string[] Sheet(string path)
-        {
-            using (FileStream fs = File.OpenRead(path))
-            {
-                var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
-                return Enumerable.Range(0, sheet.LastRowNum + 1).Select(i => string.Join("|", sheet.GetRow(i).Cells.Select(c => c.StringCellValue.TrimEnd('\t')))).ToArray();
-            }
-        }
-
-        static string PdfText(string path)
-        {
-            return Encoding.ASCII.GetString(new iTextSharp.text.pdf.PdfReader(path).GetPageContent(1));
+                TestDb.Field<Button>(UiHelper.Screen<frmRace>(main), button).PerformClick();
+                TestDb.Until(() => form != null && form.IsDisposed);
+            }, UiHelper.Yes,
+               f => { form = f; TestDb.Field<Button>(f, "btnDownload").PerformClick(); },
+               then("btnExcel"), UiHelper.FileName(TestDb.OutFile("list.xls")), then("btnPrint"), UiHelper.FileName(TestDb.OutFile("list.pdf")), then(null)).ToArray();
         }
 
         [Fact]
@@ -113,20 +70,18 @@ namespace BrivaRen.Tests
             using (StandInClock clock = Clock())
             using (frmMain main = Start(clock))
             {
-                string dir = Path.GetDirectoryName(cnndb.LocalSQLiteDB);
-                string[] texts = Download(main, "btnDownloadMarked", Path.Combine(dir, "m.xls"), Path.Combine(dir, "m.pdf"));
-
-                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV9", "Basketing downloaded." }, texts.Take(3));
+                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV9", "Basketing downloaded." }, Download(main, "btnDownloadMarked").Take(3));
                 Assert.Equal("0A1B2C3D|2024/04/30 18:00:00.000|120|2024/04/30 18:00:02.000|2024/05/01 18:00:00.000|2024/05/01 18:00:04.000",
-                    Rows("select DeviceNo,MarkDeviceTime,MarkDeviceTimeZone,MarkReaderTime,DeviceArriveTime,ClubArriveTime from Races"));
+                    TestDb.Rows("select DeviceNo,MarkDeviceTime,MarkDeviceTimeZone,MarkReaderTime,DeviceArriveTime,ClubArriveTime from Races"));
                 Assert.Equal("C1|0001|BE2024-200001|44332211|04030201|2024/04/30 17:02:10.450|H|RED|2|Q1|2024/05/01\n"
                     + "C1|0001|BE2024-123456|78563412|DDCCBBAA|2024/04/30 17:05:03.120|C|BLK|1|Q1|2024/05/01",
-                    Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,MarkTime,Sex,ColorCode,NOM,LiberCode,LiberDate from Markeds where RaceCode='RACE0001' order by MarkTime"));
+                    TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,MarkTime,Sex,ColorCode,NOM,LiberCode,LiberDate from Markeds where RaceCode='RACE0001' order by MarkTime"));
                 Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks").Rows.Count);
                 // Times in the list are the clock's, two hours ahead of UTC.
-                Assert.Equal("0001||BE2024-200001|H||Q1|2024/05/01|2024/04/30 19:02:10.450|2", Sheet(Path.Combine(dir, "m.xls"))[1]);
-                Assert.Contains("(BASKETING LIST)", PdfText(Path.Combine(dir, "m.pdf")));
-                Assert.Contains("(2024/04/30 19:05:03.120)", PdfText(Path.Combine(dir, "m.pdf")));
+                Assert.Equal("0001||BE2024-200001|H||Q1|2024/05/01|2024/04/30 19:02:10.450|2", TestDb.Sheet(TestDb.OutFile("list.xls"))[1].Replace("\t", ""));
+                string page = TestDb.PdfText(TestDb.OutFile("list.pdf"));
+                Assert.Contains("(BASKETING LIST)", page);
+                Assert.Contains("(2024/04/30 19:05:03.120)", page);
             }
         }
 
@@ -136,17 +91,15 @@ namespace BrivaRen.Tests
             using (StandInClock clock = Clock("--fw V9.5.50_Club"))
             using (frmMain main = Start(clock))
             {
-                string dir = Path.GetDirectoryName(cnndb.LocalSQLiteDB);
-                string[] texts = Download(main, "btnDownloadResult", Path.Combine(dir, "r.xls"), Path.Combine(dir, "r.pdf"));
-
-                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV9", "Results downloaded." }, texts.Take(3));
+                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV9", "Results downloaded." }, Download(main, "btnDownloadResult").Take(3));
                 Assert.Equal("C1|0001|BE2024-200001|44332211|04030201|RACE0001|2024/05/01 10:15:20.345|H|RED|120|0A1B2C3D|90|E4°13'33.000|N51°00'00.000",
-                    Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,RaceCode,Arrival,Sex,ColorCode,TimeZone,DeviceNo,Random,Lo,La from Results"));
-                Assert.Equal(new[] { "Update|Races|sid-1", "Insert|Results|" + Rows("select SID from Results") }, Rows("select Cmd from Tasks").Split('\n'));
+                    TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,RaceCode,Arrival,Sex,ColorCode,TimeZone,DeviceNo,Random,Lo,La from Results"));
+                Assert.Equal(new[] { "Update|Races|sid-1", "Insert|Results|" + TestDb.Rows("select SID from Results") }, TestDb.Rows("select Cmd from Tasks").Split('\n'));
                 Assert.Equal(new[] { "Loft|Feed|PRingNo|ERingNo|Sex|Arrival|Lo|La", "0001||BE2024-200001|44332211|H|2024/05/01 12:15:20.345|E4°13'33.000|N51°00'00.000" },
-                    Sheet(Path.Combine(dir, "r.xls")));
-                Assert.Contains("(FINAL RESULT LIST)", PdfText(Path.Combine(dir, "r.pdf")));
-                Assert.Contains("(BE2024-200001)", PdfText(Path.Combine(dir, "r.pdf")));
+                    TestDb.Sheet(TestDb.OutFile("list.xls")).Select(r => r.Replace("\t", "")));
+                string page = TestDb.PdfText(TestDb.OutFile("list.pdf"));
+                Assert.Contains("(FINAL RESULT LIST)", page);
+                Assert.Contains("(BE2024-200001)", page);
             }
         }
 
@@ -156,16 +109,16 @@ namespace BrivaRen.Tests
             using (StandInClock clock = Clock())
             using (frmMain main = Start(clock))
             {
-                string before = Rows("select * from Races");
-                RaceUi.Run(() =>
+                string before = TestDb.Rows("select * from Races");
+                UiHelper.Answer(() =>
                 {
-                    Button button = TestDb.Field<Button>(Race(main), "btnDownloadMarked");
+                    Button button = TestDb.Field<Button>(UiHelper.Screen<frmRace>(main), "btnDownloadMarked");
                     button.PerformClick();
-                    Pump(() => button.Enabled);
-                }, RaceUi.Press(DialogResult.No));
+                    TestDb.Until(() => button.Enabled);
+                }, UiHelper.No);
 
-                Assert.Equal(before, Rows("select * from Races"));
-                Assert.Equal("0|0|0", Rows("select (select count(*) from Markeds), (select count(*) from Results), (select count(*) from Tasks)"));
+                Assert.Equal(before, TestDb.Rows("select * from Races"));
+                Assert.Equal("0|0|0", TestDb.Rows("select (select count(*) from Markeds), (select count(*) from Results), (select count(*) from Tasks)"));
                 Assert.True(main.TIMER_Sync.Enabled);
             }
         }

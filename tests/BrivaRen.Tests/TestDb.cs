@@ -1,16 +1,24 @@
 using System;
+using System.Data;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
+using NPOI.HSSF.UserModel;
+using Xunit;
 
 namespace BrivaRen.Tests
 {
     /// <summary>
-    /// Gives each test a fresh database, made by the program's start from the shipped schema, and
-    /// reaches the private controls of a form.
+    /// Gives each test a fresh database, made by the program's start from the shipped schema; reads
+    /// rows and the lists the program writes back as text; runs the message loop until a job is
+    /// done; reaches the private members of a form.
     /// </summary>
     public static class TestDb
     {
+        /// <summary>Makes the database in a new folder, and returns the folder.</summary>
         public static string Create()
         {
             string dir = Path.Combine(Path.GetTempPath(), "brivaren-tests", Guid.NewGuid().ToString("N"));
@@ -25,9 +33,54 @@ namespace BrivaRen.Tests
             cnndb.SQLiteInsertUpdateDelete(sql);
         }
 
+        /// <summary>The rows of the query, one a line, their fields joined by "|".</summary>
+        public static string Rows(string sql)
+        {
+            return string.Join("\n", cnndb.GetSQLiteDataTable(sql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        }
+
+        /// <summary>A file beside the database.</summary>
+        public static string OutFile(string name)
+        {
+            return Path.Combine(Path.GetDirectoryName(cnndb.LocalSQLiteDB), name);
+        }
+
+        /// <summary>The rows of an .xls list's first sheet, their cells joined by "|".</summary>
+        public static string[] Sheet(string path)
+        {
+            using (FileStream fs = File.OpenRead(path))
+            {
+                var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
+                return Enumerable.Range(0, sheet.LastRowNum + 1).Select(i => string.Join("|", sheet.GetRow(i).Cells.Select(c => c.StringCellValue))).ToArray();
+            }
+        }
+
+        /// <summary>The text content of a one-page PDF list.</summary>
+        public static string PdfText(string path)
+        {
+            iTextSharp.text.pdf.PdfReader reader = new iTextSharp.text.pdf.PdfReader(path);
+            Assert.Equal(1, reader.NumberOfPages);
+            return Encoding.ASCII.GetString(reader.GetPageContent(1));
+        }
+
+        /// <summary>Runs the message loop until the condition holds; fails after 60 s.</summary>
+        public static void Until(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed.TotalSeconds < 60, "timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>A field of the owner, or of the form it derives from.</summary>
         public static T Field<T>(object owner, string name)
         {
-            FieldInfo field = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            Type type = owner.GetType();
+            FieldInfo field;
+            while ((field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)) == null) type = type.BaseType;
             return (T)field.GetValue(owner);
         }
 
