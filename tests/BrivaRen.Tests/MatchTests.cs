@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -8,25 +7,13 @@ namespace BrivaRen.Tests
 {
     public class MatchTests
     {
-        /// <summary>
-        /// Points Sys.ReaderCOM at a port that exists and gives the stand-in reader its rings.
-        /// </summary>
-        internal static void Reader(params string[] rings)
-        {
-            string dir = Path.GetDirectoryName(cnndb.LocalSQLiteDB);
-            File.WriteAllText(Path.Combine(dir, "reader-port"), "");
-            File.WriteAllLines(Path.Combine(dir, "rings.txt"), rings);
-            Environment.SetEnvironmentVariable("SCREADER_RINGS", Path.Combine(dir, "rings.txt"));
-            TestDb.Exec("update Sys set ReaderCOM='" + Path.Combine(dir, "reader-port") + "' where id=1");
-        }
-
         [Fact]
         public void MatchesThePigeonWithTheRingTheReaderReads()
         {
             frmPigeon screen = PigeonTests.Open(out frmMain main);
             using (main)
             {
-                Reader("AABBCCDD 0A0B0C0D");
+                TestDb.Reader("AABBCCDD 0A0B0C0D");
                 PigeonTests.Select(screen, "BE-2024-333333");
                 Assert.Equal(new[] { "frmMatch" }, UiHelper.Answer(() => TestDb.Call(screen, "btnMatch_Click", null, EventArgs.Empty), UiHelper.Leave));
 
@@ -45,7 +32,7 @@ namespace BrivaRen.Tests
             frmPigeon screen = PigeonTests.Open(out frmMain main, "V9", "Club");
             using (main)
             {
-                Reader("BBCCDDEE 11223344");
+                TestDb.Reader("BBCCDDEE 11223344");
                 TextBox box = TestDb.Field<TextBox>(screen, "txbPRingMatch");
                 box.Text = "333333";
                 string code = null;

@@ -31,7 +31,7 @@ namespace BrivaRen.Tests
         static frmMain Start(params string[] rings)
         {
             TestDb.Create();
-            MatchTests.Reader(rings);
+            TestDb.Reader(rings);
             TestDb.Exec("update Sys set Username='club1', ClubNo='C1', ClubName='Test Club', ClockMode='SellaLor', SMode='OLR', TimeZone='2', DST='N' where id=1");
             TestDb.Exec("insert into Lofts(LoftName,LoftNo,Country,Sysid,SID) values('Blue Loft','0001','Belgium','C1','L1'),('Red Loft','0002','France','C1','L2')");
             TestDb.Exec("insert into Pigeons(LoftNo,PRingNo,RingNo,UID,Sex,ColorCode,Feed,RegNumber,Sysid,SID) values('0001','BE-2024-111111','AA000001','0A0B0C01','C','BB','F1','R1','C1','P1'),"
@@ -63,7 +63,7 @@ namespace BrivaRen.Tests
                     TestDb.Field<Button>(f, "btnExcel").PerformClick();
                     TestDb.Field<Button>(f, "btnPrint").PerformClick();
                     f.Close();
-                }, UiHelper.FileName(TestDb.OutFile("m.xls")), UiHelper.OK, UiHelper.FileName(TestDb.OutFile("m.pdf")), UiHelper.OK);
+                }, UiHelper.FileName(TestDb.OutFile("list.xls")), UiHelper.OK, UiHelper.FileName(TestDb.OutFile("list.pdf")), UiHelper.OK);
 
                 Assert.Equal(new[] { "The Excel file was saved.", "The basketing list was saved as PDF." }, new[] { texts[2], texts[4] });
                 Assert.Equal("C1|0001|BE-2024-111111|AA000001|0A0B0C01|Q1|2024/05/01|C|BB|F1|1|Blue Loft\nC1|0002|FR-2024-222222|AA000002|0A0B0C02|Q1|2024/05/01|H|RC||2|Red Loft",
@@ -72,13 +72,9 @@ namespace BrivaRen.Tests
                 Assert.Equal("2", TestDb.Rows("select count(distinct SID) from Markeds"));
                 // The list shows the basketing time two hours (Sys.TimeZone) ahead of the UTC kept.
                 string shown = DateTime.ParseExact(TestDb.Rows("select MarkTime from Markeds where NOM='1'"), "yyyy/MM/dd HH:mm:ss", null).AddHours(2).ToString("yyyy/MM/dd HH:mm:ss");
-                string[] rows = TestDb.Sheet(TestDb.OutFile("m.xls"));
+                string[] rows = TestDb.Lists("(BASKETING LIST)", "(Belgium)", "(" + shown + ")");
                 Assert.Equal("Loft|LoftName|Lift Ring Number|Color|Sex of bird|LiberCode|LiberDate|Marked Time", rows[0]);
-                Assert.Equal("0001|Blue Loft|BE-2024-111111||Cock|Q1|2024/5/1|" + shown, rows[1].Replace("\t", ""));
-                string pdf = TestDb.PdfText(TestDb.OutFile("m.pdf"));
-                Assert.Contains("(BASKETING LIST)", pdf);
-                Assert.Contains("(Belgium)", pdf);
-                Assert.Contains("(" + shown + ")", pdf);
+                Assert.Equal("0001|Blue Loft|BE-2024-111111||Cock|Q1|2024/5/1|" + shown, rows[1]);
                 Assert.False(Sync.IsPaused);
             }
         }

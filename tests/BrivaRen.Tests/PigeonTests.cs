@@ -16,9 +16,9 @@ namespace BrivaRen.Tests
     {
         /// <summary>
         /// A fresh database with two lofts and four pigeons, the main window, and the Pigeon
-        /// screen opened from its button.
+        /// screen opened from its button with the loft chosen (0: all lofts).
         /// </summary>
-        public static frmPigeon Open(out frmMain main, string clockMode = "V8", string sMode = "Loft")
+        public static frmPigeon Open(out frmMain main, string clockMode = "V8", string sMode = "Loft", int loft = 0)
         {
             TestDb.Create();
             TestDb.Exec("update Sys set ClockMode='" + clockMode + "', SMode='" + sMode + "', ClubNo='C1', AssociationCode='BE' where id=1");
@@ -29,7 +29,9 @@ namespace BrivaRen.Tests
                 "('0002','BE','-','2024','0000','-','333333','BE-2024-333333','U','BLU','2025/01/02 10:02:00','','','sid3','','7','2')," +
                 "('0002','BE','-','2022','0000','-','044444','BE-2022-044444','C','WHT','2025/01/02 10:03:00','','','sid4','2','','')");
             main = UiHelper.Open("btnPigeon");
-            return UiHelper.Screen<frmPigeon>(main);
+            frmPigeon screen = UiHelper.Screen<frmPigeon>(main);
+            screen.cbxLoft.SelectedIndex = loft;
+            return screen;
         }
 
         public static ListView List(frmPigeon screen)
@@ -83,10 +85,9 @@ namespace BrivaRen.Tests
         [Fact]
         public void AddsAPigeonToTheChosenLoftAndQueuesItsInsert()
         {
-            frmPigeon screen = Open(out frmMain main);
+            frmPigeon screen = Open(out frmMain main, loft: 1);
             using (main)
             {
-                screen.cbxLoft.SelectedIndex = 1;
                 Press(screen, "btnAdd_Click");
                 frmPigeon_Add add = Application.OpenForms.OfType<frmPigeon_Add>().Single();
                 Application.DoEvents();
@@ -202,10 +203,9 @@ namespace BrivaRen.Tests
         [Fact]
         public void ExportsTheChosenLoftToExcelInTheNewLayout()
         {
-            frmPigeon screen = Open(out frmMain main);
+            frmPigeon screen = Open(out frmMain main, loft: 1);
             using (main)
             {
-                screen.cbxLoft.SelectedIndex = 1;
                 string file = TestDb.OutFile("new.xls");
                 Assert.Equal("The Excel file was saved.", UiHelper.Answer(() => Press(screen, "btn_NewExcel_Click"), UiHelper.FileName(file), UiHelper.OK)[1]);
                 DataTable sheet = function.ExcelImport(file);
@@ -219,10 +219,9 @@ namespace BrivaRen.Tests
         [Fact]
         public void ExportsAllPigeonsInTheOldLayoutFromTheView()
         {
-            frmPigeon screen = Open(out frmMain main);
+            frmPigeon screen = Open(out frmMain main, loft: 1);
             using (main)
             {
-                screen.cbxLoft.SelectedIndex = 1;
                 string file = TestDb.OutFile("old.xls");
                 UiHelper.Answer(() => Press(screen, "btn_OldExcel_Click"), UiHelper.FileName(file), UiHelper.OK);
                 DataTable sheet = function.ExcelImport(file);

@@ -13,7 +13,7 @@ namespace BrivaRen.Tests
     /// window's race screen: the clock has the loft's three birds, and its reader recorded what
     /// the events file says.
     /// </summary>
-    public class RaceV10Tests
+    public class RaceV10Tests : IDisposable
     {
         const string Events = "zone 120\n" +
             "basket RACE0001 12345678 2024-05-01 05:10:00\n" +
@@ -21,6 +21,20 @@ namespace BrivaRen.Tests
             "basket RACE0001 87654321 2024-05-01 05:12:00\n" +
             "arrive RACE0001 23456789 2024-05-01 11:42:07.250 4.35 50.85\n" +
             "arrive RACE0001 12345678 2024-05-01 11:40:00.125 4.35 50.85\n";
+
+        readonly StandInClock clock = Clock();
+        readonly frmMain main;
+
+        public RaceV10Tests()
+        {
+            main = Start(clock);
+        }
+
+        public void Dispose()
+        {
+            main.Dispose();
+            clock.Dispose();
+        }
 
         static StandInClock Clock()
         {
@@ -56,7 +70,7 @@ namespace BrivaRen.Tests
         }
 
         /// <summary>Chooses the race in the list and presses the button; waits until the last window is answered.</summary>
-        static string[] Job(frmMain main, int race, string button, params Action<Form>[] answers)
+        string[] Job(int race, string button, params Action<Form>[] answers)
         {
             bool done = false;
             Action<Form> last = answers[answers.Length - 1];
@@ -77,10 +91,10 @@ namespace BrivaRen.Tests
         /// form chooses the loft, waits for the clock's records (the count label), saves the list
         /// as list.xls and as list.pdf and closes. Returns the texts of the windows met.
         /// </summary>
-        static string[] Download(frmMain main, string button, string count, int rows)
+        string[] Download(string button, string count, int rows)
         {
-            Job(main, 0, "btnUploadRace", UiHelper.Yes, UiHelper.OK);
-            return Job(main, 0, button, UiHelper.Yes, f =>
+            Job(0, "btnUploadRace", UiHelper.Yes, UiHelper.OK);
+            return Job(0, button, UiHelper.Yes, f =>
             {
                 TestDb.Field<ComboBox>(f, "cbxLoft").SelectedIndex = 1;
                 TestDb.Until(() => TestDb.Field<Label>(f, count).Text == rows.ToString() && TestDb.Field<ComboBox>(f, "cbxLoft").Enabled);
@@ -93,82 +107,61 @@ namespace BrivaRen.Tests
         [Fact]
         public void RacesSentToTheClockDownloadBackIntoRaces()
         {
-            using (StandInClock clock = Clock())
-            using (frmMain main = Start(clock))
-            {
-                Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced.", "The race was sent to the clock." },
-                    Job(main, 0, "btnUploadRace", UiHelper.Yes, UiHelper.OK));
-                Job(main, 1, "btnUploadRace", UiHelper.Yes, UiHelper.OK);
-                TestDb.Exec("delete from Races where RaceCode='RACE0002'");
-                UiHelper.Screen<frmRace>(main).loadListView();
+            Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced.", "The race was sent to the clock." },
+                Job(0, "btnUploadRace", UiHelper.Yes, UiHelper.OK));
+            Job(1, "btnUploadRace", UiHelper.Yes, UiHelper.OK);
+            TestDb.Exec("delete from Races where RaceCode='RACE0002'");
+            UiHelper.Screen<frmRace>(main).loadListView();
 
-                Job(main, 0, "btnDownloadRace", UiHelper.Yes);
+            Job(0, "btnDownloadRace", UiHelper.Yes);
 
-                Assert.Equal("RACE0001|Spring One|2024|0A1B2C3D\nRACE0002|Spring Two|Race_RACE0002|0A1B2C3D",
-                    TestDb.Rows("select RaceCode,RaceName,Season,DeviceNo from Races order by RaceCode"));
-                Assert.Equal("N2|2024/05/08|08:00|E2°59'24.000|N49°34'48.000|true|C1|tester",
-                    TestDb.Rows("select LiberCode,LiberDate,LiberTime,Lo,La,nomination,Sysid,username from Races where RaceCode='RACE0002'"));
-                string sid = TestDb.Rows("select SID from Races where RaceCode='RACE0002'");
-                Assert.Equal("Update|Races|sid-1\nInsert|Races|" + sid, TestDb.Rows("select Cmd from Tasks order by autoinx"));
-                Assert.Equal(2, TestDb.Field<ListView>(UiHelper.Screen<frmRace>(main), "listView1").Items.Count);
-            }
+            Assert.Equal("RACE0001|Spring One|2024|0A1B2C3D\nRACE0002|Spring Two|Race_RACE0002|0A1B2C3D",
+                TestDb.Rows("select RaceCode,RaceName,Season,DeviceNo from Races order by RaceCode"));
+            Assert.Equal("N2|2024/05/08|08:00|E2°59'24.000|N49°34'48.000|true|C1|tester",
+                TestDb.Rows("select LiberCode,LiberDate,LiberTime,Lo,La,nomination,Sysid,username from Races where RaceCode='RACE0002'"));
+            string sid = TestDb.Rows("select SID from Races where RaceCode='RACE0002'");
+            Assert.Equal("Update|Races|sid-1\nInsert|Races|" + sid, TestDb.Rows("select Cmd from Tasks order by autoinx"));
+            Assert.Equal(2, TestDb.Field<ListView>(UiHelper.Screen<frmRace>(main), "listView1").Items.Count);
         }
 
         [Fact]
         public void BasketingDownloadsIntoMarkedsWithItsExcelAndPdfList()
         {
-            using (StandInClock clock = Clock())
-            using (frmMain main = Start(clock))
-            {
-                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV10", "", "The Excel file was saved.", "", "The basketing list was saved as PDF." },
-                    Download(main, "btnDownloadMarked", "lblMarkNum", 3));
-                Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120|2024/05/01 05:10:00.000",
-                    TestDb.Rows("select DeviceNo,MarkDeviceTime,MarkDeviceTimeZone,MarkReaderTime from Races where RaceCode='RACE0001'"));
-                Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|Q1|2024/05/01|2024/05/01 05:10:00.000|C|BLK|1|Blue Loft\n" +
-                    "C1|0001|BE2024-200001|23456789|11223344|Q1|2024/05/01|2024/05/01 05:11:30.500|H|RED|2|Blue Loft\n" +
-                    "C1|0001|BE2024-300002|87654321|55667788|Q1|2024/05/01|2024/05/01 05:12:00.000|C|BLK|3|Blue Loft",
-                    TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,LiberCode,LiberDate,MarkTime,Sex,ColorCode,NOM,LoftName from Markeds where RaceCode='RACE0001' order by MarkTime"));
-                Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Markeds|%'").Rows.Count);
-                Assert.Equal("0001|BE2024-200001|H|Red|Q1|2024/05/01|2024/05/01 07:11:30.500|2", TestDb.Sheet(TestDb.OutFile("list.xls"))[2].Replace("\t", ""));
-                string page = TestDb.PdfText(TestDb.OutFile("list.pdf"));
-                Assert.Contains("(BASKETING LIST)", page);
-                Assert.Contains("(2024/05/01 07:12:00.000)", page);
-            }
+            Assert.Equal(new[] { "Download from the clock now?", "frmDownloadMarkedV10", "", "The Excel file was saved.", "", "The basketing list was saved as PDF." },
+                Download("btnDownloadMarked", "lblMarkNum", 3));
+            Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120|2024/05/01 05:10:00.000",
+                TestDb.Rows("select DeviceNo,MarkDeviceTime,MarkDeviceTimeZone,MarkReaderTime from Races where RaceCode='RACE0001'"));
+            Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|Q1|2024/05/01|2024/05/01 05:10:00.000|C|BLK|1|Blue Loft\n" +
+                "C1|0001|BE2024-200001|23456789|11223344|Q1|2024/05/01|2024/05/01 05:11:30.500|H|RED|2|Blue Loft\n" +
+                "C1|0001|BE2024-300002|87654321|55667788|Q1|2024/05/01|2024/05/01 05:12:00.000|C|BLK|3|Blue Loft",
+                TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,LiberCode,LiberDate,MarkTime,Sex,ColorCode,NOM,LoftName from Markeds where RaceCode='RACE0001' order by MarkTime"));
+            Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Markeds|%'").Rows.Count);
+            Assert.Equal("0001|BE2024-200001|H|Red|Q1|2024/05/01|2024/05/01 07:11:30.500|2", TestDb.Lists("(BASKETING LIST)", "(2024/05/01 07:12:00.000)")[2]);
         }
 
         [Fact]
         public void ResultsDownloadIntoResultsWithItsExcelAndPdfList()
         {
-            using (StandInClock clock = Clock())
-            using (frmMain main = Start(clock))
-            {
-                Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV10", "", "The Excel file was saved.", "", "The result list was saved as PDF." },
-                    Download(main, "btnDownloadResult", "lblResultsNum", 2));
-                DataRow race = cnndb.GetSQLiteDataTable("select * from Races where RaceCode='RACE0001'").Rows[0];
-                Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120", race["DeviceNo"] + "|" + race["MarkDeviceTime"] + "|" + race["MarkDeviceTimeZone"]);
-                Assert.NotEqual("", race["DeviceArriveTime"].ToString());
-                Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|2024/05/01 11:40:00.125|C|BLK|E4°21'00.000|N50°51'00.000|120|Quievrain|0A1B2C3D\n" +
-                    "C1|0001|BE2024-200001|23456789|11223344|2024/05/01 11:42:07.250|H|RED|E4°21'00.000|N50°51'00.000|120|Quievrain|0A1B2C3D",
-                    TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,Arrival,Sex,ColorCode,Lo,La,TimeZone,LiberName,DeviceNo from Results where RaceCode='RACE0001' order by Arrival"));
-                Assert.Equal(2, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Results|%'").Rows.Count);
-                Assert.Equal("0001|BE2024-123456|C|Black|Q1|2024/05/01|2024/05/01 13:40:00.125", string.Join("|", TestDb.Sheet(TestDb.OutFile("list.xls"))[1].Replace("\t", "").Split('|').Take(7)));
-                string page = TestDb.PdfText(TestDb.OutFile("list.pdf"));
-                Assert.Contains("(FINAL RESULT LIST)", page);
-                Assert.Contains("(2024/05/01 13:42:07.250)", page);
-            }
+            Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV10", "", "The Excel file was saved.", "", "The result list was saved as PDF." },
+                Download("btnDownloadResult", "lblResultsNum", 2));
+            DataRow race = cnndb.GetSQLiteDataTable("select * from Races where RaceCode='RACE0001'").Rows[0];
+            Assert.Equal("0A1B2C3D|2024/05/01 05:10:00.000|120", race["DeviceNo"] + "|" + race["MarkDeviceTime"] + "|" + race["MarkDeviceTimeZone"]);
+            Assert.NotEqual("", race["DeviceArriveTime"].ToString());
+            Assert.Equal("C1|0001|BE2024-123456|12345678|AABBCCDD|2024/05/01 11:40:00.125|C|BLK|E4°21'00.000|N50°51'00.000|120|Quievrain|0A1B2C3D\n" +
+                "C1|0001|BE2024-200001|23456789|11223344|2024/05/01 11:42:07.250|H|RED|E4°21'00.000|N50°51'00.000|120|Quievrain|0A1B2C3D",
+                TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,Arrival,Sex,ColorCode,Lo,La,TimeZone,LiberName,DeviceNo from Results where RaceCode='RACE0001' order by Arrival"));
+            Assert.Equal(2, cnndb.GetSQLiteDataTable("select * from Tasks where Cmd like 'Insert|Results|%'").Rows.Count);
+            Assert.Equal("0001|BE2024-123456|C|Black|Q1|2024/05/01|2024/05/01 13:40:00.125",
+                string.Join("|", TestDb.Lists("(FINAL RESULT LIST)", "(2024/05/01 13:42:07.250)")[1].Split('|').Take(7)));
         }
 
         [Fact]
         public void ARaceTheClockDoesNotHoldEndsInNoData()
         {
-            using (StandInClock clock = Clock())
-            using (frmMain main = Start(clock))
-            {
-                Assert.Equal(new[] { "No data." }, Job(main, 1, "btnDownloadResult", UiHelper.OK));
-                Assert.Equal(new[] { "No data." }, Job(main, 1, "btnDownloadMarked", UiHelper.OK));
-                Assert.Empty(cnndb.GetSQLiteDataTable("select * from Tasks").Rows);
-                Assert.True(main.btnRace.Enabled);
-            }
+            Assert.Equal(new[] { "No data." }, Job(1, "btnDownloadResult", UiHelper.OK));
+            Assert.Equal(new[] { "No data." }, Job(1, "btnDownloadMarked", UiHelper.OK));
+            Assert.Empty(cnndb.GetSQLiteDataTable("select * from Tasks").Rows);
+            Assert.True(main.btnRace.Enabled);
         }
     }
 }

@@ -78,10 +78,7 @@ namespace BrivaRen.Tests
                     TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,MarkTime,Sex,ColorCode,NOM,LiberCode,LiberDate from Markeds where RaceCode='RACE0001' order by MarkTime"));
                 Assert.Equal(3, cnndb.GetSQLiteDataTable("select * from Tasks").Rows.Count);
                 // Times in the list are the clock's, two hours ahead of UTC.
-                Assert.Equal("0001||BE2024-200001|H||Q1|2024/05/01|2024/04/30 19:02:10.450|2", TestDb.Sheet(TestDb.OutFile("list.xls"))[1].Replace("\t", ""));
-                string page = TestDb.PdfText(TestDb.OutFile("list.pdf"));
-                Assert.Contains("(BASKETING LIST)", page);
-                Assert.Contains("(2024/04/30 19:05:03.120)", page);
+                Assert.Equal("0001||BE2024-200001|H||Q1|2024/05/01|2024/04/30 19:02:10.450|2", TestDb.Lists("(BASKETING LIST)", "(2024/04/30 19:05:03.120)")[1]);
             }
         }
 
@@ -96,10 +93,7 @@ namespace BrivaRen.Tests
                     TestDb.Rows("select Sysid,LoftNo,PRingNo,RingNo,UID,RaceCode,Arrival,Sex,ColorCode,TimeZone,DeviceNo,Random,Lo,La from Results"));
                 Assert.Equal(new[] { "Update|Races|sid-1", "Insert|Results|" + TestDb.Rows("select SID from Results") }, TestDb.Rows("select Cmd from Tasks").Split('\n'));
                 Assert.Equal(new[] { "Loft|Feed|PRingNo|ERingNo|Sex|Arrival|Lo|La", "0001||BE2024-200001|44332211|H|2024/05/01 12:15:20.345|E4°13'33.000|N51°00'00.000" },
-                    TestDb.Sheet(TestDb.OutFile("list.xls")).Select(r => r.Replace("\t", "")));
-                string page = TestDb.PdfText(TestDb.OutFile("list.pdf"));
-                Assert.Contains("(FINAL RESULT LIST)", page);
-                Assert.Contains("(BE2024-200001)", page);
+                    TestDb.Lists("(FINAL RESULT LIST)", "(BE2024-200001)"));
             }
         }
 

@@ -39,6 +39,17 @@ namespace BrivaRen.Tests
             return string.Join("\n", cnndb.GetSQLiteDataTable(sql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
         }
 
+        /// <summary>
+        /// Points Sys.ReaderCOM at a port that exists and gives the stand-in reader its rings.
+        /// </summary>
+        public static void Reader(params string[] rings)
+        {
+            File.WriteAllText(OutFile("reader-port"), "");
+            File.WriteAllLines(OutFile("rings.txt"), rings);
+            Environment.SetEnvironmentVariable("SCREADER_RINGS", OutFile("rings.txt"));
+            Exec("update Sys set ReaderCOM='" + OutFile("reader-port") + "' where id=1");
+        }
+
         /// <summary>A file beside the database.</summary>
         public static string OutFile(string name)
         {
@@ -53,6 +64,17 @@ namespace BrivaRen.Tests
                 var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
                 return Enumerable.Range(0, sheet.LastRowNum + 1).Select(i => string.Join("|", sheet.GetRow(i).Cells.Select(c => c.StringCellValue))).ToArray();
             }
+        }
+
+        /// <summary>
+        /// The rows of list.xls, without the tab the lists put after each value, once list.pdf is
+        /// found to show the texts.
+        /// </summary>
+        public static string[] Lists(params string[] onPdf)
+        {
+            string page = PdfText(OutFile("list.pdf"));
+            foreach (string text in onPdf) Assert.Contains(text, page);
+            return Sheet(OutFile("list.xls")).Select(r => r.Replace("\t", "")).ToArray();
         }
 
         /// <summary>The text content of a one-page PDF list.</summary>
