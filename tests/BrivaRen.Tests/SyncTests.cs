@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -129,11 +128,11 @@ namespace BrivaRen.Tests
             using (main)
             {
                 TestDb.Exec("update Sys set Username='club1' where id=1");
-                MatchTests.Reader("AABBCCDD 0A0B0C0D");
+                TestDb.Reader("AABBCCDD 0A0B0C0D");
                 PigeonTests.Select(screen, "BE-2024-333333");
-                UiHelper.Answer(() => TestDb.Call(screen, "btnMatch_Click", null, EventArgs.Empty), (Action<Form>)(form => { }));
+                UiHelper.Answer(() => TestDb.Call(screen, "btnMatch_Click", null, EventArgs.Empty), UiHelper.Leave);
 
-                Assert.Empty(UiHelper.Answer(() => { Tick(main, "TIMER_Merge"); Tick(main, "TIMER_Merge"); }, "OK", "OK"));
+                Assert.Empty(UiHelper.Answer(() => { Tick(main, "TIMER_Merge"); Tick(main, "TIMER_Merge"); }));
                 Assert.Equal(0, Count("select * from Tasks"));
             }
         }
@@ -156,10 +155,10 @@ namespace BrivaRen.Tests
                 TestDb.Field<TextBox>(edit, "txtColorCode").Text = "GRZ";
                 TestDb.Field<Button>(edit, "btnSave").PerformClick();
                 PigeonTests.Select(screen, "BE-2022-044444");
-                UiHelper.Answer(() => TestDb.Call(screen, "btnDel_Click", null, EventArgs.Empty), "Yes", "OK");
+                UiHelper.Answer(() => TestDb.Call(screen, "btnDel_Click", null, EventArgs.Empty), UiHelper.Yes, UiHelper.OK);
                 Tick(main, "TIMER_Sync");
 
-                Assert.Equal("sid1|BLK\nsid2|RED\nsid3|GRZ", string.Join("\n", PigeonTests.Rows("select SID, ColorCode from Pigeons order by SID").Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1])));
+                Assert.Equal("sid1|BLK\nsid2|RED\nsid3|GRZ", TestDb.Rows("select SID, ColorCode from Pigeons order by SID"));
             }
         }
     }
