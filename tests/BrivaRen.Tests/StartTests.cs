@@ -16,7 +16,7 @@ namespace BrivaRen.Tests
             cnndb.LocalSQLiteDB = "db/sellalor.db";
             File.Delete(cnndb.LocalSQLiteDB);
             string server = Sys.FrontAPI_R;
-            Sys.FrontAPI_R = "http://127.0.0.1:9/front/index.asp"; // Login looks for the server
+            Sys.FrontAPI_R = "http://127.0.0.1:9/front/index.asp"; // Login pings a closed local port, not the club's host
             Form screen = null;
             try
             {
@@ -37,6 +37,7 @@ namespace BrivaRen.Tests
                 Sys.FrontAPI_R = server;
             }
 
+            // The Sys row of db/sellalor.sql, with the name Login stored.
             Assert.Equal("tester|Club", TestDb.Rows("select Username, SMode from Sys where id=1"));
             Assert.IsType<frmHome>(screen);
         }
