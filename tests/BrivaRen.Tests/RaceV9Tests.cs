@@ -44,24 +44,27 @@ namespace BrivaRen.Tests
 
         /// <summary>
         /// Clicks the race screen's button, answers "download the race first?", then in the
-        /// download form: Connect Clock, Excel (list.xls), PDF (list.pdf), close. Returns the
-        /// message texts met.
+        /// download form: Connect Clock; once the download's message is answered, Excel
+        /// (list.xls), PDF (list.pdf), close. Returns the message texts met.
         /// </summary>
         static string[] Download(frmMain main, string button)
         {
             Form form = null;
-            Action<Form> then(string next) => f =>
-            {
-                f.DialogResult = DialogResult.OK;
-                form.BeginInvoke(new Action(() => { if (next == null) form.Close(); else TestDb.Field<Button>(form, next).PerformClick(); }));
-            };
+            bool downloaded = false;
             return UiHelper.Answer(() =>
             {
                 TestDb.Field<Button>(UiHelper.Screen<frmRace>(main), button).PerformClick();
                 TestDb.Until(() => form != null && form.IsDisposed);
-            }, UiHelper.Yes,
-               f => { form = f; TestDb.Field<Button>(f, "btnDownload").PerformClick(); },
-               then("btnExcel"), UiHelper.FileName(TestDb.OutFile("list.xls")), then("btnPrint"), UiHelper.FileName(TestDb.OutFile("list.pdf")), then(null)).ToArray();
+            }, UiHelper.Yes, f =>
+            {
+                form = f;
+                TestDb.Field<Button>(f, "btnDownload").PerformClick();
+                TestDb.Until(() => downloaded);
+                TestDb.Field<Button>(f, "btnExcel").PerformClick();
+                TestDb.Field<Button>(f, "btnPrint").PerformClick();
+                f.Close();
+            }, f => { downloaded = true; f.DialogResult = DialogResult.OK; },
+               UiHelper.FileName(TestDb.OutFile("list.xls")), UiHelper.OK, UiHelper.FileName(TestDb.OutFile("list.pdf")), UiHelper.OK).ToArray();
         }
 
         [Fact]
