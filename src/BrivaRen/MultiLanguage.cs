@@ -52,11 +52,14 @@ namespace BrivaRen
                 {
                   ListView lstv=(ListView)ctrl;
                   // ListView headers use keys "columnhead0", "columnhead1" and so on; a missing
-                  // key sets that header text to null.
+                  // key leaves that header text as designed.
                   for (int i = 0; i < lstv.Columns.Count; i++)
                   {
                     string colTitle = "columnHead" + i.ToString();
-                    lstv.Columns[i].Text = (string)hashText[colTitle.ToLower()];
+                    if (hashText.Contains(colTitle.ToLower()))
+                    {
+                      lstv.Columns[i].Text = (string)hashText[colTitle.ToLower()];
+                    }
                   }
                 }
 
