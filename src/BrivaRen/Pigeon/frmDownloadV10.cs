@@ -393,7 +393,11 @@ namespace BrivaRen.Pigeon
                 return; //分隔數量異常，超過2個
             }
             // The association code and year are removed wherever they occur, not only as a prefix.
-            string regnum = strPRingNo.ToString().Trim().Replace(strAssocCode, "").Replace(strYear, "");
+            strAssocCode = strAssocCode ?? "";
+            strYear = strYear ?? "";
+            string regnum = strPRingNo.ToString().Trim();
+            if (strAssocCode != "") regnum = regnum.Replace(strAssocCode, "");
+            if (strYear != "") regnum = regnum.Replace(strYear, "");
             strRegNum = CleanInput(regnum);
             //執行分析
             if (strRegNum != "")//使用字首
