@@ -396,6 +396,15 @@ namespace BrivaRen.Pigeon
                         strWhere = strWhere.Replace("@@strSex@", SqlText(jpigeonrecords["params"]["gender"].ToString())); //Sex
                         // The update never changes BirthYear. The current year is used here only
                         // to split the ring name and set YearMode.
+                        if (CleanInput(PRingNo).IndexOf(BirthYear.Substring(0, 4)) != -1) //4 digit byear
+                        {
+                            BirthYear = System.DateTime.Now.Year.ToString();
+                        }
+                        else if (CleanInput(PRingNo).IndexOf(BirthYear.Substring(2, 2)) != -1) //2 digit byear
+                        {
+                            BirthYear = System.DateTime.Now.Year.ToString().Substring(2, 2);
+                        }
+
                         if (BirthYear.Length == 4)
                         {
                             strWhere = strWhere.Replace("@@strYearMode@", "0000"); //YearMode
@@ -418,7 +427,7 @@ namespace BrivaRen.Pigeon
                         // With code "TW", year "2024" and ring "TW2024-123456", Delimiter2 is
                         // "-123456" and rgnumber is "123456". The branch below then stores "-" as
                         // Delimiter2 and "" as Delimiter1.
-                        string Delimiter2 = PRingNo.ToString().Trim().Replace(AssociationCode, "").Replace(BirthYear, "");
+                        string Delimiter2 = RemoveFirst(PRingNo.ToString().Trim().Replace(AssociationCode, ""), BirthYear);
                         string rgnumber = CleanInput(Delimiter2);
                         if ((PRingNo.ToString().Trim().Contains(AssociationCode))&& (PRingNo.ToString().Trim().Contains(BirthYear))) //包含年份/包含單位代號
                         {
@@ -597,7 +606,7 @@ namespace BrivaRen.Pigeon
 
                         // Second processing the other.
 
-                        string Delimiter2 = PRingNo.ToString().Trim().Replace(AssociationCode, "").Replace(BirthYear, "");
+                        string Delimiter2 = RemoveFirst(PRingNo.ToString().Trim().Replace(AssociationCode, ""), BirthYear);
                         string rgnumber = CleanInput(Delimiter2);
 
                         if ((PRingNo.ToString().Trim().Contains(AssociationCode)) && (PRingNo.ToString().Trim().Contains(BirthYear))) //包含年份/包含單位代號
@@ -721,6 +730,12 @@ namespace BrivaRen.Pigeon
             frmpg._TransferPigeonV9.DownloadErrorText = PigeonNoMsg;
             frmpg.startSync();
             Close();
+        }
+
+        private static string RemoveFirst(string value, string part)
+        {
+            int index = value.IndexOf(part);
+            return index < 0 ? value : value.Remove(index, part.Length);
         }
 
         private static string SqlText(string value)
