@@ -65,12 +65,14 @@ namespace BrivaRen.Pigeon
          //伃除
         private void btnCancel_Click(object sender, EventArgs e)
         {
+               _cancelled = true;
                _pigeonDevice.Clear();
                _pigeonDevice.Close();
                Close();
         }
 
         int x = 0;
+        private bool _cancelled;
 
         private static string SqlText(string value)
         {
@@ -144,7 +146,7 @@ namespace BrivaRen.Pigeon
                 {
                     lbl_tt.Text = DTPigeons.Rows.Count.ToString();
 
-                    while (i < DTPigeons.Rows.Count)
+                    while (i < DTPigeons.Rows.Count && !_cancelled)
                     {
 
                         if (_pigeonDevice != null)
@@ -156,7 +158,7 @@ namespace BrivaRen.Pigeon
                             for (int @do = 0; @do < 3; @do++)
                             {
                         
-                                if (i < DTPigeons.Rows.Count)
+                                if (i < DTPigeons.Rows.Count && !_cancelled)
                                 {
                                     progressBar1.Value = i + 1;                    
                                     lbl_i.Text = (i + 1).ToString();
@@ -177,13 +179,15 @@ namespace BrivaRen.Pigeon
                                     }
                                     else
                                     {
-                                        data3.Add("EringNum", DTPigeons.Rows[i]["RingNo"].ToString().Substring(0, 8)); //e環號碼
+                                        data3.Add("EringNum", DTPigeons.Rows[i]["RingNo"].ToString().Length > 8 ? DTPigeons.Rows[i]["RingNo"].ToString().Substring(0, 8) : DTPigeons.Rows[i]["RingNo"].ToString()); //e環號碼
                                     }
                                     data3.Add("Assigned", true); //鴿子是否可供比賽使用中國大陸不使用
                                     data3.Add("Test", false); //是否總會
                                     data3.Add("AssocCode", DTPigeons.Rows[i]["AssociationCode"].ToString());  //協會代號
                                     data3.Add("Color", DTPigeons.Rows[i]["ColorCode"].ToString());  //花色代號
-                                    data3.Add("Year", int.Parse(DTPigeons.Rows[i]["BirthYear"].ToString()));//出生年
+                                    int birthYear;
+                                    int.TryParse(DTPigeons.Rows[i]["BirthYear"].ToString(), out birthYear);
+                                    data3.Add("Year", birthYear);//出生年
                                     if (DTPigeons.Rows[i]["Sex"].ToString() == "H")
                                     {
                                         data3.Add("Sex", 0x0);  //雄
@@ -221,6 +225,10 @@ namespace BrivaRen.Pigeon
 
 
 
+                    }
+                    if (_cancelled)
+                    {
+                        return;
                     }
                     COMOpen();
                     ClockDeviceNo();
