@@ -30,6 +30,7 @@ namespace BrivaRen
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new frmLogin());
+            GC.KeepAlive(mutex);
         }
 
         /// <summary>
