@@ -270,10 +270,10 @@ namespace BrivaRen.Race
                     item.SubItems.Add(Race_MarkedParamsV10.LiberDate);
                     //-----裝置時區時間-----//
                     DateTime dtMarkTime = Convert.ToDateTime(dtMarked.Rows[i]["MarkTime"].ToString());
-                    // MarkDeviceTimeZone is in minutes, and integer division drops any part hour,
-                    // so +330 gives +5 hours, not 5.5. The PDF header and page rows apply the same
-                    // rule, so all three places must change together.
-                    dtMarkTime = dtMarkTime.AddHours((Convert.ToInt16(Race_MarkedParamsV10.MarkDeviceTimeZone) / 60));
+                    // MarkDeviceTimeZone is in minutes and is added as minutes, so +330 gives
+                    // +5.5 hours. The PDF header and page rows apply the same rule, so all three
+                    // places must change together.
+                    dtMarkTime = dtMarkTime.AddMinutes(Convert.ToInt16(Race_MarkedParamsV10.MarkDeviceTimeZone));
                     item.SubItems.Add(dtMarkTime.ToString("yyyy/MM/dd HH:mm:ss.fff"));
                     // A NOM of "0" means the clock gave no sequence number, so the row's 1-based
                     // position in this MarkTime-ordered result is shown instead. With a feed
@@ -508,7 +508,7 @@ namespace BrivaRen.Race
                             {lblClubName.Text, sysClubName},
                             {lblLoft.Text.Replace(":", ""), tmpLoftNo},
                             {label1.Text.Replace(":", ""), lblMarkNum.Text},
-                            {"UTC", (Convert.ToInt16(Race_MarkedParamsV10.MarkDeviceTimeZone)/60).ToString("+0;-0;+0")}
+                            {"UTC", (Convert.ToInt16(Race_MarkedParamsV10.MarkDeviceTimeZone)/60.0).ToString("+0.##;-0.##;+0")}
                         },
                         ListViewTitle = new[] { "", columnHead1.Text, lblEring.Text, columnHead2.Text, columnHead3.Text, columnHeader4.Text },
                         ListViewTable = new[] { 0f, 8f, 5f, 2f, 8f, 2.5f }
@@ -539,7 +539,7 @@ namespace BrivaRen.Race
                                 dtMarked.Rows[i]["PRingNo"].ToString(),
                                 dtMarked.Rows[i]["RingNo"].ToString(),
                                 dtMarked.Rows[i]["Sex"].ToString(),
-                                Convert.ToDateTime(dtMarked.Rows[i]["MarkTime"].ToString()).AddHours(Convert.ToInt16(Race_MarkedParamsV10.MarkDeviceTimeZone) / 60).ToString("yyyy/MM/dd HH:mm:ss.fff"),
+                                Convert.ToDateTime(dtMarked.Rows[i]["MarkTime"].ToString()).AddMinutes(Convert.ToInt16(Race_MarkedParamsV10.MarkDeviceTimeZone)).ToString("yyyy/MM/dd HH:mm:ss.fff"),
                                 dtMarked.Rows[i]["NOM"].ToString()
                             };
                             function.DrawDataRow(doc, writer, i, ListViewTable, PDFParams);
@@ -813,6 +813,7 @@ namespace BrivaRen.Race
         private void DeviceV10_Result_result(string Method, string Result)
         {
             timer10.Enabled = false;
+            DeviceV10Close();
             string supportV10 = "V10.1.0.0";
             switch (Result)
             {
