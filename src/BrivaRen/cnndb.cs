@@ -148,6 +148,7 @@ namespace BrivaRen
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -459,6 +460,7 @@ namespace BrivaRen
             }
             catch
             {
+                throw;
             }
         }
         /// <summary>
@@ -549,7 +551,7 @@ namespace BrivaRen
             }
         }
         /// <summary>
-        /// Unlike the other helpers, a failure is rethrown to the caller after the rollback.
+        /// Unlike most other helpers, a failure is rethrown to the caller after the rollback.
         /// </summary>
         public static void CreateTable(string sqlCreateTable)
         {
