@@ -82,7 +82,8 @@ namespace BrivaRen
                     Item.Text = dt.Rows[j]["DeviceNo"].ToString();
                     Item.SubItems.Add(dt.Rows[j]["LoftName"].ToString());
                     // In this format "/" is replaced by the current culture's date separator.
-                    Item.SubItems.Add(Convert.ToDateTime(dt.Rows[j]["SyncDate"].ToString()).ToString("yyyy/MM/dd HH:mm:ss"));
+                    string syncDate = dt.Rows[j]["SyncDate"].ToString();
+                    Item.SubItems.Add(string.IsNullOrWhiteSpace(syncDate) ? "" : Convert.ToDateTime(syncDate).ToString("yyyy/MM/dd HH:mm:ss"));
 
                     // Rows with an empty DeviceNo or no loft name are built but never shown.
                     if (dt.Rows[j]["DeviceNo"].ToString() != "" && dt.Rows[j]["LoftName"].ToString() != "")
