@@ -429,7 +429,7 @@ namespace BrivaRen
         {
             stopSync();
             frmPigeon_Add frmAdd = new frmPigeon_Add();
-            if (cbxLoft.Text != "")
+            if (cbxLoft.Text != "" && cbxLoft.SelectedIndex != -1)
             {
                 ComboboxItem loftItem = cbxLoft.Items[cbxLoft.SelectedIndex] as ComboboxItem;
                 frmAdd.tmpLoft = loftItem.Value.ToString();
@@ -1011,7 +1011,7 @@ namespace BrivaRen
                                 {
                                     if (overwrite == DialogResult.Yes)
                                     {
-                                        string strSql = "Update Pigeons Set Sysid='@@strSysid@', LoftNo='@@strLoftNo@', AssociationCode='@@strAssociationCode@', BirthYear='@@strBirthYear@', Delimiter2='@@strDelimiter2@', Sex='@@strSex@', ColorCode='@@strColorCode@', LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime'), RegNumber='@@strRegNumber@', RingNo='@@strRingNo@', YearMode='@@strYearMode@', UID='@@strUID@' where PRingNo = '" + row["PRingNo"].ToString().Trim() + "'";
+                                        string strSql = "Update Pigeons Set Sysid='@@strSysid@', LoftNo='@@strLoftNo@', AssociationCode='@@strAssociationCode@', BirthYear='@@strBirthYear@', Delimiter2='@@strDelimiter2@', Sex='@@strSex@', ColorCode='@@strColorCode@', LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime'), RegNumber='@@strRegNumber@', RingNo='@@strRingNo@', YearMode='@@strYearMode@', UID='@@strUID@' where PRingNo = '" + strPRingNo + "'";
                                         strSql = strSql.Replace("@@strSysid@", sysClubNo);
                                         if (strLoftNo != "" && strLoftNo.Length <= 10 && function.IsASCII_Text(strLoftNo))
                                         {
@@ -1217,7 +1217,7 @@ namespace BrivaRen
                                     string strSql;
                                     if (isUpdate)
                                     {
-                                        strSql = "Update Pigeons Set Sysid='@@strSysid@', LoftNo='@@strLoftNo@', AssociationCode='@@strAssociationCode@', BirthYear='@@strBirthYear@', Delimiter1='@@strDelimiter1@', Delimiter2='@@strDelimiter2@', Sex='@@strSex@', ColorCode='@@strColorCode@', LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime'), RegNumber='@@strRegNumber@', RingNo='@@strRingNo@', YearMode='@@strYearMode@', UID='@@strUID@', Feed='@@strFeed@' where PRingNo = '" + row[2].ToString().Trim() + "'";
+                                        strSql = "Update Pigeons Set Sysid='@@strSysid@', LoftNo='@@strLoftNo@', AssociationCode='@@strAssociationCode@', BirthYear='@@strBirthYear@', Delimiter1='@@strDelimiter1@', Delimiter2='@@strDelimiter2@', Sex='@@strSex@', ColorCode='@@strColorCode@', LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime'), RegNumber='@@strRegNumber@', RingNo='@@strRingNo@', YearMode='@@strYearMode@', UID='@@strUID@', Feed='@@strFeed@' where PRingNo = '" + strPRingNo + "'";
                                     }
                                     else
                                     {
@@ -1354,7 +1354,7 @@ namespace BrivaRen
                                     string strSql;
                                     if (isUpdate)
                                     {
-                                        strSql = "Update Pigeons Set Sysid='@@strSysid@', LoftNo='@@strLoftNo@', AssociationCode='@@strAssociationCode@', BirthYear='@@strBirthYear@', Delimiter1='@@strDelimiter1@', Delimiter2='@@strDelimiter2@', Sex='@@strSex@', ColorCode='@@strColorCode@', LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime'), RegNumber='@@strRegNumber@', RingNo='@@strRingNo@', YearMode='@@strYearMode@', UID='@@strUID@', Feed='@@strFeed@', Code='@@strCode@', NOM='@@strNOM@' where PRingNo = '" + row[3].ToString().Trim() + "'";
+                                        strSql = "Update Pigeons Set Sysid='@@strSysid@', LoftNo='@@strLoftNo@', AssociationCode='@@strAssociationCode@', BirthYear='@@strBirthYear@', Delimiter1='@@strDelimiter1@', Delimiter2='@@strDelimiter2@', Sex='@@strSex@', ColorCode='@@strColorCode@', LastUpdate=strftime('%Y/%m/%d %H:%M:%S','now','localtime'), RegNumber='@@strRegNumber@', RingNo='@@strRingNo@', YearMode='@@strYearMode@', UID='@@strUID@', Feed='@@strFeed@', Code='@@strCode@', NOM='@@strNOM@' where PRingNo = '" + strPRingNo + "'";
                                     }
                                     else
                                     {
