@@ -329,16 +329,15 @@ namespace BrivaRen
                         DownloadMarked = "";
                         //將放飛時間、讀腳環時間與時區轉換成手錶時間
                         DateTime t1 = Convert.ToDateTime(strMarkedTmp_date);
-                        // Convert.ToInt16 returns a short, so dividing by 60 is integer division
-                        // and the fraction is dropped before AddHours. A zone of 330 minutes adds
-                        // 5 hours, not 5.5, and -90 adds -1. A non-numeric zone throws
-                        // FormatException, and an empty zone cannot reach this line if the row was
-                        // read before the check.
-                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        // The zone is stored in minutes and is added as minutes, so a zone of
+                        // 330 minutes adds 5 hours 30 minutes and -90 adds -1 hour 30 minutes. A
+                        // non-numeric zone throws FormatException, and an empty zone cannot reach
+                        // this line if the row was read before the check.
+                        t1 = t1.AddMinutes(Convert.ToInt16(strMarkedTmp_to));
                         strMarkedTmp_date = t1.ToString("yyyy/MM/dd HH:mm:ss");
 
                         t1 = Convert.ToDateTime(MarkReaderTime);
-                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        t1 = t1.AddMinutes(Convert.ToInt16(strMarkedTmp_to));
                         MarkReaderTime = t1.ToString("yyyy/MM/dd HH:mm:ss");
 
                         BrivaRen.Race.frmDownloadMarkedV9 fDM = new BrivaRen.Race.frmDownloadMarkedV9();
@@ -414,23 +413,23 @@ namespace BrivaRen
                         DownloadResult = "";
                         //將放飛時間、讀腳環時間與時區轉換成手錶時間
                         DateTime t1 = Convert.ToDateTime(strMarkedTmp_date);
-                        // This uses the same whole-hour shift as the basketing branch, so an
+                        // This uses the same minute shift as the basketing branch, so an
                         // offset of 480 minutes adds 8 hours. All four times in this branch must
                         // use the same zone value so that they stay comparable to each other in
                         // the results form.
-                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        t1 = t1.AddMinutes(Convert.ToInt16(strMarkedTmp_to));
                         strMarkedTmp_date = t1.ToString("yyyy/MM/dd HH:mm:ss");
 
                         t1 = Convert.ToDateTime(MarkReaderTime);
-                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        t1 = t1.AddMinutes(Convert.ToInt16(strMarkedTmp_to));
                         MarkReaderTime = t1.ToString("yyyy/MM/dd HH:mm:ss");
 
                         t1 = Convert.ToDateTime(ArriveDeviceTime);
-                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        t1 = t1.AddMinutes(Convert.ToInt16(strMarkedTmp_to));
                         ArriveDeviceTime = t1.ToString("yyyy/MM/dd HH:mm:ss");
 
                         t1 = Convert.ToDateTime(ClubArriveTime);
-                        t1 = t1.AddHours((Convert.ToInt16(strMarkedTmp_to) / 60));
+                        t1 = t1.AddMinutes(Convert.ToInt16(strMarkedTmp_to));
                         ClubArriveTime = t1.ToString("yyyy/MM/dd HH:mm:ss");
 
                         BrivaRen.Race.frmDownloadResultsV9 fDR = new BrivaRen.Race.frmDownloadResultsV9();
