@@ -153,7 +153,7 @@ namespace BrivaRen
                 {
                     var json = JsonConvert.DeserializeObject<JSONLofts>(responseInString);
                     //GET LOFT NO DATA ONLY
-                    if (strLoftno.ToString() != "")
+                    if (strLoftno.ToString() != "" && json.Data != null)
                     {
                         // When a loft number is given, only that loft's records are kept. SIDList
                         // is then built from that subset, so the delete step below removes every
@@ -226,7 +226,7 @@ namespace BrivaRen
                                     else
                                     {
                                         updsqlstr = updsqlstr.Replace("BuildDate=", "");
-                                        updsqlstr = updsqlstr.Replace("'@@strBuildDate@',", "");
+                                        updsqlstr = updsqlstr.Replace("'@@strBuildDate@', ", "");
                                     }
                                     //UpdateDate
                                     if (json.Data[i].updatedate != null)
