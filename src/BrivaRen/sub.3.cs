@@ -43,7 +43,7 @@ namespace BrivaRen
                 {
                     JSONPigeons ods = JsonConvert.DeserializeObject<JSONPigeons>(responsebody);
 
-                    if (strLoftno.ToString() != "")
+                    if (strLoftno.ToString() != "" && ods.Data != null)
                     {
                         // With a loft number given, only that loft's birds are kept. Every later
                         // step, including the delete, then works on this filtered list, so other
@@ -432,27 +432,27 @@ namespace BrivaRen
                                     // 25 values for 25 columns. Unlike the update path, these
                                     // fields are not quote-doubled here.
                                     string[] incs = new string[]{
-                                            ods.Data[i].loftno.ToString()
-                                          , ods.Data[i].associationcode.ToString()
-                                          , ods.Data[i].delimiter1.ToString()
-                                          , ods.Data[i].birthyear.ToString()
-                                          , ods.Data[i].yearmode.ToString()
-                                          , ods.Data[i].delimiter2.ToString()
-                                          , ods.Data[i].underno.ToString()
+                                            ods.Data[i].loftno ?? ""
+                                          , ods.Data[i].associationcode ?? ""
+                                          , ods.Data[i].delimiter1 ?? ""
+                                          , ods.Data[i].birthyear ?? ""
+                                          , ods.Data[i].yearmode ?? ""
+                                          , ods.Data[i].delimiter2 ?? ""
+                                          , ods.Data[i].underno ?? ""
                                           , ind
-                                          , ods.Data[i].sex.ToString()
-                                          , ods.Data[i].colorcode.ToString()
-                                          , ods.Data[i].comment.ToString()
+                                          , ods.Data[i].sex ?? ""
+                                          , ods.Data[i].colorcode ?? ""
+                                          , ods.Data[i].comment ?? ""
                                           , inc
                                           , ina
                                           , inl
-                                          , ods.Data[i].pringno.ToString()
-                                          , ods.Data[i].ringno.ToString()
-                                          , ods.Data[i].regnumber.ToString()
-                                          , ods.Data[i].uid.ToString()
+                                          , ods.Data[i].pringno ?? ""
+                                          , ods.Data[i].ringno ?? ""
+                                          , ods.Data[i].regnumber ?? ""
+                                          , ods.Data[i].uid ?? ""
                                           , inb
                                           , inu
-                                          , ods.Data[i].sysid.ToString()
+                                          , ods.Data[i].sysid ?? ""
                                           , ods.Data[i].sid.ToString()
                                           , feed
                                           , innom
