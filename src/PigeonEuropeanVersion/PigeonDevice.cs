@@ -43,8 +43,6 @@ namespace PigeonEuropeanVersion {
             }
             if (!_port.IsOpen)
                 _port.Open();
-            else
-                _port = null;
         }
         public void Close() {
             if (_port != null) {
