@@ -728,6 +728,8 @@ namespace V10_
 
                 if (!this.b_SetKeepReceiving)
                     this.DisconnectDevice(this.IsReceiving);
+                if (!serialPort.IsOpen)
+                    serialPort.PortName = PortName;
             }
         }
 
@@ -942,19 +944,14 @@ namespace V10_
                                     buff = "";
                                     if (RecCount == RecMax)
                                     {
-                                        // If the merge fails, the handler returns before
-                                        // acknowledging and leaves seqbuff uncleared. The finally
-                                        // block still runs.
-                                        if (!MergeJson(seqbuff.ToArray(), out string PigeonDataString)) return;
+                                        // If the merge fails, the handler clears seqbuff and
+                                        // returns before acknowledging. The finally block still
+                                        // runs.
+                                        if (!MergeJson(seqbuff.ToArray(), out string PigeonDataString)) { seqbuff.Clear(); return; }
                                         buff = PigeonDataString;
-                                        // Cleared only after a successful merge, so a later
+                                        // Cleared after the merge, so a later
                                         // sequence does not start with leftover segments.
                                         seqbuff.Clear(); //1.1置於外,避免逾時無歸零影響第2次
-                                    }
-
-                                    if (buff.Contains("\"id\":20"))
-                                    {
-                                        MessageBox.Show(buff);
                                     }
                                 }
                             }
@@ -972,6 +969,10 @@ namespace V10_
                             string jsonString = JsonConvert.SerializeObject(response_result);
                             byte[] cmd_buff = SendJsonCmdV10(jsonString + "\r");
                             serialPort.Write(cmd_buff, 0, cmd_buff.Length);
+                            if (_Result.Seq != null && buff.Contains("\"id\":20"))
+                            {
+                                MessageBox.Show(buff);
+                            }
                             // The port is kept open while segmented data is still arriving,
                             // whatever the caller asked for.
                             KeepReceiving = true;//改為保持連線
@@ -1836,7 +1837,7 @@ namespace V10_
                 strDMS = strDMS.Trim();
 
                 // 是否為負數?
-                if (strDMS.IndexOf('W') != -1 || strDMS.IndexOf('S') != -1)
+                if (strDMS.IndexOf('W') != -1 || strDMS.IndexOf('S') != -1 || strDMS[0] == '-')
                     IsMinus = true;
 
                 // Splitting on the first character drops that character, which is the sign or
@@ -1860,7 +1861,7 @@ namespace V10_
                         // Converts degrees, minutes and seconds to milliseconds of arc. For
                         // example, 121'30:15.5 gives 121*3600000 + 30*60000 + 15.5*1000 =
                         // 435600000 + 1800000 + 15500 = 437415500.
-                        reto = ((G * 60 * 60 * 1000) + (M * 60 * 1000) + (S * 1000)).ToString();
+                        reto = Math.Round((G * 60 * 60 * 1000) + (M * 60 * 1000) + (S * 1000)).ToString(CultureInfo.InvariantCulture);
 
                         if (IsMinus)
                             reto = "-" + reto;
@@ -1894,7 +1895,7 @@ namespace V10_
                 strDD = strDD.Trim();
 
                 // 是否為負數?
-                if (strDD.IndexOf('W') != -1 || strDD.IndexOf('S') != -1)
+                if (strDD.IndexOf('W') != -1 || strDD.IndexOf('S') != -1 || strDD[0] == '-')
                     IsMinus = true;
 
                 // Drops the leading sign or hemisphere character in the same way as
@@ -1910,7 +1911,7 @@ namespace V10_
                         // For example, 25.5 degrees gives 25.5*3600000 = 91800000 milliseconds of
                         // arc. Values whose text has no '.' leave reto empty and end as 0 through
                         // the catch.
-                        reto = (DD * 60 * 60 * 1000).ToString();
+                        reto = Math.Round(DD * 60 * 60 * 1000).ToString(CultureInfo.InvariantCulture);
 
                         if (IsMinus)
                             reto = "-" + reto;
