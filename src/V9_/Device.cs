@@ -713,6 +713,10 @@ namespace V9_
 					}
 				}
 			}
+			catch (Exception)
+			{
+				// A malformed line or a port closed during the read ends this event quietly.
+			}
 
 			finally
 			{
@@ -1582,7 +1586,7 @@ namespace V9_
 					// Only the seconds are parsed with the invariant culture, so "15.5" reads as
 					// fifteen and a half in any locale. Degrees and minutes use the current
 					// culture.
-					if (double.TryParse(strDMS.Split('\'')[0], out double dd) && double.TryParse(strDMS.Split('\'')[1].Split(':')[0], out double mm) && double.TryParse(strDMS.Split('\'')[1].Split(':')[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double ss))
+					if (double.TryParse(strDMS.Split('\'')[0], out double dd) && double.TryParse(strDMS.Split('\'')[1].Split(':')[0], out double mm) && double.TryParse(strDMS.Split('\'')[1].Split(':')[1].Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double ss))
 					{
 						// Result is in milliseconds of arc. For example, "E120'30:15.5" gives
 						// 120*3600000 + 30*60000 + 15500 = 433815500. At most 180° gives
@@ -1621,7 +1625,7 @@ namespace V9_
 				{
 					if (double.TryParse(strDD, out double dd))
 					{
-						value = (dd * 3600 * 1000.0).ToString();
+						value = Math.Round(dd * 3600 * 1000.0).ToString();
 						if (bFlag)
 							value = '-' + value;
 					}
