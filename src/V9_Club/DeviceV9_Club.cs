@@ -366,7 +366,14 @@ namespace V9_Club
                 // such as "Reset", is left unparsed and only updates buff and KeepReceiving.
                 if (buff.Length > 4 && buff[0] == '{' && buff[1] == '"' && buff[2] == 'i' && buff[3] == 'd' && buff[4] == '"')
                 {
-                    _Result = JsonConvert.DeserializeObject<Result>(buff);
+                    try
+                    {
+                        _Result = JsonConvert.DeserializeObject<Result>(buff);
+                    }
+                    catch (JsonException)
+                    {
+                        _Result = null;
+                    }
 
                     if (_Result != null)
                     {
@@ -1972,9 +1979,9 @@ namespace V9_Club
                     if (Double.TryParse(strDD, out d1))
                     {
                         // Same unit as the DMS path: 25.0375 degrees becomes 25.0375 * 3600000 =
-                        // 90135000. If the product is not a whole number, its string form has a
-                        // fraction, Convert.ToInt32 on it throws, and the method returns 0.
-                        result = (d1 * 3600000).ToString();
+                        // 90135000. The product is rounded to a whole number before it is
+                        // converted.
+                        result = System.Math.Round(d1 * 3600000).ToString();
                         if (west) result = "-" + result;
                     }
                 }
