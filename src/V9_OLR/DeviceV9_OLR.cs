@@ -120,8 +120,8 @@ namespace V9_OLR
             {
                 if (threadCallHandler == null)
                     threadCallHandler = new SerialDataReceivedEventHandler(OnSerialPortDataCome);
-                // Blocks until "\r\n" arrives or ReadTimeout (500 ms) runs out. A timeout throws
-                // out of the handler, but finally still clears IsReceiving and may disconnect.
+                // Blocks until "\r\n" arrives or ReadTimeout (500 ms) runs out. A timeout is
+                // caught below, and finally still clears IsReceiving.
                 buff = serialPort.ReadTo("\r\n");
                 KeepReceiving = true;
                 // Cleared so a non-JSON line never leaves the previous reply's object around.
@@ -134,9 +134,8 @@ namespace V9_OLR
                 else if (buff != "")
                 {
                     // Only lines that begin exactly with {"id" are parsed. Lines shorter than 5
-                    // characters throw IndexOutOfRange here, which skips the rest of the try
-                    // block, but finally still runs.
-                    if ((buff[0] == '{') && (buff[1] == '\"') && (buff[2] == 'i') && (buff[3] == 'd') && (buff[4] == '\"'))
+                    // characters are skipped.
+                    if ((buff.Length >= 5) && (buff[0] == '{') && (buff[1] == '\"') && (buff[2] == 'i') && (buff[3] == 'd') && (buff[4] == '\"'))
                     {
                         _Result = JsonConvert.DeserializeObject<Result>(buff);
                         if (_Result != null)
@@ -243,6 +242,11 @@ namespace V9_OLR
                 }//end if buff != ""
                 if (buff != "" && whenGetNew_OLR != null)
                     whenGetNew_OLR();
+            }
+            catch (TimeoutException)
+            {
+                // The line is not complete yet; keep the port open for the rest of it.
+                KeepReceiving = true;
             }
             finally
             {
@@ -1818,10 +1822,9 @@ namespace V9_OLR
                     if (double.TryParse(strDD, out iD))
                     {
                         // Decimal degrees become thousandths of an arc-second. Example: 121.5
-                        // gives 437400000. No rounding is done, so a fraction in the product makes
-                        // Convert.ToInt32 round it with banker's rounding. Input without a '.'
-                        // throws and returns 0.
-                        strInt = ((double)(iD) * 3600000).ToString();
+                        // gives 437400000. A fraction in the product is rounded with banker's
+                        // rounding. Input without a '.' throws and returns 0.
+                        strInt = Math.Round(iD * 3600000).ToString();
                         if (iDirection == 1) strInt = "-" + strInt;
                     }
                 }
