@@ -136,8 +136,8 @@ namespace V9_Past
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message);
-                    ConnectDevice();
+                    if (MessageBox.Show(ex.Message, "", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
+                        ConnectDevice();
                 }
             }
 
@@ -199,7 +199,14 @@ namespace V9_Past
                     && buff[2] == 'i'
                     && buff[3] == 'd')
                 {
-                    _Result = JsonConvert.DeserializeObject<Result>(buff);
+                    try
+                    {
+                        _Result = JsonConvert.DeserializeObject<Result>(buff);
+                    }
+                    catch (JsonException)
+                    {
+                        _Result = null;
+                    }
                     if (_Result != null)
                     {
                         // Record and list methods arrive as a stream of lines. Each line is
@@ -1486,7 +1493,7 @@ namespace V9_Past
                     double strDu;
                     if (double.TryParse(strDD, out strDu))
                     {
-                        nDD = (strDu * (60 * 60 * 1000)).ToString();
+                        nDD = Math.Round(strDu * (60 * 60 * 1000)).ToString();
                         if (temp == true)
                             nDD = "-" + nDD;
                     }
