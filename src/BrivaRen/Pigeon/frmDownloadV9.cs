@@ -427,7 +427,7 @@ namespace BrivaRen.Pigeon
                         // With code "TW", year "2024" and ring "TW2024-123456", Delimiter2 is
                         // "-123456" and rgnumber is "123456". The branch below then stores "-" as
                         // Delimiter2 and "" as Delimiter1.
-                        string Delimiter2 = RemoveFirst(PRingNo.ToString().Trim().Replace(AssociationCode, ""), BirthYear);
+                        string Delimiter2 = RemoveFirst(AssociationCode == "" ? PRingNo.ToString().Trim() : PRingNo.ToString().Trim().Replace(AssociationCode, ""), BirthYear);
                         string rgnumber = CleanInput(Delimiter2);
                         if ((PRingNo.ToString().Trim().Contains(AssociationCode))&& (PRingNo.ToString().Trim().Contains(BirthYear))) //包含年份/包含單位代號
                         {
@@ -606,7 +606,7 @@ namespace BrivaRen.Pigeon
 
                         // Second processing the other.
 
-                        string Delimiter2 = RemoveFirst(PRingNo.ToString().Trim().Replace(AssociationCode, ""), BirthYear);
+                        string Delimiter2 = RemoveFirst(AssociationCode == "" ? PRingNo.ToString().Trim() : PRingNo.ToString().Trim().Replace(AssociationCode, ""), BirthYear);
                         string rgnumber = CleanInput(Delimiter2);
 
                         if ((PRingNo.ToString().Trim().Contains(AssociationCode)) && (PRingNo.ToString().Trim().Contains(BirthYear))) //包含年份/包含單位代號
