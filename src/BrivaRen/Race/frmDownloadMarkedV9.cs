@@ -280,10 +280,9 @@ namespace BrivaRen.Race
                     }
                     else
                     {
-                        // The clock's timezone is in minutes, and integer division drops any
-                        // remainder: "480" adds 8 hours and "330" adds 5. Values outside the Int16
-                        // range throw.
-                        dateTime = dateTime.AddHours(Convert.ToInt16(tmpMarkedDeviceTimezone) / 60);
+                        // The clock's timezone is in minutes and is added as minutes: "480" adds
+                        // 8 hours and "330" adds 5.5. Values outside the Int16 range throw.
+                        dateTime = dateTime.AddMinutes(Convert.ToInt16(tmpMarkedDeviceTimezone));
                     }
                     item.SubItems.Add(dateTime.ToString("yyyy/MM/dd HH:mm:ss.fff"));
                     // A stored NOM of "0" is shown as the 1-based position in the current,
@@ -829,7 +828,7 @@ namespace BrivaRen.Race
                                 }
                                 else
                                 {
-                                    tmpdatetime = tmpdatetime.AddHours(Convert.ToInt16(tmpMarkedDeviceTimezone) / 60);
+                                    tmpdatetime = tmpdatetime.AddMinutes(Convert.ToInt16(tmpMarkedDeviceTimezone));
                                 }
 
                                 // j is the absolute row index, so the shading keeps alternating
@@ -949,9 +948,9 @@ namespace BrivaRen.Race
             }
             else
             {
-                // Converts minutes to whole hours with an explicit sign: "480" gives "+8", "-300"
-                // gives "-5" and "0" gives "+0".
-                tdatetime = (Convert.ToInt16(tmpMarkedDeviceTimezone) / 60).ToString();
+                // Converts minutes to hours with an explicit sign: "480" gives "+8", "330" gives
+                // "+5.5", "-300" gives "-5" and "0" gives "+0".
+                tdatetime = (Convert.ToInt16(tmpMarkedDeviceTimezone) / 60.0).ToString();
                 if (tdatetime.Contains('-'))
                 {
                     tdatetime = tdatetime.ToString();

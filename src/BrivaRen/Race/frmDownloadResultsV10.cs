@@ -200,7 +200,7 @@ namespace BrivaRen.Race
 
         private string ArrivalText(DataRow row)
         {
-            return Convert.ToDateTime(row["Arrival"].ToString()).AddHours(Convert.ToInt16(Race_ResultParamsV10.MarkDeviceTimeZone) / 60).ToString("yyyy/MM/dd HH:mm:ss.fff");
+            return Convert.ToDateTime(row["Arrival"].ToString()).AddMinutes(Convert.ToInt16(Race_ResultParamsV10.MarkDeviceTimeZone)).ToString("yyyy/MM/dd HH:mm:ss.fff");
         }
 
         private void loadListView()
@@ -311,7 +311,7 @@ namespace BrivaRen.Race
                             {"S/N Clock", Race_ResultParamsV10.DeviceNo},
                             {"Total Basketed", basketed},
                             {label1.Text.Replace(":", ""), lblResultsNum.Text},
-                            {"UTC", (Convert.ToInt16(Race_ResultParamsV10.MarkDeviceTimeZone) / 60).ToString("+0;-0;+0")}
+                            {"UTC", (Convert.ToInt16(Race_ResultParamsV10.MarkDeviceTimeZone) / 60.0).ToString("+0.##;-0.##;+0")}
                         },
                         ListViewTitle = new[] { "", columnHead1.Text, lblEring.Text, columnHead2.Text, columnHead3.Text, columnHeader4.Text },
                         ListViewTable = new[] { 0f, 8f, 5f, 2f, 8f, 3f }

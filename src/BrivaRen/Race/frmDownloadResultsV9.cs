@@ -144,13 +144,13 @@ namespace BrivaRen.Race
 
         /// <summary>
         /// Arrival in the clock's zone: Results keep the clock's UTC time and its zone in minutes
-        /// (whole hours added, as for the basketing times).
+        /// (added as minutes, as for the basketing times).
         /// </summary>
         private static string ArrivalText(DataRow row)
         {
             int zone;
             int.TryParse(row["TimeZone"].ToString(), out zone);
-            return Convert.ToDateTime(row["Arrival"].ToString()).AddHours(zone / 60).ToString("yyyy/MM/dd HH:mm:ss.fff");
+            return Convert.ToDateTime(row["Arrival"].ToString()).AddMinutes(zone).ToString("yyyy/MM/dd HH:mm:ss.fff");
         }
 
         private void loadListView(string strfeed)
@@ -388,7 +388,7 @@ namespace BrivaRen.Race
                     Club = dtSys.Rows[0]["ClubName"].ToString();
                 }
                 int basketed = cnndb.GetSQLiteDataTable("Select * From Markeds where RaceCode = @RaceCode and LoftNo = @LoftNo", new Dictionary<string, object> { { "RaceCode", tmpRaceCode }, { "LoftNo", tmpLoftNo } }).Rows.Count;
-                string zone = tmpMarkedDeviceTimezone == "-" || tmpMarkedDeviceTimezone == "" ? "-" : (Convert.ToInt16(tmpMarkedDeviceTimezone) / 60).ToString("+0;-0");
+                string zone = tmpMarkedDeviceTimezone == "-" || tmpMarkedDeviceTimezone == "" ? "-" : (Convert.ToInt16(tmpMarkedDeviceTimezone) / 60.0).ToString("+0.##;-0.##");
                 function.PDF_Params pdf = new function.PDF_Params("FINAL RESULT LIST", dt.Rows.Count)
                 {
                     PageSize = 30,

@@ -397,14 +397,13 @@ namespace BrivaRen.Race
                                 if (cbxoldRaceNo.Text != "")
                                 {
                                     // MarkTime is UTC. The device offset is held in minutes and
-                                    // applied as whole hours: "480" adds 8 h, "330" adds 5 h, and
-                                    // the 30 min are dropped by integer division. An empty offset
-                                    // string makes Convert.ToInt32 throw.
-                                    dt3 = dt3.AddHours(Convert.ToInt32(OldMarkDeviceTimeZone) / 60);
+                                    // added as minutes: "480" adds 8 h and "330" adds 5 h 30 min.
+                                    // An empty offset string makes Convert.ToInt32 throw.
+                                    dt3 = dt3.AddMinutes(Convert.ToInt32(OldMarkDeviceTimeZone));
                                 }
                                 else
                                 {
-                                    dt3 = dt3.AddHours(Convert.ToInt32(tmpMarkedDeviceTimezone) / 60);
+                                    dt3 = dt3.AddMinutes(Convert.ToInt32(tmpMarkedDeviceTimezone));
                                 }                            
                                 listitem.SubItems.Add(dt3.ToString("yyyy/MM/dd HH:mm:ss"));
                             }
@@ -1000,7 +999,7 @@ namespace BrivaRen.Race
                                 //FBI
                                 string strFBI = "";
                                 //Date
-                                DateTime dt1 = Convert.ToDateTime(dt.Rows[i]["MarkTime"].ToString()).AddHours(Convert.ToInt32(tmpMarkedDeviceTimezone) / 60);
+                                DateTime dt1 = Convert.ToDateTime(dt.Rows[i]["MarkTime"].ToString()).AddMinutes(Convert.ToInt32(tmpMarkedDeviceTimezone));
 
                                 // Shading uses the absolute row index, so with 35 rows a page the
                                 // second page starts on a grey row. MarkTime and
