@@ -533,6 +533,7 @@ namespace BrivaRen.Race
         private void DeviceV10_Result_result(string Method, string Result)
         {
             timer10.Enabled = false;
+            DeviceV10Close();
             string supportV10 = "V10.1.0.0";
             switch (Result)
             {
