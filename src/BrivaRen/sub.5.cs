@@ -362,11 +362,8 @@ namespace BrivaRen
                         JSONMarkeds jm = Newtonsoft.Json.JsonConvert.DeserializeObject<JSONMarkeds>(result);
 
                         // 假如有LoftNo，只下載該LoftNo的暫存檔
-                        if (strLoftno.ToString() != "")
+                        if (strLoftno.ToString() != "" && jm.Data != null)
                         {
-                            // The loft filter runs before the null check on Data here, unlike
-                            // sync_markeds4. A null Data then throws inside the try and the method
-                            // ends silently.
                             jm.Data = jm.Data.Where(x => x.loftno == strLoftno.ToString()).ToList();
                         }
 

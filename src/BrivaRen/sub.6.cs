@@ -413,7 +413,7 @@ namespace BrivaRen
                     JSONResults jSONResults = JsonConvert.DeserializeObject<JSONResults>(@string);
                     // The loft filter runs before the delete step. Results from other lofts are
                     // then missing from sid_list and get deleted locally.
-                    if (strLoftno.ToString() != string.Empty)
+                    if (strLoftno.ToString() != string.Empty && jSONResults.Data != null)
                     {
                         jSONResults.Data = jSONResults.Data.Where((JSONResults_List x) => x.loftno == strLoftno.ToString()).ToList<JSONResults_List>();
                     }

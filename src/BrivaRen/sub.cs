@@ -273,7 +273,7 @@ namespace BrivaRen
                 {
                     JSONDevices Output = JsonConvert.DeserializeObject<JSONDevices>(returnResultString);
 
-                    if (strLoftno.ToString() != "")
+                    if (strLoftno.ToString() != "" && Output.Data != null)
                     {
                         //只抓自有鴿舍
                         Output.Data = Output.Data.Where(x => x.loftno == strLoftno.ToString()).ToList();
