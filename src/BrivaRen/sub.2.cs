@@ -212,11 +212,11 @@ namespace BrivaRen
                                     {
                                         updsqlstr = updsqlstr.Replace("@@strCity@", json.Data[i].city.ToString().Replace("'", "''"));
                                     } else {
-                                        // With a null city, "City=" and then "'@@strCity@'," are
+                                        // With a null city, "City=" and then "'@@strCity@', " are
                                         // removed. This drops both the assignment and its trailing
                                         // comma, so Notes is followed directly by BuildDate.
                                         updsqlstr = updsqlstr.Replace("City=", "");
-                                        updsqlstr = updsqlstr.Replace("'@@strCity@',", "");
+                                        updsqlstr = updsqlstr.Replace("'@@strCity@', ", "");
                                     }
                                     //BuildDate
                                     if (json.Data[i].builddate != null)

@@ -316,7 +316,7 @@ namespace BrivaRen
                                 else
                                 {
                                     strUpdateSql = strUpdateSql.Replace("SyncDate=", "");
-                                    strUpdateSql = strUpdateSql.Replace("'@@strSyncDate@',", "");
+                                    strUpdateSql = strUpdateSql.Replace("'@@strSyncDate@', ", "");
                                 }
 
                                 if (Output.Data[j].builddate != null)
@@ -326,7 +326,7 @@ namespace BrivaRen
                                 else
                                 {
                                     strUpdateSql = strUpdateSql.Replace("BuildDate=", "");
-                                    strUpdateSql = strUpdateSql.Replace("'@@strBuildDate@',", "");
+                                    strUpdateSql = strUpdateSql.Replace("'@@strBuildDate@', ", "");
                                 }
 
                                 if (Output.Data[j].updatedate != null)
@@ -648,7 +648,7 @@ namespace BrivaRen
                                 else
                                 {
                                     strUpdateSql = strUpdateSql.Replace("BuildDate=", "");
-                                    strUpdateSql = strUpdateSql.Replace("'@@strBuildDate@',", "");
+                                    strUpdateSql = strUpdateSql.Replace("'@@strBuildDate@', ", "");
                                 }
 
                                 if (Output.Data[j].updatedate != null)

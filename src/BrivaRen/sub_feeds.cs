@@ -216,7 +216,7 @@ namespace BrivaRen
                                 else
                                 {
                                     usql = usql.Replace("BuildDate=", "");
-                                    usql = usql.Replace("'@@strBuildDate@',", "");
+                                    usql = usql.Replace("'@@strBuildDate@', ", "");
                                 }
 
                                 if (json.Data[i].updatedate != null)

@@ -219,7 +219,7 @@ namespace BrivaRen
                                     }
                                     else {
                                         usql = usql.Replace("BuildDate=", "");
-                                        usql = usql.Replace("'@@strBuildDate@',", "");
+                                        usql = usql.Replace("'@@strBuildDate@', ", "");
                                     }
 
                                     if (json.Data[i].updatedate != null)
