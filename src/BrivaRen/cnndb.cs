@@ -196,7 +196,7 @@ namespace BrivaRen
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
         /// <summary>
@@ -244,7 +244,7 @@ namespace BrivaRen
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
 
