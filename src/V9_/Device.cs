@@ -1591,7 +1591,7 @@ namespace V9_
 						// Result is in milliseconds of arc. For example, "E120'30:15.5" gives
 						// 120*3600000 + 30*60000 + 15500 = 433815500. At most 180° gives
 						// 648000000, which fits in an Int32.
-						value = (dd * 3600 * 1000.0 + mm * 60 * 1000 + ss * 1000.0).ToString();
+						value = Math.Round(dd * 3600 * 1000.0 + mm * 60 * 1000 + ss * 1000.0).ToString();
 						if (bFlag)
 							value = '-' + value;
 					}

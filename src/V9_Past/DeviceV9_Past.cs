@@ -1453,9 +1453,9 @@ namespace V9_Past
                     double strDu, strFen, strMiao;
                     if (double.TryParse(strDMS.Split(new char[] { '\'' })[0], out strDu)
                         && double.TryParse(strDMS.Split(new char[] { '\'' })[1].Split(new char[] { ':' })[0], out strFen)
-                        && double.TryParse(strDMS.Split(new char[] { '\'' })[1].Split(new char[] { ':' })[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out strMiao))
+                        && double.TryParse(strDMS.Split(new char[] { '\'' })[1].Split(new char[] { ':' })[1].Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out strMiao))
                     {
-                        nDMS = (strDu * (60 * 60 * 1000) + strFen * (60 * 1000) + strMiao * 1000).ToString();
+                        nDMS = Math.Round(strDu * (60 * 60 * 1000) + strFen * (60 * 1000) + strMiao * 1000).ToString();
                         if(temp == true)
                             nDMS = "-" + nDMS;
                     }
