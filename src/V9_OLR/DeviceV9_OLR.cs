@@ -137,7 +137,14 @@ namespace V9_OLR
                     // characters are skipped.
                     if ((buff.Length >= 5) && (buff[0] == '{') && (buff[1] == '\"') && (buff[2] == 'i') && (buff[3] == 'd') && (buff[4] == '\"'))
                     {
-                        _Result = JsonConvert.DeserializeObject<Result>(buff);
+                        try
+                        {
+                            _Result = JsonConvert.DeserializeObject<Result>(buff);
+                        }
+                        catch (JsonException)
+                        {
+                            _Result = null;
+                        }
                         if (_Result != null)
                         {
                             // Record and list replies are acknowledged with a result9 carrying the
