@@ -26,10 +26,10 @@ namespace BrivaRen.Tests
             + "('0001','BE','BE2024-300002','87654321','','BC','U','2024','300002','','2025/01/02 10:00:00')";
 
         // A fresh club database with loft 0001 and the clock at the port.
-        private static void NewDatabase(string mode, string port)
+        private static void NewDatabase(string mode, string port, string associationCode = "BE")
         {
             TestDb.Create();
-            TestDb.Exec("update Sys set ClockMode='" + mode + "', ClockCOM='" + port + "', ClubNo='C1', AssociationCode='BE', SMode='Club' where id=1");
+            TestDb.Exec("update Sys set ClockMode='" + mode + "', ClockCOM='" + port + "', ClubNo='C1', AssociationCode='" + associationCode + "', SMode='Club' where id=1");
             TestDb.Exec("insert into Lofts(LoftName,LoftNo) values('Blue Loft','0001')");
         }
 
@@ -61,11 +61,14 @@ namespace BrivaRen.Tests
             return TestDb.Rows("select LoftNo, PRingNo, RingNo, UID, ColorCode, Sex from Pigeons order by PRingNo");
         }
 
+        // The download also runs into a database with no association code, as a new one has.
         [Theory]
-        [InlineData("V8")]
-        [InlineData("V9")]
-        [InlineData("V10")]
-        public void PigeonsUploadedFromOneDatabaseDownloadIntoAnother(string mode)
+        [InlineData("V8", "BE")]
+        [InlineData("V9", "BE")]
+        [InlineData("V10", "BE")]
+        [InlineData("V9", "")]
+        [InlineData("V10", "")]
+        public void PigeonsUploadedFromOneDatabaseDownloadIntoAnother(string mode, string associationCode)
         {
             using (StandInClock clock = new StandInClock(mode, "--club C1 --loft 0001 --device-id 0A1B2C3D"))
             {
@@ -78,7 +81,7 @@ namespace BrivaRen.Tests
                     Assert.Equal(new[] { "Upload to the clock now? The pigeons on the clock will be replaced." }, Press(screen, "btnUploadPigeon", UiHelper.Yes));
                 }
 
-                NewDatabase(mode, clock.Port);
+                NewDatabase(mode, clock.Port, associationCode);
                 screen = Open(out main);
                 using (main)
                 {

@@ -140,6 +140,14 @@ namespace BrivaRen.Tests
         }
 
         [Fact]
+        public void AClockInAHalfHourZoneListsTheBasketingInItsLocalTime()
+        {
+            File.WriteAllText(Environment.GetEnvironmentVariable("CLOCK_EVENTS"), Events.Replace("zone 120", "zone 330"));
+            Download("btnDownloadMarked", "lblMarkNum", 3);
+            Assert.Equal("0001|BE2024-200001|H|Red|Q1|2024/05/01|2024/05/01 10:41:30.500|2", TestDb.Lists("(UTC: +5.5)", "(2024/05/01 10:42:00.000)")[2]);
+        }
+
+        [Fact]
         public void ResultsDownloadIntoResultsWithItsExcelAndPdfList()
         {
             Assert.Equal(new[] { "Download from the clock now?", "frmDownloadResultsV10", "", "The Excel file was saved.", "", "The result list was saved as PDF." },
