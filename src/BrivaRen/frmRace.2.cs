@@ -85,9 +85,10 @@ namespace BrivaRen
                             data.Add("Test", false);
                             data.Add("AssocCode", RankTable.Rows[cntR]["AssociationCode"].ToString());
                             data.Add("Color", RankTable.Rows[cntR]["ColorCode"].ToString());
-                            // A BirthYear that is empty or not an integer makes int.Parse throw,
-                            // and the method is left before COMClose runs.
-                            data.Add("Year", int.Parse(RankTable.Rows[cntR]["BirthYear"].ToString()));
+                            // A BirthYear that is empty or not an integer is sent as 0.
+                            int birthYear;
+                            int.TryParse(RankTable.Rows[cntR]["BirthYear"].ToString(), out birthYear);
+                            data.Add("Year", birthYear);
 
 
                             // Only "H" maps to false. Any other value, including an empty one, is
