@@ -380,6 +380,8 @@ namespace V9_
 				IsReceiving = false;
 				if (b_SetKeepReceiving == false)
 					DisconnectDevice(IsReceiving);
+				if (!serialPort.IsOpen)
+					serialPort.PortName = PortName;
 			}
 		}
 		public List<String> GetSerialPortNames()

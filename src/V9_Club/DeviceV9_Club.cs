@@ -202,6 +202,8 @@ namespace V9_Club
                 // 確認是否要Keep Receiving
                 if (!b_SetKeepReceiving)
                     DisconnectDevice(IsReceiving);
+                if (!serialPort.IsOpen)
+                    serialPort.PortName = PortName;
             }
         }
 

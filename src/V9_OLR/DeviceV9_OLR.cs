@@ -48,7 +48,7 @@ namespace V9_OLR
         public void SetComport(string PortName)
         {
             // Port settings can only be applied while closed. Calling this with the port open
-            // disconnects it instead, and leaves the name and baud rate unchanged.
+            // disconnects it first, then takes the new name.
             if (!serialPort.IsOpen)
             {
                 serialPort.PortName = PortName;
@@ -59,6 +59,7 @@ namespace V9_OLR
             {
                 IsReceiving = false;
                 this.DisconnectDevice();
+                serialPort.PortName = PortName;
             }
         }
 

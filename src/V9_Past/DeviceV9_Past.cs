@@ -96,6 +96,7 @@ namespace V9_Past
             {
                 IsReceiving = false;
                 DisconnectDevice();    //先关闭串口
+                serialPort.PortName = PortName;
             }
         }
         /// <summary>
