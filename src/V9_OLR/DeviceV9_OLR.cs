@@ -48,7 +48,7 @@ namespace V9_OLR
         public void SetComport(string PortName)
         {
             // Port settings can only be applied while closed. Calling this with the port open
-            // disconnects it instead, and leaves the name and baud rate unchanged.
+            // disconnects it first, then takes the new name.
             if (!serialPort.IsOpen)
             {
                 serialPort.PortName = PortName;
@@ -59,6 +59,7 @@ namespace V9_OLR
             {
                 IsReceiving = false;
                 this.DisconnectDevice();
+                serialPort.PortName = PortName;
             }
         }
 
@@ -120,8 +121,8 @@ namespace V9_OLR
             {
                 if (threadCallHandler == null)
                     threadCallHandler = new SerialDataReceivedEventHandler(OnSerialPortDataCome);
-                // Blocks until "\r\n" arrives or ReadTimeout (500 ms) runs out. A timeout throws
-                // out of the handler, but finally still clears IsReceiving and may disconnect.
+                // Blocks until "\r\n" arrives or ReadTimeout (500 ms) runs out. A timeout is
+                // caught below, and finally still clears IsReceiving.
                 buff = serialPort.ReadTo("\r\n");
                 KeepReceiving = true;
                 // Cleared so a non-JSON line never leaves the previous reply's object around.
@@ -134,11 +135,17 @@ namespace V9_OLR
                 else if (buff != "")
                 {
                     // Only lines that begin exactly with {"id" are parsed. Lines shorter than 5
-                    // characters throw IndexOutOfRange here, which skips the rest of the try
-                    // block, but finally still runs.
-                    if ((buff[0] == '{') && (buff[1] == '\"') && (buff[2] == 'i') && (buff[3] == 'd') && (buff[4] == '\"'))
+                    // characters are skipped.
+                    if ((buff.Length >= 5) && (buff[0] == '{') && (buff[1] == '\"') && (buff[2] == 'i') && (buff[3] == 'd') && (buff[4] == '\"'))
                     {
-                        _Result = JsonConvert.DeserializeObject<Result>(buff);
+                        try
+                        {
+                            _Result = JsonConvert.DeserializeObject<Result>(buff);
+                        }
+                        catch (JsonException)
+                        {
+                            _Result = null;
+                        }
                         if (_Result != null)
                         {
                             // Record and list replies are acknowledged with a result9 carrying the
@@ -243,6 +250,11 @@ namespace V9_OLR
                 }//end if buff != ""
                 if (buff != "" && whenGetNew_OLR != null)
                     whenGetNew_OLR();
+            }
+            catch (TimeoutException)
+            {
+                // The line is not complete yet; keep the port open for the rest of it.
+                KeepReceiving = true;
             }
             finally
             {
@@ -1818,10 +1830,9 @@ namespace V9_OLR
                     if (double.TryParse(strDD, out iD))
                     {
                         // Decimal degrees become thousandths of an arc-second. Example: 121.5
-                        // gives 437400000. No rounding is done, so a fraction in the product makes
-                        // Convert.ToInt32 round it with banker's rounding. Input without a '.'
-                        // throws and returns 0.
-                        strInt = ((double)(iD) * 3600000).ToString();
+                        // gives 437400000. A fraction in the product is rounded with banker's
+                        // rounding. Input without a '.' throws and returns 0.
+                        strInt = Math.Round(iD * 3600000).ToString();
                         if (iDirection == 1) strInt = "-" + strInt;
                     }
                 }

@@ -96,6 +96,7 @@ namespace V9_Past
             {
                 IsReceiving = false;
                 DisconnectDevice();    //先关闭串口
+                serialPort.PortName = PortName;
             }
         }
         /// <summary>
@@ -136,8 +137,8 @@ namespace V9_Past
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message);
-                    ConnectDevice();
+                    if (MessageBox.Show(ex.Message, "", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
+                        ConnectDevice();
                 }
             }
 
@@ -199,7 +200,14 @@ namespace V9_Past
                     && buff[2] == 'i'
                     && buff[3] == 'd')
                 {
-                    _Result = JsonConvert.DeserializeObject<Result>(buff);
+                    try
+                    {
+                        _Result = JsonConvert.DeserializeObject<Result>(buff);
+                    }
+                    catch (JsonException)
+                    {
+                        _Result = null;
+                    }
                     if (_Result != null)
                     {
                         // Record and list methods arrive as a stream of lines. Each line is
@@ -1446,9 +1454,9 @@ namespace V9_Past
                     double strDu, strFen, strMiao;
                     if (double.TryParse(strDMS.Split(new char[] { '\'' })[0], out strDu)
                         && double.TryParse(strDMS.Split(new char[] { '\'' })[1].Split(new char[] { ':' })[0], out strFen)
-                        && double.TryParse(strDMS.Split(new char[] { '\'' })[1].Split(new char[] { ':' })[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out strMiao))
+                        && double.TryParse(strDMS.Split(new char[] { '\'' })[1].Split(new char[] { ':' })[1].Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out strMiao))
                     {
-                        nDMS = (strDu * (60 * 60 * 1000) + strFen * (60 * 1000) + strMiao * 1000).ToString();
+                        nDMS = Math.Round(strDu * (60 * 60 * 1000) + strFen * (60 * 1000) + strMiao * 1000).ToString();
                         if(temp == true)
                             nDMS = "-" + nDMS;
                     }
@@ -1486,7 +1494,7 @@ namespace V9_Past
                     double strDu;
                     if (double.TryParse(strDD, out strDu))
                     {
-                        nDD = (strDu * (60 * 60 * 1000)).ToString();
+                        nDD = Math.Round(strDu * (60 * 60 * 1000)).ToString();
                         if (temp == true)
                             nDD = "-" + nDD;
                     }
