@@ -4,7 +4,7 @@
 A small working replacement, Python 3 standard library only. It takes the program's form posts
 (field names matched case-insensitively, the `act` field names the job), keeps what is uploaded
 and answers every list read from what it keeps, as JSON in the shapes the program's JSON classes
-read (sub.6.cs, sub.7.cs):
+read (sub.ResultsTasks.cs, sub.RaceMarkedTypes.cs):
 
   <table>_insert / _update    store the record by SID (update keeps fields it does not send)
   <table>_delete              remove the record with that SID
