@@ -80,6 +80,26 @@ namespace BrivaRen.Tests
         }
 
         [Fact]
+        public void WithALoftChosenTheBirdTheReaderReadsIsListed()
+        {
+            using (frmMain main = Start())
+            {
+                // Club mode shows the loft picker.
+                TestDb.Exec("update Sys set SMode='Club' where id=1");
+                string[] listed = null;
+                Transfer(main, 0, f =>
+                {
+                    TestDb.Field<ComboBox>(f, "cbxLoft").SelectedIndex = 0;
+                    File.WriteAllText(Environment.GetEnvironmentVariable("SCREADER_RINGS"), "AA000001 0A0B0C01\n");
+                    TestDb.Until(() => TestDb.Field<Label>(f, "lblShowPRingNo").Text == "BE-2024-111111");
+                    listed = TestDb.Field<ListView>(f, "listView1").Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text).ToArray();
+                    f.Close();
+                });
+                Assert.Equal(new[] { "BE-2024-111111" }, listed);
+            }
+        }
+
+        [Fact]
         public void ARingThatMatchesNoPigeonAndAReaderThatCannotOpenEndInTheirMessages()
         {
             using (frmMain main = Start())

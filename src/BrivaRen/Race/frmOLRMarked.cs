@@ -314,11 +314,10 @@ namespace BrivaRen.Race
         }
 
         /// <summary>
-        /// The list is rebuilt only when no loft is chosen.
+        /// The list is rebuilt whether a loft is chosen or not.
         /// </summary>
         private void loadListView()
         {
-            if (cbxLoft.Text == "")
             {
                 listView1.Items.Clear();
                 string mySql = "";
