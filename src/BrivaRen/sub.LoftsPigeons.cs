@@ -295,6 +295,7 @@ namespace BrivaRen
                             }
 
                             //CHECK OTHER SID
+                            SIDList = GetTasklist("Lofts", SIDList).sidlist;
                             string[] otherarr = SIDList.ToArray();
                             // Every local loft whose SID is not in SIDList is removed. The "1=1"
                             // prefix lets the NOT IN clause be appended unchanged.

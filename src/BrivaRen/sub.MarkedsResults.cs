@@ -272,6 +272,7 @@ namespace BrivaRen
                                     }
 
                                     // 刪除賽事裡不存在的暫存檔
+                                    sidlist = GetTasklist("Markeds", sidlist).sidlist;
                                     string[] idarray = sidlist.ToArray();
                                     // Local rows of this race whose SID is not in the final list
                                     // are deleted. This removes birds the server no longer returns
@@ -531,6 +532,7 @@ namespace BrivaRen
                                 }
 
                                 // 刪除賽事裡不存在的暫存檔
+                                sidlist = GetTasklist("Markeds", sidlist).sidlist;
                                 string[] idarray = sidlist.ToArray();
                                 // Local rows of this race that are not in the final SID list are
                                 // removed.

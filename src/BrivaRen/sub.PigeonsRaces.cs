@@ -485,6 +485,7 @@ namespace BrivaRen
                                 Application.DoEvents();
                             }
 
+                            sidlist = GetTasklist("Pigeons", sidlist).sidlist;
                             String[] sids = sidlist.ToArray();
                             // This removes every local pigeon whose SID is not in sidlist, so
                             // birds the server no longer returns disappear locally. Each SID is

@@ -387,6 +387,7 @@ namespace BrivaRen
                             // Every local race whose SID is not in the final list is removed. If
                             // that list is empty the SQL ends as "not in()", which does not run as
                             // valid SQL here and raises an error.
+                            SIDlist = GetTasklist("Races", SIDlist).sidlist;
                             string[] ABC = SIDlist.ToArray();
                             string SQL2 = "Delete From Races where 1=1 and SID not in(";
                             string SQL3 = "";

@@ -724,6 +724,7 @@ namespace BrivaRen
                             cnndb.SQLiteInsert(text, text2);
                             Application.DoEvents();
                         }
+                        sid_list = GetTasklist("Results", sid_list).sidlist;
                         string[] array2 = sid_list.ToArray();
                         // Removes every local result whose SID is neither on the server nor held
                         // by a pending task. The "1=1" lets the clause be appended without a

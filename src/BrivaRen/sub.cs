@@ -698,6 +698,7 @@ namespace BrivaRen
                         }
 
                         // Local colours whose SID is missing from the final sidlist are deleted.
+                        sidlist = GetTasklist("Colors", sidlist).sidlist;
                         var strResult = sidlist.ToArray();
                         strSql = "Delete From Colors where 1=1 and SID not in(";
                         var strNotInlist = "";

@@ -321,6 +321,7 @@ namespace BrivaRen
                         }
 
                         //刪除不需要比對的資料
+                        sidlist = GetTasklist("Feeds", sidlist).sidlist;
                         string[] strsid = sidlist.ToArray();
 
                         //刪除不常刪除的

@@ -145,6 +145,7 @@ namespace BrivaRen
                             }
 
                             //刪除不需要比對的資料
+                            sidlist = GetTasklist("LiberSites", sidlist).sidlist;
                             string[] strsid = sidlist.ToArray();
 
                             //刪除不常刪除的

@@ -290,6 +290,7 @@ namespace BrivaRen
                             }
 
                             //刪除不需要比對的資料
+                            sidlist = GetTasklist("Members", sidlist).sidlist;
                             string[] strsid = sidlist.ToArray();
 
                             //刪除不常刪除的

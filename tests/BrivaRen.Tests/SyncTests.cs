@@ -138,6 +138,22 @@ namespace BrivaRen.Tests
         }
 
         [Fact]
+        public void AResultWithAQueuedUploadStaysWhenTheServerListsNoneOfTheLoft()
+        {
+            StartServer();
+            NewClubDb();
+            TestDb.Exec("insert into Results(LoftNo,PRingNo,RaceCode,Sysid,SID) values('0002','FR-26-2002','R1','C1','S2')");
+            sub.AddTask("Insert", "Results", "S2");
+            using (frmMain main = new frmMain()) Tick(main, "TIMER_Merge");
+            TestDb.Exec("insert into Results(LoftNo,PRingNo,RaceCode,Sysid,SID) values('0001','BE-26-1001','R1','C1','S1')");
+            sub.AddTask("Insert", "Results", "S1");
+
+            // A loft member's download: the server's list, cut to loft 0001, is empty.
+            sub.sync_results3("C1", "0001");
+            Assert.Equal("S1", TestDb.Rows("select SID from Results"));
+        }
+
+        [Fact]
         public void ARowWithAQueuedChangeStaysAsItIsWhenTheListsComeDown()
         {
             StartServer();
