@@ -1015,10 +1015,6 @@ namespace BrivaRen
             catch (Exception)
             {
                 Application.DoEvents();
-                // Any exception, from the network, parsing or a missing Status, sends the same
-                // request again by recursion with identical arguments. There is no attempt limit
-                // or delay between attempts.
-                update_Clubs(strSysid, strStreet, strCity, strPostCode, strClockMode, strClockCOM, strReaderCOM, strGPSMode, strSMode, strAssociationCode, strLanguage, strPrinter, strUsername, strTimeZone, strAPN, strDST);
             }
         }
     }
