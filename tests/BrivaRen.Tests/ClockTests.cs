@@ -135,6 +135,18 @@ namespace BrivaRen.Tests
             }
         }
 
+        [Fact]
+        public void V8UploadToAPortThatCannotOpenEndsInTheCodesMessage()
+        {
+            NewDatabase("V8", "/dev/no-such-clock");
+            TestDb.Exec(ThreeBirds);
+            frmPigeon screen = Open(out frmMain main);
+            using (main)
+            {
+                Assert.Equal("The V8 clock is not connected.", Press(screen, "btnUploadPigeon", UiHelper.Yes, UiHelper.Leave, UiHelper.OK).Last());
+            }
+        }
+
         [Theory]
         [InlineData("V8", "The V8 clock is not connected.")]
         [InlineData("V9", "No such file or directory")]

@@ -98,7 +98,7 @@ namespace BrivaRen.Pigeon
 
                 if (ploftNum != "")
                 {
-                    COMOpen();
+                    if (!COMOpen()) return;
                     ClockDeviceNo();
                     GetRandom();
                     #region 賽鴿場入Clock clock
@@ -151,7 +151,7 @@ namespace BrivaRen.Pigeon
 
                         if (_pigeonDevice != null)
                         {
-                            COMOpen();
+                            if (!COMOpen()) return;
                             ClockDeviceNo();
                             GetRandom();
                             #region upload 3pcs
@@ -230,7 +230,7 @@ namespace BrivaRen.Pigeon
                     {
                         return;
                     }
-                    COMOpen();
+                    if (!COMOpen()) return;
                     ClockDeviceNo();
                     GetRandom();
                     _pigeonDevice.SendTip("Upload Pigeon Success");
@@ -273,17 +273,19 @@ namespace BrivaRen.Pigeon
         }
 
         // 駛接LoftInfo   //Clock
-        private void COMOpen()
+        private bool COMOpen()
         {
             try
             {
                 _pigeonDevice.Open(sysClockCOM, 9600);
+                return true;
             }
             catch (Exception)
             {
                 MessageBox.Show(this, ReadXMLAlert.Read("frmUpload_V8Clock_Notconnected", this), ReadXMLAlert.Read("MessageboxTitle", this), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 _pigeonDevice.Close();
                 Close();
+                return false;
             }
 
         }
