@@ -82,8 +82,8 @@ namespace V9_Past
 
 
         /// <summary>
-        /// If the port is already open, this call only closes it and leaves the name unchanged. A
-        /// second call is then needed to apply PortName and the 115200 baud rate.
+        /// If the port is already open, this call closes it and takes the new name. A second call
+        /// is then needed to apply the 115200 baud rate and the 500 ms read timeout.
         /// </summary>
         public void SetComport(String PortName)
         {
@@ -91,6 +91,7 @@ namespace V9_Past
             {
                 serialPort.PortName = PortName;
                 serialPort.BaudRate = 115200;
+                serialPort.ReadTimeout = 500;
             }
             else
             {
@@ -125,7 +126,7 @@ namespace V9_Past
             if (!serialPort.IsOpen)
             {
                 // A threshold of 1 raises DataReceived as soon as any byte arrives. ReadTo then
-                // blocks until a full "\r\n" line is present.
+                // blocks until a full "\r\n" line is present or ReadTimeout runs out.
                 serialPort.ReadBufferSize = 1000;
                 serialPort.ReceivedBytesThreshold = 1;
 
@@ -291,6 +292,11 @@ namespace V9_Past
                 // The event fires for every non-empty line, whether it was JSON or not.
                 if (buff != "" && whenGetNew != null)//触发事件
                     whenGetNew();
+            }
+            catch (TimeoutException)
+            {
+                // The line is not complete yet; keep the port open for the rest of it.
+                KeepReceiving = true;
             }
             finally
             {
