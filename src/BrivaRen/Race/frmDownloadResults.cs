@@ -420,7 +420,7 @@ namespace BrivaRen.Race
                         progressBar1.Value = 80;  //設置進度條第一階段進度
                         Application.DoEvents();  //立即執行
 
-                        break;
+                        continue;
                     }
                 }
             }
