@@ -465,7 +465,7 @@ namespace BrivaRen
         }
         /// <summary>
         /// Uses the same row format as SQLiteInsert, but all rows share one transaction, so one
-        /// failing row rolls back every row.
+        /// failing row rolls back every row, and the failure is passed on to the caller.
         /// </summary>
         public static void OleDbInsert(string SQLString, string strValue)
         {
@@ -518,11 +518,13 @@ namespace BrivaRen
                 catch (Exception ex)
                 {
                     tx.Rollback();
+                    throw;
                 }
                 if (Conn.State == ConnectionState.Open) Conn.Close();
             }
             catch
             {
+                throw;
             }
         }
 
